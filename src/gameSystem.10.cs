@@ -1,23 +1,18 @@
 using System;
-using UILib;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 public partial class gameSystem
 {
     private gameSystem.CustomEquip nowCtrlCustomEquip;
     private byte touch_mode;
-    private int[] soubi_idx_tbl;
+    private static int[] soubi_idx_tbl;
     private int[] zoku_icon_tbl;
     private string[][] menu_sel_str_tbl;
     private string[][] e_menu_sel_str_tbl;
     private string[][] menu_sel_ans_str_tbl;
     private string[][] e_menu_sel_ans_str_tbl;
-    private int[][] item_dat_tbl;
-    private short[] amr_def_tbl;
-    private byte[][] ace_use_skill_type_tbl;
-    public static bool japan;
+    private static int[][] item_dat_tbl;
+    private static byte[][] ace_use_skill_type_tbl;
     private static string[] item_nam_tbl;
     private static string[] e_item_nam_tbl;
     private static string[] item_setumei_tbl;
@@ -152,7 +147,7 @@ public partial class gameSystem
         int defValue = (int)(app.scr_hensu[490 + chr] + app.scr_hensu[570 + chr] + app.scr_hensu[944 + chr]);
         if (app.scr_hensu[522 + chr] >= 354)
         {
-            defValue += (int)this.amr_def_tbl[app.scr_hensu[522 + chr] - 354];
+            defValue += (int)amr_def_tbl[app.scr_hensu[522 + chr] - 354];
         }
         baseParams[7] = defValue;
         gameSystem.draw_kazu_str_sub(app, defValue, 1, x + 298 - 4 - 112 + 300, y + 80, 1, 8, 16);
@@ -162,7 +157,7 @@ public partial class gameSystem
         {
             // The current item is saved before the preview equips anything, so it can be equipped
             // again at the end.
-            int curEquip = (int)app.scr_hensu[(int)this.soubi_idx_tbl[app.selEqu] + chr];
+            int curEquip = (int)app.scr_hensu[(int)soubi_idx_tbl[app.selEqu] + chr];
             if (chkItem != -1)
             {
 
@@ -208,10 +203,10 @@ public partial class gameSystem
             // compatibility is checked against the previewed weapon.
             for (int slot = 0; slot < 4; slot++)
             {
-                if (app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] >= 424)
+                if (app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] >= 424)
                 {
-                    aceSlots[slot * 2] = (int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1];
-                    aceSlots[slot * 2 + 1] = (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1];
+                    aceSlots[slot * 2] = (int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1];
+                    aceSlots[slot * 2 + 1] = (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1];
                 }
                 else
                 {
@@ -294,7 +289,7 @@ public partial class gameSystem
             work = (int)(app.scr_hensu[490 + chr] + app.scr_hensu[570 + chr] + app.scr_hensu[944 + chr] + app.scr_hensu[976 + chr]);
             if (app.scr_hensu[522 + chr] >= 354)
             {
-                work += (int)this.amr_def_tbl[app.scr_hensu[522 + chr] - 354];
+                work += (int)amr_def_tbl[app.scr_hensu[522 + chr] - 354];
             }
             if (work - baseParams[7] != 0)
             {
@@ -319,7 +314,7 @@ public partial class gameSystem
             }
             for (int slot = 0; slot < 4; slot++)
             {
-                if (app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] >= 424)
+                if (app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] >= 424)
                 {
                     // A slot accepts the crystal when the weapon's slot element is 26, which acts
                     // as a wildcard, or equals the crystal's element plus 27, and the crystal's
@@ -329,15 +324,15 @@ public partial class gameSystem
                     {
                         if (aceSlots[slot * 2 + 1] <= (int)this.get_wep_param(app, app.scr_hensu[1694 + chr], 2 + slot))
                         {
-                            gameSystem.draw_ptn_sub(app, (int)this.zoku_icon_tbl[(int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0);
+                            gameSystem.draw_ptn_sub(app, (int)this.zoku_icon_tbl[(int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0);
                             __setColor(app, 16777215);
-                            gameSystem.draw_kazu_str_sub(app, (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
+                            gameSystem.draw_kazu_str_sub(app, (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
                             continue;
                         }
                     }
-                    gameSystem.draw_ptn_sub2(app, (int)this.zoku_icon_tbl[(int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0, 100, 50, 0, 0, 0, 0, 0, 0);
+                    gameSystem.draw_ptn_sub2(app, (int)this.zoku_icon_tbl[(int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0, 100, 50, 0, 0, 0, 0, 0, 0);
                     __setColor(app, 9737364);
-                    gameSystem.draw_kazu_str_sub(app, (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
+                    gameSystem.draw_kazu_str_sub(app, (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
                 }
                 else
                 {
@@ -377,10 +372,10 @@ public partial class gameSystem
             // the same acceptance rules as above.
             for (int slot = 0; slot < 4; slot++)
             {
-                if (app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] >= 424)
+                if (app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] >= 424)
                 {
-                    aceSlots[slot * 2] = (int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1];
-                    aceSlots[slot * 2 + 1] = (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1];
+                    aceSlots[slot * 2] = (int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1];
+                    aceSlots[slot * 2 + 1] = (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1];
                 }
                 else
                 {
@@ -391,19 +386,19 @@ public partial class gameSystem
             __setColor(app, 16777215);
             for (int slot = 0; slot < 4; slot++)
             {
-                if (app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] >= 424)
+                if (app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] >= 424)
                 {
                     if ((int)this.get_wep_param(app, app.scr_hensu[1694 + chr], 10 + slot) == 26 || aceSlots[slot * 2] == (int)(this.get_wep_param(app, app.scr_hensu[1694 + chr], 10 + slot) - 27))
                     {
                         if (aceSlots[slot * 2 + 1] <= (int)this.get_wep_param(app, app.scr_hensu[1694 + chr], 2 + slot))
                         {
-                            gameSystem.draw_ptn_sub(app, (int)this.zoku_icon_tbl[(int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0);
-                            gameSystem.draw_kazu_str_sub(app, (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
+                            gameSystem.draw_ptn_sub(app, (int)this.zoku_icon_tbl[(int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0);
+                            gameSystem.draw_kazu_str_sub(app, (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
                             continue;
                         }
                     }
-                    gameSystem.draw_ptn_sub2(app, (int)this.zoku_icon_tbl[(int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0, 100, 50, 0, 0, 0, 0, 0, 0);
-                    gameSystem.draw_kazu_str_sub(app, (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
+                    gameSystem.draw_ptn_sub2(app, (int)this.zoku_icon_tbl[(int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr]][1]], x + 104 + 540 + slot * 68, y + 72, 50, 50, 0, 100, 50, 0, 0, 0, 0, 0, 0);
+                    gameSystem.draw_kazu_str_sub(app, (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + slot] + chr] - 424][1], 1, x + 144 + 540 + slot * 68, y + 77, 1, 8, 16);
                 }
                 else
                 {
@@ -594,7 +589,7 @@ public partial class gameSystem
                     // A crystal cannot be equipped when the item has a nonzero item_dat_tbl column
                     // 2 value, the character cannot use it, or it is already in that slot. In
                     // those cases nothing happens and no sound plays.
-                    if (app.have_item_list[app.itemIdx] == 9999 || app.selEqu < 2 || this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] != 0 || this.chr_soubi_chk(app, app.show_chr, (int)app.have_item_list[app.itemIdx]) == 0 || app.scr_hensu[(int)this.soubi_idx_tbl[app.selEqu] + (int)app.scr_hensu[269 + app.show_chr]] == (int)app.have_item_list[app.itemIdx])
+                    if (app.have_item_list[app.itemIdx] == 9999 || app.selEqu < 2 || item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] != 0 || this.chr_soubi_chk(app, app.show_chr, (int)app.have_item_list[app.itemIdx]) == 0 || app.scr_hensu[(int)soubi_idx_tbl[app.selEqu] + (int)app.scr_hensu[269 + app.show_chr]] == (int)app.have_item_list[app.itemIdx])
                     {
                         idx = 0;
                         // While the slot dialog is open, confirming is refused unless
@@ -621,9 +616,9 @@ public partial class gameSystem
                                     {
                                         for (int i = 0; i < 4; i++)
                                         {
-                                            if (app.scr_hensu[(int)this.soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]] >= 424)
+                                            if (app.scr_hensu[(int)soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]] >= 424)
                                             {
-                                                if ((int)this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 10 + i) != 26 && (int)this.item_dat_tbl[(int)app.scr_hensu[(int)this.soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]]][1] != (int)(this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 10 + i) - 27) || (int)this.ace_use_skill_type_tbl[app.scr_hensu[(int)this.soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]] - 424][1] > (int)this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 2 + i))
+                                                if ((int)this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 10 + i) != 26 && (int)item_dat_tbl[(int)app.scr_hensu[(int)soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]]][1] != (int)(this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 10 + i) - 27) || (int)ace_use_skill_type_tbl[app.scr_hensu[(int)soubi_idx_tbl[2 + i] + (int)app.scr_hensu[269 + app.show_chr]] - 424][1] > (int)this.get_wep_param(app, (short)(app.scr_hensu[1700 + (int)app.have_item_list[app.itemIdx]] >> 8 & 255), 2 + i))
                                                 {
                                                     app.selOdr = 0;
                                                     app.mnuFlg |= 8388608;
@@ -633,7 +628,7 @@ public partial class gameSystem
                                         }
                                     }
                                 }
-                                else if ((app.mnuFlg & 8388608) == 0 && app.scr_hensu[(int)this.soubi_idx_tbl[2] + (int)app.scr_hensu[269 + app.show_chr]] >= 424)
+                                else if ((app.mnuFlg & 8388608) == 0 && app.scr_hensu[(int)soubi_idx_tbl[2] + (int)app.scr_hensu[269 + app.show_chr]] >= 424)
                                 {
                                     app.selOdr = 0;
                                     app.mnuFlg |= 8388608;
@@ -774,7 +769,7 @@ public partial class gameSystem
         }
         this.window_draw(app, 6, 8, 948, 74, 4, 1, 100);
         this.window_draw(app, 6, 88, 948, 110, 4, 4, 100);
-        drag_area_set(0, -this.screen_ofx, -this.screen_ofy, this.screen_width, this.screen_height, 0, 0, 0, 0, 0, 0, 0, 0);
+        drag_area_set(0, -screen_ofx, -screen_ofy, this.screen_width, this.screen_height, 0, 0, 0, 0, 0, 0, 0, 0);
         if ((app.mnuFlg & 12582912) == 0)
         {
             if (gameSystem.japan)

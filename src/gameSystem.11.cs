@@ -1,6 +1,4 @@
 using System;
-using MyDef;
-using MyConst;
 
 #pragma warning disable CS0219
 #pragma warning disable CS0168

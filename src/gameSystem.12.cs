@@ -1,14 +1,12 @@
 using UnityEngine;
-using UnityEngine.UI;
 public partial class gameSystem
 {
-	short[][] btl_mon_thk_tbl;
-	short[][] skill_data_tbl;
+	static short[][] skill_data_tbl;
 	// 取得不能技
 	short[] un_learning_skl_list;
 	// 反転可能モンスターリスト
 	short[] hanten_emy_model_tbl;
-	int[][] item_effect_no_tbl;
+	static int[][] item_effect_no_tbl;
 	int[][] soubi_kouka_tbl;
 	void def_action_set(GameLib app)
 	{

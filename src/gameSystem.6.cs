@@ -43,7 +43,7 @@ public partial class gameSystem {
     private int twitter_req_time;						// ツイッター待ち時間
     private int twitter_sel_idx = 0;					// ツイッター選択肢
 
-    private SHARED_DATA shared_data;
+    private static SHARED_DATA shared_data;
 
     private short[] data_download_tbl;
 	private short[] data_download_sub_idx;

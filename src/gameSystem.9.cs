@@ -2,14 +2,13 @@ public partial class gameSystem {
 	/// <summary>
 	/// Zoom per camera layer; the status page slide passes layer_zoom[cam_layer] into g2d_req_init.
 	/// </summary>
-	public float[] layer_zoom;
+	public static float[] layer_zoom;
 	private string[] personal_data_idx;
 	private string[] e_personal_data_idx;
 	private string[,] personal_data;
 	private string[,] e_personal_data;
-	private short[] amr_def_tbl;
+	private static short[] amr_def_tbl;
 	private static long[] key_idx_flg_tbl;
-	public static bool japan;
 
 	/// <summary>
 	/// カスタムメニューのキャンセル処理。状態に応じて前画面へ戻る等の分岐を行う。

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public partial class gameSystem
 {
-	private gameSystem.SHARED_DATA shared_data;
 
 	private short[] btl_ptn_start;
 
@@ -25,9 +24,7 @@ public partial class gameSystem
 
 	private int[] game_lv_spd_late;
 
-	private short[] amr_def_tbl;
 
-	public static bool japan;
 
 	private void pha_btl_ini2(GameLib app)
 	{
@@ -92,7 +89,7 @@ public partial class gameSystem
 			if (app.scr_hensu[522 + chr_no] >= 354)
 			{
 				// Armour with ids from 354 up adds a table bonus indexed by id - 354.
-				def_val += (int)this.amr_def_tbl[(int)(app.scr_hensu[522 + chr_no] - 354)];
+				def_val += (int)amr_def_tbl[(int)(app.scr_hensu[522 + chr_no] - 354)];
 			}
 			int hp_max_val = this.chr_para_get(app, chr_no, 8);
 			int hp_val = this.chr_para_get(app, chr_no, 6);
@@ -812,8 +809,8 @@ public partial class gameSystem
 				app.btl_chr_flg3[i] &= -33;
 			}
 			app.btldeathTime = 0;
-			this.shared_data.btl_scr_ofs_x = 0;
-			this.shared_data.btl_scr_ofs_spd = 0;
+			shared_data.btl_scr_ofs_x = 0;
+			shared_data.btl_scr_ofs_spd = 0;
 			app.btl_pha = 5;
 			this.btl_msg_log_clear(app);
 			app.kibako_set_flg = false;
@@ -884,7 +881,7 @@ public partial class gameSystem
 		GC.Collect();
 		this.draw_now_loading(app, app.sysTim, this.icade_col_par_get());
 		this.GSYS.res_unload_req_flg = 1;
-		app.bk_bgm2 = this.shared_data.bgm_no;
+		app.bk_bgm2 = shared_data.bgm_no;
 		int num = this.btl_bgm_bos_tbl.GetLength(0);
 		// The first column of btl_bgm_bos_tbl holds a group id. If the group has no entry, i ends
 		// at num and BGM 1 plays.

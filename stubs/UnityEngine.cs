@@ -1,0 +1,177 @@
+// Stand-in for the Unity engine: only the members the game calls. The host (examples/host) plays
+// the engine's part: it creates the component, calls Start, then Update once a frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		public string name;
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject;
+	}
+
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+	}
+
+	// The host advances started coroutines once a frame: `yield return 0` waits one frame,
+	// `yield return www` waits until the download is done.
+	public class MonoBehaviour : Behaviour
+	{
+		public readonly List<IEnumerator> coroutines = new List<IEnumerator>();
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			coroutines.Add(routine);
+			return new Coroutine();
+		}
+	}
+
+	public class Coroutine
+	{
+	}
+
+	public class GameObject : Object
+	{
+		public Transform transform = new Transform();
+		static public readonly List<GameObject> scene = new List<GameObject>();
+
+		static public GameObject Find(string name)
+		{
+			return scene.Find(o => o.name == name);
+		}
+	}
+
+	public class Transform
+	{
+		public Vector3 position;
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x; this.y = y; this.z = z;
+		}
+	}
+
+	public enum SystemLanguage
+	{
+		English,
+		Japanese,
+	}
+
+	public enum KeyCode
+	{
+		None,
+		UpArrow,
+		DownArrow,
+		LeftArrow,
+		RightArrow,
+		Return,
+		Escape,
+	}
+
+	// The host sets what is held this frame: keys, and the mouse (a touch) with its position.
+	// As in the engine, mousePosition counts y from the bottom of the screen.
+	static public class Input
+	{
+		static public readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held_before = new HashSet<KeyCode>();
+		static public bool mouse_held;
+		static bool mouse_held_before;
+		static public Vector3 mousePosition;
+
+		// the host calls this once a frame, after Update, so "down" means pressed this frame
+		static public void next_frame()
+		{
+			held_before.Clear();
+			held_before.UnionWith(held);
+			mouse_held_before = mouse_held;
+		}
+
+		static public bool GetKey(KeyCode key)
+		{
+			return held.Contains(key);
+		}
+
+		static public bool GetKeyDown(KeyCode key)
+		{
+			return held.Contains(key) && !held_before.Contains(key);
+		}
+
+		static public bool GetMouseButton(int button)
+		{
+			return button == 0 && mouse_held;
+		}
+
+		static public bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && mouse_held && !mouse_held_before;
+		}
+	}
+
+	static public class Time
+	{
+		static public float time;
+		static public float realtimeSinceStartup;
+	}
+
+	static public class Resources
+	{
+		static public void UnloadUnusedAssets()
+		{
+		}
+	}
+
+	static public class Application
+	{
+		static public readonly List<string> opened = new List<string>();
+		// set by the host from its settings
+		static public string persistentDataPath = "";
+		static public SystemLanguage systemLanguage = SystemLanguage.English;
+
+		static public void OpenURL(string url)
+		{
+			opened.Add(url);
+			Console.WriteLine("OpenURL " + url);
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	// Stand-in for Unity's WWW download. The download server can't be had: a request is answered
+	// from the folder named by WWW.server_folder for the code's download address (issue 3).
+	public class WWW : IDisposable
+	{
+		public string url;
+		public string error;
+		public byte[] bytes;
+		public bool isDone;
+		public float progress;
+
+		public WWW(string url)
+		{
+			this.url = url;
+		}
+
+		public void Dispose()
+		{
+		}
+
+		static public string EscapeURL(string s)
+		{
+			return Uri.EscapeDataString(s);
+		}
+	}
+}
