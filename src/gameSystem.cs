@@ -1231,7 +1231,7 @@ public partial class gameSystem
                                         {
                                             // A failed rebuild stops the scan and goes to the
                                             // error screen with end flag 3.
-                                            if (sub_download_file_make(storage_path, data_download_tbl[data_download_idx]) != 0)
+                                            if (sub_download_file_make(storage_path, (short)aaa) != 0)
                                             {
                                                 app.gamMod = KEY_DIR_16;
                                                 data_download_end_flg = 3;
@@ -3765,7 +3765,7 @@ public partial class gameSystem
                     {
                         if (app.selMnu == 0)
                         {
-                            if (app.selOdr == 0 && (app.joyTrg & 17408L) != 0)
+                            if (app.selOdr >= 0 && (app.joyTrg & 17408L) != 0)
                             {
                                 snd_req_sub(app, KEY_DIR_9, 1);
                                 app.selMnu = 1;

@@ -1,74 +1,104 @@
 using System;
 using UnityEngine;
 
+// Stand-in for the script interpreter: the real one (events, messages, bust-ups, choices, name
+// input) is bigger than all its callers, and the scripts it runs (mstr_NNN) are not in the
+// project. Here an event asked for ends at once, no message is ever shown or waiting and nothing
+// locks the field; the windows, bust-ups and name input draw as placeholders when asked. run_scr
+// also runs the field's own controls (field_ctrl), which are real.
 public partial class gameSystem
 {
-	private int get_top_msg_idx2(GameLib app)
+	private const int BUP_PTN = 500;	// a character's bust-up from BUP_PTN + id
+
+	// a map's script starts: no message is left over
+	private void scr_init(GameLib app, int top, int size)
 	{
-		// pending: issue 4
-		return default;
+		app.scr_msg_wait = 0;
+		app.scr_tbox_msg_flg = 0;
+		app.scr_msg_win_put_flg = 0;
 	}
 
-	private bool isHideMessageWindow(GameLib app)
+	// The field's controls, then the script: an event asked for (scr_hensu[0]: 3 on entering a
+	// map, 1 for event scr_hensu[3]) has no script to run and ends here.
+	private void run_scr(GameLib app)
 	{
-		// pending: issue 4
-		return default;
+		field_ctrl(app);
+		if (app.scr_hensu[0] != 0)
+		{
+			app.scr_hensu[0] = 0;
+		}
 	}
 
-	private void msg_bup_draw(GameLib app, int p1, int p2, int p3, int p4, int p5, int p6, int p7, int p8, int p9)
+	// no event runs, so nothing locks the field
+	private bool Scr_lock_chk(GameLib app)
 	{
-		// pending: issue 4
+		return false;
 	}
 
 	private void msg_rireki_init(GameLib app)
 	{
-		// pending: issue 4
+		app.rireki_disp_flg = 0;
 	}
 
-	private void msg_window_draw(GameLib app, int p1, int p2, int p3)
+	// the free line of top_msg: none, the stand-in keeps no top lines
+	private int get_top_msg_idx2(GameLib app)
 	{
-		// pending: issue 4
+		return -1;
 	}
 
-	private void msg_window_draw2(GameLib app, int p1, int p2, int p3, int p4)
+	// The message window hides once the hide timer (13.cs) has been set and has run its time.
+	private bool isHideMessageWindow(GameLib app)
 	{
-		// pending: issue 4
+		if (!isSetTimeHideScrWindow)
+		{
+			return false;
+		}
+		if (cntTimeHideScrWindow < maxTimeHideScrWindow)
+		{
+			cntTimeHideScrWindow++;
+			return false;
+		}
+		return true;
 	}
 
-	private void name_input_draw(GameLib app, int p1)
-	{
-		// pending: issue 4
-	}
-
-	private void run_scr(GameLib app)
-	{
-		// pending: issue 4
-	}
-
-	private void scr_init(GameLib app, int p1, int p2)
-	{
-		// pending: issue 4
-	}
-
-	private bool Scr_lock_chk(GameLib app)
-	{
-		// pending: issue 4
-		return default;
-	}
-
+	// The message codes and texts come with the scripts: none to set or show.
 	private void scr_msg_code_set(GameLib app)
 	{
-		// pending: issue 4
 	}
 
 	private void scr_msg_draw(GameLib app)
 	{
-		// pending: issue 4
 	}
 
+	// the speaker's name over the message window: the party leader's
 	private void scr_name_draw(GameLib app)
 	{
-		// pending: issue 4
+		__setColor(app, 0xffff00);
+		drawString_sub(app, get_chr_name(app, app.scr_hensu[269]), 40, 450, 0);
+		app.draw_name_flg = true;
 	}
 
+	// a bust-up: its art is not in the project, the character's pattern stands for it
+	private void msg_bup_draw(GameLib app, int x, int y, int chr, int num, int face, int mouth, int tere, int cnt, int bright)
+	{
+		draw_ptn_sub2(app, BUP_PTN + chr, x, y, 100, 100, 0, 100, bright, 0, 0, 0, 0, 0, 0);
+	}
+
+	private void msg_window_draw(GameLib app, int x, int y, int type)
+	{
+		window_draw(app, x, y, screen_width, screen_height - y, 8, 5, 100);
+	}
+
+	private void msg_window_draw2(GameLib app, int x, int y, int type, int h)
+	{
+		window_draw(app, x, y, screen_width, h, 8, 5, 100);
+	}
+
+	// the name input's screen: the party leader's name in its window
+	private void name_input_draw(GameLib app, int mode)
+	{
+		window_draw(app, 280, 200, 400, 120, 8, 5, 100);
+		__setColor(app, 0xffffff);
+		drawString_sub(app, get_chr_name(app, app.scr_hensu[269]), 480, 244, STR_CENTER);
+	}
 }

@@ -8,6 +8,16 @@ public partial class gameSystem : MonoBehaviour
 	private string dia_str = string.Empty;
 	private string otoiawase_url = "https://example.com/contact";
 
+	// Each area gives the tables the first commit declares their data in its own file.
+	partial void download_tables_init();
+	partial void title_tables_init();
+	partial void field_tables_init();
+	partial void save_tables_init();
+	partial void menu_tables_init();
+	partial void custom_tables_init();
+	partial void battle_tables_init();
+	partial void shop_tables_init();
+
 	public void Start()
 	{
 		app = new GameLib();
@@ -20,6 +30,14 @@ public partial class gameSystem : MonoBehaviour
 		screen_ofx = 0;
 		screen_ofy = 0;
 		layer_zoom = new float[] { 1, 1, 1, 1 };
+		download_tables_init();
+		title_tables_init();
+		field_tables_init();
+		save_tables_init();
+		menu_tables_init();
+		custom_tables_init();
+		battle_tables_init();
+		shop_tables_init();
 		app.gamPha = 0;
 		app.gamMod = 0;
 	}

@@ -3,16 +3,6 @@ using UnityEngine;
 
 public partial class gameSystem
 {
-	private int _KEY_DIR_0;
-	private int _KEY_DIR_1;
-	private int _KEY_DIR_2;
-	private int _KEY_DIR_20;
-	private int _KEY_DIR_3;
-	private int _KEY_DIR_5;
-	private int _KEY_DIR_6;
-	private int _KEY_DIR_NUM;
-	private int _KEY_DIR_SC_DN;
-	private int _KEY_DIR_SC_UP;
 	private bool actSelBaseButtom;
 	private string analytics_privacy_url = "https://example.com/privacy";
 	private int back_draw_cnt;
@@ -33,8 +23,6 @@ public partial class gameSystem
 	private int data_download_max;
 	private int data_download_progress;
 	private int data_download_retry_cnt;
-	private int delegate_idx;
-	private object dl_all_size;
 	private int draw_pos_bai_flg;
 	private int font_size;
 	private int game_q_save_data;
@@ -59,9 +47,6 @@ public partial class gameSystem
 	private int menu_ret_cancel_flg;
 	private int menu_ret_req_flg;
 	private int menu_ret_snd_cancel_flg;
-	private Delegate menu_skill_ctrl;
-	private Delegate menu_skill_draw;
-	private Delegate menu_skill_ret;
 	private sbyte menu_stat_img_set_flg;
 	private float movie_loop_cnt;
 	private int msg_show_flg;

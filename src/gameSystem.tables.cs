@@ -3,7 +3,6 @@ using UnityEngine;
 
 public partial class gameSystem
 {
-	private int[][] air_ship_jump_pos_tbl;
 	private string[] analytics_qes_msg_str = {
 		"このゲームは改善のため",
 		"プレイ状況の統計を送ることができます。",
@@ -20,8 +19,6 @@ public partial class gameSystem
 	private int[] bup03_ptn;
 	private int[] bup04_ptn;
 	private int[] charBusupPosion;
-	private int[] col_tbl;
-	private int[] data_download_sub_max;
 	private string[] e_analytics_qes_msg_str = {
 		"To improve this game,",
 		"it can send statistics about how it is played.",
@@ -35,14 +32,6 @@ public partial class gameSystem
 	private string[] e_gatya_free_help;
 	private string[] e_gatya_help;
 	private SetumeiWinTbl[] e_JpnSetumeiWinTbl;
-	private string[][] e_prologue2_str;
-	private string[] e_prologue_str;
-	private string[] e_quest_name_tbl;
-	private string[][] e_quest_setumei_tbl;
-	private string[] e_res_del_str;
-	private string[] e_res_down_str;
-	private string[] e_res_redown_str;
-	private string[] e_rireki_str_tbl;
 	private string[] e_shokai_msg_str = {
 		"Welcome",
 		"",
@@ -50,7 +39,6 @@ public partial class gameSystem
 		"Tap the screen or press select to go on.",
 		"The button at the lower right opens the menu.",
 	};
-	private object[] e_skill_name_tbl;
 	private int[] e_tougijyou_level_tbl;
 	private int[] gatya_10_price_tbl;
 	private string[] gatya_ace_help;
@@ -67,37 +55,14 @@ public partial class gameSystem
 		new sbyte[] { 1, 2, 3, 7, 9, 4 },
 		new sbyte[] { 1, 2, 8, 7, 9, 4 },
 	};
-	private int[][] item_heal_hmp_add_tbl;
-	private short[] item_heal_hp_add_tbl;
-	private short[] item_heal_mp_add_tbl;
 	private int[] item_price_tbl;
-	private short[] item_skill_gage_add_tbl;
 	private SetumeiWinTbl[] JpnSetumeiWinTbl;
 	public static int[,] kakin_item_para;
 	private int[] kumo03_ptn;
-	private int[] logo_cnt_tim;
-	private int[] logo_pha_chg;
 	private int[][][] map_emy_bonus_tbl;
 	private int[] map_escape_ex_idx_tbl;
 	private int[][] map_escape_ex_tbl;
-	private int[][] map_item_max_tbl;
-	private int[][] map_jump_pos_tbl;
-	private int[] menu_bup_start_tbl;
-	private int[][] mini_map_town_point;
 	private string[][] pre_response_tbl;
-	private string[][] prologue2_str;
-	private int[][][] prologue_img_tbl;
-	private string[] prologue_str;
-	private string[] quest_name_tbl;
-	private short[] quest_narabi_tbl;
-	private string[][] quest_setumei_tbl;
-	private string[] res_del_str;
-	private string[] res_down_str;
-	private string[] res_redown_str;
-	private string[] rireki_str_tbl;
-	private int[,] sel_btn_pos_tbl;
-	private string[] sftKeyTbl;
-	private int[][] ship_jump_pos_tbl;
 	private string[] shokai_msg_str = {
 		"ようこそ",
 		"",
@@ -105,15 +70,9 @@ public partial class gameSystem
 		"画面をタップするか決定キーで進みます。",
 		"メニューは右下のボタンで開きます。",
 	};
-	private object[] skill_name_tbl;
-	private int[] stat_darw_icon_tbl;
-	private int[] stat_darw_list;
-	private int[,] sub_quest_mon_cnt;
 	private int[] sys01_ptn;
-	private int[] takara_sousuu_minus_chk;
 	private int[] title_new_ptn;
 	private int[] tougijyou_level_tbl;
-	public static int[] wep_str_tbl;
 	private SetumeiWinCtrl[] workSetumeiWinCtrl;
 	private int[] zoku_name_tbl;
 }

@@ -831,7 +831,7 @@ public partial class gameSystem
 	private void pha_btl_ini3(GameLib app)
 	{
 		int i;
-		app.gamPha = 20;
+		app.gamPha = KEY_DIR_20;
 		// Party members start 5 units to the left and move back to their place after 8 frames,
 		// unless the battle was skipped.
 		if ((int)app.btl_short_cut_num < 16)

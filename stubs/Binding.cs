@@ -1,7 +1,9 @@
-// Stand-in for the native plug-in bridge of the phone build: no native side here.
+// Stand-in for the native plug-in bridge of the phone build: no native side here. There is no
+// external storage (sdcard_read_chk), and the news view the title opens has no news to show.
 public static class Binding
 {
 	public static string sdcard_path = "";
+	public static bool news_shown;
 
 	public static void exe_plugin_init()
 	{
@@ -19,5 +21,15 @@ public static class Binding
 	public static string ver_str_get()
 	{
 		return "1.0.0";
+	}
+
+	public static void news_window_open()
+	{
+		news_shown = true;
+	}
+
+	public static void news_window_close()
+	{
+		news_shown = false;
 	}
 }

@@ -1,5 +1,5 @@
 // Starts the game and runs the steps of the command line:
-//   host [--storage DIR] [--lang en|ja] STEP...
+//   host [--storage DIR] [--lang en|ja] [--server DIR] STEP...
 // A number N runs N frames with no input; up down left right select cancel press that button for
 // one frame; tap:X,Y touches the 960x640 screen for one frame; show prints the last frame.
 using System;
@@ -21,6 +21,10 @@ public static class Program
 			else if (args[i] == "--lang" && i + 1 < args.Length)
 			{
 				japanese = args[++i] == "ja";
+			}
+			else if (args[i] == "--server" && i + 1 < args.Length)
+			{
+				UnityEngine.WWW.server_folder = args[++i];
 			}
 			else
 			{
