@@ -109,7 +109,7 @@ public partial class gameSystem
 		public int clrDrw;
 		public int cock_half_wait;
 		public int[] code_put_work;
-		public string[] code_put_work_str;
+		public string[] code_put_work_str = new string[16];
 		public int command_ini_wait_time;
 		public int con_mst_flg;
 		public int continue_flg;
@@ -181,7 +181,7 @@ public partial class gameSystem
 		public short[] gchr_x = new short[32];
 		public short[] gchr_y = new short[32];
 		public int genCnt;
-		public int[] generate_data;
+		public int[] generate_data = new int[16];
 		public int genFlg;
 		public int get_exp_late;
 		public int get_exp_late2;
@@ -351,10 +351,10 @@ public partial class gameSystem
 		public int sftKeyNum2;
 		public bool shadow_use_flg;
 		public int shop_all_price;
-		public int[] shop_buy_num_list;
+		public int[] shop_buy_num_list = new int[700];
 		public short[] shop_item_list = new short[700];
 		public int shop_mode;
-		public int[] shop_price_list;
+		public int[] shop_price_list = new int[700];
 		public int shop_sel_flg;
 		public int shop_sell_type;
 		public sbyte show_chr;
@@ -368,7 +368,7 @@ public partial class gameSystem
 		public int skl_combo_draw_num_sub;
 		public int skl_combo_num;
 		public int[] skl_count = new int[10];
-		public short[] slot_param_lv;
+		public short[] slot_param_lv = new short[4];
 		public int soft_key_ret_hide;
 		public short speak_tbl_idx;
 		public int[] srnd_w = new int[2];

@@ -392,7 +392,7 @@ public partial class gameSystem {
 				else {
 					str2 += string.Format(": {0}", e_item_nam_tbl[rebirth]);
 				}
-				atkLv = getAtkLvCustomEquip(app, selSourceItemNum, itemNum, selSourceAtkLv);
+				atkLv = getAtkLvCustomEquip(app, selSourceItemNum, itemNum, selSourceAtkLvAdd);
 				if(atkLv > 0) {
 					if(japan) {
 						str2 += string.Format("＋{0}", get_str_large_num(app, atkLv, 1));
@@ -413,7 +413,7 @@ public partial class gameSystem {
 				nam = e_item_nam_tbl[itemNum];
 			}
 			if(type == 0 || type == 1 || type == 2) {
-				lv = getAtkLvCustomEquip(app, selSourceItemNum, itemNum, selSourceAtkLv);
+				lv = getAtkLvCustomEquip(app, selSourceItemNum, itemNum, selSourceAtkLvAdd);
 				if(lv > 0) {
 					nam += string.Format("＋{0}", get_str_large_num(app, lv, 1));
 				}

@@ -591,9 +591,10 @@ public partial class gameSystem {
 			}
 
 			if (app.shop_sel_flg != 0) {
-				// shop_sel_flg values below 7 are question screens. The other branch shows the
-				// completion message: 7 or 14 for bought, 10 or 13 for exchanged, and 8 for sold.
-				if (app.shop_sel_flg < 7) {
+				// shop_sel_flg values below 7, and 11 (the last yes/no, drawn at its end), are
+				// question screens. The other branch shows the completion message: 7 or 14 for
+				// bought, 10 or 13 for exchanged, and 8 for sold.
+				if (app.shop_sel_flg < 7 || app.shop_sel_flg == 11) {
 					// Selling or exchanging the whole selection (sell type 0) asks a yes/no
 					// confirmation showing the total.
 					if ((app.shop_mode == (int)SHOP_MODE.SHOP_MODE_SELL || app.shop_mode == (int)SHOP_MODE.SBUY_MODE_SELL) && app.shop_sell_type == 0) {
@@ -1220,6 +1221,10 @@ public partial class gameSystem {
 		// The mini map delay counts down once per call and stops at zero.
 		if(app.mini_map_wait > 0){
 			app.mini_map_wait--;
+		}
+		// A share offer (twitter_req) is drawn over the whole frame while it is up.
+		if (twitter_req_stat != 0) {
+			twitter_draw(app);
 		}
 		// This merges the layers reported by callees, then clears the field for the next frame.
 		ret |=  app.clrDrw;

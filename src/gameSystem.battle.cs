@@ -39,14 +39,11 @@ public partial class gameSystem
 
 	// the party's commands (keys BTL_CMD_KEY..), the enemies' windows answer as keys BTL_EMY_KEY..
 	private const int BTL_CMD_ATTACK = 0;
-	private const int BTL_CMD_DEFEND = 1;
 	private const int BTL_CMD_MAX = 2;
 	private const int BTL_CMD_KEY = 14;
 	private const int BTL_EMY_KEY = 16;
 
 	// monster_dat_tbl columns
-	private const int MON_MODEL = 0;
-	private const int MON_SIZE = 1;
 	private const int MON_LV = 3;
 	private const int MON_EXP = 4;
 	private const int MON_GOLD = 5;
@@ -86,8 +83,8 @@ public partial class gameSystem
 	private string[] mon_name_tbl = { "スライム", "ゴブリン", "コウモリ", "スケルトン", "オーク" };
 	private string[] e_mon_name_tbl = { "Slime", "Goblin", "Bat", "Skeleton", "Orc" };
 	private int[][] mon_dat_tbl = {
-		new int[] { 0, 1, 100, 1, 6, 5, 20, 0, 9, 2, 0, 0, 5, 0, 0, 50, 0, 0, 0, 0, 0, 0 },
-		new int[] { 1, 1, 100, 2, 10, 9, 32, 0, 12, 4, 0, 0, 7, 0, 0, 20, 0, 0, 0, 0, 0, 0 },
+		new int[] { 0, 1, 100, 1, 6, 5, 20, 0, 9, 2, 0, 0, 5, 0, 0, 100, 0, 0, 0, 0, 0, 0 },
+		new int[] { 1, 1, 100, 2, 10, 9, 32, 0, 12, 4, 0, 0, 7, 0, 0, 100, 0, 0, 0, 0, 0, 0 },
 		new int[] { 2, 1, 80, 2, 8, 6, 18, 0, 10, 1, 0, 0, 12, 0, 2, 20, 0, 0, 0, 0, 0, 0 },
 		new int[] { 3, 1, 100, 4, 20, 15, 45, 10, 15, 6, 12, 2, 6, 0, 1, 30, 0, 0, 0, 1, 1, 0 },
 		new int[] { 4, 1, 120, 5, 30, 25, 70, 0, 18, 8, 0, 0, 4, 0, 1, 100, 0, 0, 0, 2, 0, 0 },
@@ -183,8 +180,8 @@ public partial class gameSystem
 			new int[][] { new int[] { 1, 2 }, new int[] { 3 } },
 			new int[][] { new int[] { 0 } },
 		};
-		// a layer: cycle (the sign picks the pass), pattern, start x, y, end x, y, copies, frames,
-		// interval, -
+		// by background: its layer count, then ten a layer: cycle (the sign picks the pass),
+		// pattern, start x, y, end x, y, copies, frames, interval, -
 		bt_map_kousei_dat = new int[][] {
 			new int[] { 1, 1, 0, 0, 0, 0, 0, 1, 1, 0, 0 },
 		};
@@ -1222,8 +1219,8 @@ public partial class gameSystem
 			area = btl_chr_area[i] - 5;
 			x = 100 + area % 3 * 200;
 			y = 150 + area / 3 * 110;
-			window_draw(app, x, y, 180, 80, 1, (app.btl_pha == BTL_PHA_CMD && i == app.Attack_Target) ? 4 : 1, app.btl_chr_hp[i] > 0 ? 100 : 50);
-			__setColor(app, app.btl_chr_hp[i] > 0 ? 0xffffff : 0x949494);
+			window_draw(app, x, y, 180, 80, 1, 1, app.btl_chr_hp[i] > 0 ? 100 : 50);
+			__setColor(app, app.btl_chr_hp[i] <= 0 ? 0x949494 : (app.btl_pha == BTL_PHA_CMD && i == app.Attack_Target) ? 0xffff00 : 0xffffff);
 			drawString_sub(app, btl_chr_name_get(app, i), x + 90, y + 12, 9);
 			stat_gage_draw(app, app.btl_chr_hp[i], app.btl_chr_hp_max[i], x + 40, y + 56, 0);
 			if (app.btl_pha == BTL_PHA_CMD && app.btl_chr_hp[i] > 0)
@@ -1259,7 +1256,8 @@ public partial class gameSystem
 		drawString_sub(app, btl_chr_name_get(app, app.btl_act_que_tbl[0]), 830, 330, 9);
 		for (i = 0; i < BTL_CMD_MAX; i++)
 		{
-			window_draw(app, 720, 370 + i * 64, 220, 56, 1, i == app.selBtl ? 4 : 1, 100);
+			window_draw(app, 720, 370 + i * 64, 220, 56, 1, 1, 100);
+			__setColor(app, i == app.selBtl ? 0xffff00 : 0xffffff);
 			drawString_sub(app, japan ? btl_cmd_str_tbl[i] : e_btl_cmd_str_tbl[i], 830, 384 + i * 64, 9);
 			sys_key_req(BTL_CMD_KEY + i, 720, 370 + i * 64, 220, 56, 1, 2);
 		}
@@ -1279,6 +1277,7 @@ public partial class gameSystem
 		int lv;
 		int[] dat;
 
+		btl_bg_draw(app);
 		exp = gold = exp_bonus = gold_bonus = 0;
 		for (i = app.btl_ply_max; i < app.btl_chr_max; i++)
 		{
@@ -1332,7 +1331,7 @@ public partial class gameSystem
 	// experience from level lv to the next
 	private int lvup_exp_get(int lv)
 	{
-		return 10 + 10 * lv * lv;
+		return 20 + 20 * lv * lv;
 	}
 
 	// Character chr grows by lv_cnt levels (chr_lvup_tbl) and comes back to full HP and MP.
@@ -1497,8 +1496,8 @@ public partial class gameSystem
 		drawString_sub(app, "GAME OVER", 480, 220, 9);
 		for (i = 0; i < 2; i++)
 		{
-			window_draw(app, 230 + i * 280, 380, 220, 64, 1, i == sel ? 4 : 1, 100);
-			__setColor(app, 0xffffff);
+			window_draw(app, 230 + i * 280, 380, 220, 64, 1, 1, 100);
+			__setColor(app, i == sel ? 0xffff00 : 0xffffff);
 			drawString_sub(app, japan ? (i == 0 ? "リトライ" : "タイトルへ") : (i == 0 ? "Retry" : "Title"), 340 + i * 280, 398, 9);
 			sys_key_req(14 + i, 230 + i * 280, 380, 220, 64, 1, 2);
 		}

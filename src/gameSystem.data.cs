@@ -45,8 +45,8 @@ public partial class gameSystem
 
 	// items 0-3, weapons 100-103, armour 354-356, crystals 424-426, ticket 599: the rest are
 	// placeholder rows
-	private static string[] item_nam_src = { "やくそう", "上やくそう", "まほうの水", "けものよけの鈴" };
-	private static string[] e_item_nam_src = { "Herb", "Big Herb", "Magic Water", "Beast Bell" };
+	private static string[] item_nam_src = { "やくそう", "上やくそう", "まほうの水", "けものよけの鈴", "いやしの霧", "鉄鉱石", "なめし革", "転生の石" };
+	private static string[] e_item_nam_src = { "Herb", "Big Herb", "Magic Water", "Beast Bell", "Healing Mist", "Iron Ore", "Tanned Hide", "Rebirth Stone" };
 	private static string[] wep_nam_src = { "ショートソード", "ロングソード", "かしの杖", "ハンドアックス" };
 	private static string[] e_wep_nam_src = { "Short Sword", "Long Sword", "Oak Staff", "Hand Axe" };
 	private static string[] amr_nam_src = { "布のローブ", "革のベスト", "くさりかたびら" };
@@ -64,21 +64,33 @@ public partial class gameSystem
 		"ＨＰを回復する。", "",
 		"ＭＰを少し回復する。", "",
 		"しばらく敵が寄ってこない。", "",
+		"全員のＨＰを回復する。", "",
+		"武器や防具の錬成に使う。", "",
+		"防具の錬成に使う。", "",
+		"武器を転生させる。", "",
 	};
 	private static string[] e_item_setumei_src = {
 		"Restores a little HP.", "",
 		"Restores HP.", "",
 		"Restores a little MP.", "",
 		"Keeps monsters away for a while.", "",
+		"Restores the whole party's HP.", "",
+		"Used to fortify weapons and armor.", "",
+		"Used to fortify armor.", "",
+		"Transmigrates a weapon.", "",
 	};
 
 	// item_dat_tbl rows: status (ITEM_STATUS bits; 16 usable, 4096 usable on the field),
-	// element, effect (3.cs: 1-10 heal HP, 11-16 heal MP, 41 keeps monsters away)
+	// element, effect (3.cs: 1-10 heal HP (7 the whole party), 11-16 heal MP, 41 keeps monsters away)
 	private static int[][] item_dat_src = {
 		new int[] { 16 | 4096, 0, 1 },
 		new int[] { 16 | 4096, 0, 2 },
 		new int[] { 16 | 4096, 0, 11 },
 		new int[] { 16 | 4096, 0, 41 },
+		new int[] { 16 | 4096, 0, 7 },
+		new int[] { 0, 0, 0 },
+		new int[] { 0, 0, 0 },
+		new int[] { 0, 0, 0 },
 	};
 	public static int[] wep_str_tbl = new int[WEP_TBL_MAX];
 	private static int[] wep_str_src = { 8, 15, 5, 12 };

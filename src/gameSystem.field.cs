@@ -75,6 +75,8 @@ public partial class gameSystem
 
 	// A new game: party, their levels, HP, MP, stats and equipment, gold, first items and where
 	// the game starts (placed there by the first map load, as a warp).
+	private const int SKILL_GAUGE_MAX = 100;
+
 	private void game_data_init(GameLib app)
 	{
 		int i;
@@ -101,10 +103,12 @@ public partial class gameSystem
 			app.scr_hensu[498 + chr] = dat[5];
 			app.scr_hensu[506 + chr] = dat[6];
 			sint_set2(app, app.scr_hensu, 746 + chr * 2, 747 + chr * 2, 20);
-			// the weapon: its record is the character's number, its stock entry 150 + c
+			app.scr_hensu[792 + chr] = SKILL_GAUGE_MAX;
+			// the weapon: its record is the character's number + 1 (record 0 is a free stock
+			// entry), its stock entry 150 + c
 			app.scr_hensu[514 + chr] = dat[7];
-			app.scr_hensu[1694 + chr] = chr;
-			app.scr_hensu[1700 + 150 + chr] = (chr << 8) | (dat[7] - 100);
+			app.scr_hensu[1694 + chr] = chr + 1;
+			app.scr_hensu[1700 + 150 + chr] = ((chr + 1) << 8) | (dat[7] - 100);
 			app.scr_hensu[522 + chr] = dat[8];
 		}
 		sint_set2(app, app.scr_hensu, 308, 309, NEW_GAME_GOLD);

@@ -776,13 +776,6 @@ public partial class gameSystem
 			{
 				if (slot == 0)
 				{
-					// record 0 is a free entry's: the weapon takes a record of its own
-					if (app.scr_hensu[1694 + chr] == 0)
-					{
-						e = wep_rec_new(app);
-						Array.Copy(app.scr_hensu, WEP_PARAM_STA, app.scr_hensu, WEP_PARAM_STA + e * WEP_PARAM_NUM, WEP_PARAM_NUM);
-						app.scr_hensu[1694 + chr] = e;
-					}
 					wep_stock_add(app, app.scr_hensu[1694 + chr], old);
 				}
 				else

@@ -11,7 +11,6 @@ public partial class gameSystem
 		"詳しくは次のページをご覧ください。",
 	};
 	private string[] analytics_qes_str = { "送信する", "送信しない" };
-	private string[] ask_str;
 	private int[][] bt_map_kousei_dat;
 	private int[] bup00_ptn;
 	private int[] bup01_ptn;
@@ -27,10 +26,6 @@ public partial class gameSystem
 		"The page below tells more.",
 	};
 	private string[] e_analytics_qes_str = { "Send", "Don't send" };
-	private string[] e_ask_str;
-	private string[] e_gatya_ace_help;
-	private string[] e_gatya_free_help;
-	private string[] e_gatya_help;
 	private SetumeiWinTbl[] e_JpnSetumeiWinTbl;
 	private string[] e_shokai_msg_str = {
 		"Welcome",
@@ -40,24 +35,12 @@ public partial class gameSystem
 		"The button at the lower right opens the menu.",
 	};
 	private int[] e_tougijyou_level_tbl;
-	private int[] gatya_10_price_tbl;
-	private string[] gatya_ace_help;
-	private int[][] gatya_atk_tbl;
-	private int[,] gatya_category_tbl;
-	private string[] gatya_free_help;
-	private string[] gatya_help;
-	private int[][] gatya_op_lv_tbl;
-	private int[][] gatya_op_num_tbl;
-	private int[] gatya_price_tbl;
-	private int[][][] gatya_rare_tbl;
 	// loading stages a row walks one a frame; 4 ends the row (gameSystem.cs:200-270)
 	private sbyte[][] get_res_mode_tbl = {
 		new sbyte[] { 1, 2, 3, 7, 9, 4 },
 		new sbyte[] { 1, 2, 8, 7, 9, 4 },
 	};
-	private int[] item_price_tbl;
 	private SetumeiWinTbl[] JpnSetumeiWinTbl;
-	public static int[,] kakin_item_para;
 	private int[] kumo03_ptn;
 	private int[][][] map_emy_bonus_tbl;
 	private int[] map_escape_ex_idx_tbl;

@@ -685,7 +685,7 @@ public partial class gameSystem
 							drawString_sub(app, draw_str_tbl[item_no], x + 60, y + 24, 8);
 						}
 					}
-					else if (draw_type == 6)
+					else if (draw_type == KEY_DIR_6)
 					{
 						// Buy counts are indexed by page start plus cell, matching idx only while
 						// no flick jump is active.

@@ -25,8 +25,6 @@ public class MenuTests
 		}
 		g.until_phase(13);
 		g.frames(2);
-		// the new game leaves the skill gauge's maximum 0, which the status page divides by
-		g.app.scr_hensu[792] = g.app.scr_hensu[793] = 100;
 		g.tap_key(14);
 		g.frames(12);
 		return g;
@@ -111,24 +109,21 @@ public class MenuTests
 	public void A_party_heal_asks_once_and_heals_everyone()
 	{
 		GameRun g = menu_open();
-		// data.cs has no item that heals the party yet: the Big Herb becomes one (effect 7)
-		int[][] dat = (int[][])typeof(gameSystem).GetField("item_dat_tbl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		dat[1] = new int[] { 16 | 4096, 0, 7 };
-		g.app.scr_flg[721] = 2;
+		g.app.scr_flg[724] = 2;
 		g.app.scr_hensu[394] = 10;
 		g.app.scr_hensu[395] = 10;
 		page(g, 0);
-		key(g, KeyCode.RightArrow);
+		key(g, KeyCode.DownArrow);
 		key(g, KeyCode.Return);
 		Assert.True(g.shows("Use it on the whole party?"));
 		key(g, KeyCode.Return);
 		Assert.Equal(40, hp(g, 0));
 		Assert.Equal(40, hp(g, 1));
-		Assert.Equal(1, g.app.scr_flg[721]);
+		Assert.Equal(1, g.app.scr_flg[724]);
 		key(g, KeyCode.Return);
-		Assert.Equal(0, g.app.scr_flg[721]);
+		Assert.Equal(0, g.app.scr_flg[724]);
 		g.frames(25);
-		Assert.True(g.shows("Big Herb used up."));
+		Assert.True(g.shows("Healing Mist used up."));
 	}
 
 	[Fact]

@@ -1,0 +1,254 @@
+// Issue 5: saving and loading (Continue, the load and save screens, the clear-data save), help
+// and options.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests
+{
+	// a store with a save in slot 2 (and the quick save) made on the field at (6, 8), 1234 gold
+	static string saved;
+
+	// the title with its buttons shown, the data check skipped as in FieldTests
+	static GameRun title(string storage = null)
+	{
+		GameRun g = new GameRun(storage);
+		g.until_phase(79);
+		g.app.gamPha = 5;
+		g.until_phase(7);
+		g.frames(60);
+		g.press(KeyCode.Return);
+		g.frames(20);
+		return g;
+	}
+
+	// New Game, Snappy, the prologue fast-forwarded: on the field in Alden at (7, 8)
+	static GameRun on_field(GameRun g = null)
+	{
+		g = g ?? title();
+		title_button(g, 14);
+		g.until_phase(57, 5);
+		g.frames(2);
+		g.press(KeyCode.Return);
+		g.until_phase(43, 5);
+		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
+		{
+			g.press(KeyCode.Return);
+		}
+		g.until_phase(13);
+		g.frames(2);
+		return g;
+	}
+
+	// a tap on a title button the cursor is not on only moves the cursor there
+	static void title_button(GameRun g, int key)
+	{
+		g.tap_key(key);
+		g.frames(1);
+		if (g.app.gamPha == 7)
+		{
+			g.tap_key(key);
+			g.frames(1);
+		}
+	}
+
+	// an entry of the menu's system page: 0 save, 1 load, 3 help, 4 options
+	static void system_entry(GameRun g, int entry)
+	{
+		g.tap_key(14);
+		g.frames(12);
+		g.tap_key(22);
+		g.frames(2);
+		if (entry != 0)
+		{
+			g.tap_key(14 + entry);
+			g.frames(1);
+		}
+		g.tap_key(14 + entry);
+		g.frames(1);
+	}
+
+	// a tap moves the cursor to the slot, a second one chooses it
+	static void choose_slot(GameRun g, int slot)
+	{
+		if (g.app.selOpt != slot)
+		{
+			g.tap_key(14 + slot);
+			g.frames(1);
+		}
+		g.tap_key(14 + slot);
+		g.frames(1);
+	}
+
+	static string copy(string storage)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		foreach (string f in Directory.GetFiles(storage))
+		{
+			File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+		}
+		return dir;
+	}
+
+	static string saved_store()
+	{
+		if (saved == null)
+		{
+			GameRun g = on_field();
+			g.press(KeyCode.LeftArrow);
+			g.frames(16);
+			// gold, as play would change it
+			g.app.scr_hensu[308] = 1234;
+			system_entry(g, 0);
+			choose_slot(g, 1);
+			Assert.True(g.shows("Saved."));
+			saved = g.host.storage;
+		}
+		return copy(saved);
+	}
+
+	static void at_saved_place(GameRun g)
+	{
+		Assert.Equal(1, g.app.scr_hensu[299]);
+		Assert.Equal(0, g.app.scr_hensu[269]);
+		Assert.Equal(1, g.app.scr_hensu[270]);
+		Assert.Equal(2, g.app.player_max);
+		Assert.Equal(1234, g.app.scr_hensu[308]);
+		Assert.Equal(6 * 60, g.app.gchr_x[0]);
+		Assert.Equal(8 * 60, g.app.gchr_y[0]);
+	}
+
+	[Fact]
+	public void Save_on_the_field_then_Load_it_from_a_new_start()
+	{
+		GameRun g = title(saved_store());
+		Assert.Equal(1, g.app.ttlDsp);
+		title_button(g, 16);
+		g.until_phase(21, 2);
+		g.frames(10);
+		Assert.True(g.shows("Leon") && g.shows("1234G") && g.shows("No data"));
+		choose_slot(g, 1);
+		g.until_phase(13, 100);
+		at_saved_place(g);
+		Assert.Equal(1, g.app.continue_flg);
+	}
+
+	[Fact]
+	public void Continue_resumes_the_quick_save_and_is_grey_without_one()
+	{
+		GameRun g = title();
+		Assert.Equal(0x808080, Renderer.shown.Find(i => i.text == "Continue").color);
+		g.tap_key(26);
+		g.frames(1);
+		g.tap_key(26);
+		g.frames(1);
+		Assert.Equal(7, g.app.gamPha);
+
+		g = title(saved_store());
+		Assert.Equal(1, g.app.selNum);
+		Assert.Equal(0xffff00, Renderer.shown.Find(i => i.text == "Continue").color);
+		g.press(KeyCode.Return);
+		g.until_phase(13, 100);
+		at_saved_place(g);
+	}
+
+	[Fact]
+	public void An_empty_slot_is_refused_and_cancel_goes_back_to_the_title()
+	{
+		GameRun g = title(saved_store());
+		title_button(g, 16);
+		g.frames(10);
+		choose_slot(g, 0);
+		g.frames(1);
+		Assert.Equal(21, g.app.gamPha);
+		g.press(KeyCode.Escape);
+		g.until_phase(7, 15);
+		Assert.True(g.shows("Load Game"));
+	}
+
+	[Fact]
+	public void Clear_data_notes_end_in_the_save_screen_and_its_save_is_marked()
+	{
+		GameRun g = on_field();
+		// the ending's script starts the notes
+		g.app.gamPha = 50;
+		g.frames(31);
+		g.press(KeyCode.Return);
+		g.frames(1);
+		Assert.True(g.shows("Anyway, you will now be taken to the completed game data save screen."));
+		g.press(KeyCode.Return);
+		g.until_phase(25, 2);
+		Assert.Equal(1, g.app.clr_save_flg);
+		g.frames(11);
+		Assert.True(g.shows("Save"));
+		choose_slot(g, 0);
+		g.frames(6);
+		g.press(KeyCode.Return);
+		g.until_phase(7, 30);
+		Assert.Equal(1, g.app.sys_save[gameSystem.KEY_DIR_5]);
+		Assert.Equal(1, g.app.sav_tmp_dat[0][5]);
+		Assert.False(File.Exists(Path.Combine(g.host.storage, "record3.dat")));
+		g.frames(60);
+		g.press(KeyCode.Return);
+		g.frames(20);
+		title_button(g, 16);
+		g.frames(11);
+		Assert.True(g.shows("◆Leon"));
+	}
+
+	[Fact]
+	public void Help_and_options_open_and_come_back()
+	{
+		GameRun g = title();
+		title_button(g, 15);
+		g.until_phase(18, 2);
+		g.frames(10);
+		Assert.True(g.shows("Help") && !g.shows("New Game"));
+		g.press(KeyCode.Escape);
+		g.until_phase(7, 15);
+		title_button(g, 17);
+		g.until_phase(19, 2);
+		g.frames(10);
+		Assert.True(g.shows("Options"));
+		g.tap_key(8);
+		g.until_phase(7, 15);
+
+		g = on_field(g);
+		system_entry(g, 4);
+		Assert.True(g.shows("Options"));
+		g.press(KeyCode.Escape);
+		g.frames(1);
+		Assert.True(g.shows("Records"));
+	}
+
+	[Fact]
+	public void Load_on_the_field_replaces_the_game_in_play()
+	{
+		GameRun g = title(saved_store());
+		g = on_field(g);
+		system_entry(g, 1);
+		choose_slot(g, 1);
+		g.until_phase(13, 100);
+		at_saved_place(g);
+		Assert.Equal(0, g.app.mnuFlg);
+		g.frames(30);
+		g.tap_key(14);
+		g.frames(12);
+		Assert.True(g.shows("Menu"));
+	}
+
+	[Fact]
+	public void Battles_loads_the_slot_into_the_arena()
+	{
+		GameRun g = title(saved_store());
+		title_button(g, 20);
+		g.frames(10);
+		choose_slot(g, 1);
+		g.until_phase(13, 100);
+		Assert.Equal(gameSystem.KEY_DIR_15, g.app.scr_hensu[299]);
+		Assert.Equal(1, g.app.scr_hensu[1229]);
+		Assert.Equal(1234, g.app.scr_hensu[308]);
+	}
+}
