@@ -258,9 +258,10 @@ public partial class gameSystem
 
             if (chkItem != -1 && app.selGrp != 1)
             {
-                // For a custom-equipment check outside the armour group, the preview ATK also
-                // includes the level-based bonus from getAtkLvCustomEquip.
-                work += this.getAtkLvCustomEquip(app, selSourceItemNum, chkItem, selSourceAtkLvAdd);
+                // For a custom-equipment check outside the armour group, the preview ATK takes
+                // the source's level and the bonus from getAtkLvCustomEquip in place of the
+                // level of the weapon the member has on.
+                work += this.getAtkLvCustomEquip(app, selSourceItemNum, chkItem, selSourceAtkLvAdd) - this.get_equ_wep_atk(app, chr, 2);
             }
 
             if (work - baseParams[6] != 0)

@@ -65,12 +65,11 @@ public partial class gameSystem
 	private int[] gatya_10_price_tbl = { 10, 1000, 1500 };
 	// [0] the odds of each rarity (percent), [1] (unread), [2] the odds of each sub-slot level
 	// (gatya_op_lv_tbl), [3] the Crystal Tower's rarity odds (5.cs reads them there)
-	private static int[][] gatya_rare_odds_tbl = { new int[] { 60, 30, 9, 1 }, new int[] { 50, 30, 15, 5 }, new int[] { 50, 30, 15, 5 } };
 	private int[][][] gatya_rare_tbl = {
-		gatya_rare_odds_tbl,
-		gatya_rare_odds_tbl,
+		new int[][] { new int[] { 60, 30, 9, 1 }, new int[] { 50, 30, 15, 5 }, new int[] { 50, 30, 15, 5 } },
+		new int[][] { new int[] { 60, 30, 9, 1 }, new int[] { 50, 30, 15, 5 }, new int[] { 50, 30, 15, 5 } },
 		new int[][] { new int[] { 70, 25, 5 }, new int[] { 100, 0, 0 }, new int[] { 50, 35, 15 } },
-		gatya_rare_odds_tbl,
+		new int[][] { new int[] { 60, 30, 9, 1 }, new int[] { 50, 30, 15, 5 }, new int[] { 50, 30, 15, 5 } },
 	};
 	// a weapon won: its +ATK and its sub-slots by rarity, a sub-slot's levels
 	private int[][] gatya_atk_tbl = { new int[] { 0, 2, 5, 10 }, new int[] { 0, 0, 0, 0 }, new int[] { 3, 6, 12, 20 } };
@@ -121,7 +120,7 @@ public partial class gameSystem
 		"You can't try while your weapons are full.",
 	};
 
-	// the game before the item shop, put back when its purchases are not kept (null: none)
+	// the game before the item shop, put back when its purchases are not kept
 	private sbyte[] kakin_bak_flg;
 	private int[] kakin_bak_hensu;
 	private int[] kakin_bak_point;
@@ -185,8 +184,6 @@ public partial class gameSystem
 	private void menu_kakin_init(GameLib app)
 	{
 		app.kakin_shop_flg = 1;
-		app.kakin_gatya_flg = 0;
-		app.koukoku_buy_chk = 0;
 		app.mnuFlg |= CON2_KKN;
 		app.menu_title = japan ? "ショップ" : "Shop";
 		add_menu(kakin_chk_ctrl, menu_layer_draw, kakin_page_ret);
@@ -418,7 +415,6 @@ public partial class gameSystem
 			if ((app.joyTrg & _KEY_DIR_SOFT1) != 0)
 			{
 				snd_req_sub(app, KEY_DIR_9, 1);
-				kakin_bak_flg = null;
 				kakin_top_back(app);
 			}
 			else if ((app.joyTrg & (_KEY_DIR_SELECT | 1L << 14)) != 0)
@@ -446,7 +442,6 @@ public partial class gameSystem
 				}
 				else
 				{
-					kakin_bak_flg = null;
 					kakin_top_back(app);
 				}
 			}
@@ -456,7 +451,6 @@ public partial class gameSystem
 			ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 9L);
 			if (ans == 0)
 			{
-				kakin_bak_flg = null;
 				data_idx_save_short(app, app.kakin_hensu, KAKIN_RECORD, 0, app.kakin_hensu.Length);
 				kakin_point_update(app);
 				kakin_save_jump(app, 0);
@@ -603,7 +597,6 @@ public partial class gameSystem
 		app.selBtl = 0;
 		app.genFlg = 0;
 		app.genCnt = 0;
-		app.gatya_event_flg = 0;
 		menu_flick_init(app);
 		page_window_touch_init(app);
 		gatya_page_set(app);
@@ -666,8 +659,8 @@ public partial class gameSystem
 		}
 	}
 
-	// The pages of max: a drag, the page tabs, the arrows (keys 12, 13). Nonzero while a slide
-	// takes the input; pages is set when one ends.
+	// The pages of max: a drag, the page tabs, the arrows (keys 12, 13). 0 when none of them
+	// took the input, 2 on the frame a slide ends (on its page).
 	private int gatya_page_ctrl(GameLib app, int max)
 	{
 		int res;
@@ -952,62 +945,34 @@ public partial class gameSystem
 		wep_stock_add(app, rec, item);
 	}
 
-	// The prize the draw shows: a weapon at a time (its stock entry in selUse, its name), or
-	// every item won, a line each with how many.
+	// The prize the draw shows, a try at a time: a weapon (its stock entry in selUse, its name
+	// and +ATK), or an item (a line, generate_data[0] of them).
 	private void gatya_prize_set(GameLib app)
 	{
 		int entry;
-		int i;
-		int j;
-		int lines;
-		int[] line_item;
-		int[] line_cnt;
+		int item;
 		string str;
 
-		if (app.kakin_gatya_mode == 0)
+		entry = gatya_get_entry[gatya_get_idx];
+		app.gatya_rare = gatya_get_rare[gatya_get_idx];
+		if (app.kakin_gatya_mode != 0)
 		{
-			entry = gatya_get_entry[gatya_get_idx];
-			app.selUse = entry;
-			app.gatya_rare = gatya_get_rare[gatya_get_idx];
-			str = japan ? item_nam_tbl[(app.scr_hensu[1700 + entry] & 255) + (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON] : e_item_nam_tbl[(app.scr_hensu[1700 + entry] & 255) + (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON];
-			if (get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1) > 0)
-			{
-				str += "+" + get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1);
-			}
-			app.code_put_work_str[0] = str;
+			app.code_put_work_str[0] = japan ? item_nam_tbl[entry] : e_item_nam_tbl[entry];
+			app.generate_data[0] = 1;
 			return;
 		}
-		line_item = new int[gatya_get_num];
-		line_cnt = new int[gatya_get_num];
-		lines = 0;
-		app.gatya_rare = 0;
-		for (i = 0; i < gatya_get_num; i++)
+		app.selUse = entry;
+		item = (app.scr_hensu[1700 + entry] & 255) + (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON;
+		str = japan ? item_nam_tbl[item] : e_item_nam_tbl[item];
+		if (get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1) > 0)
 		{
-			app.gatya_rare = Math.Max(app.gatya_rare, gatya_get_rare[i]);
-			for (j = 0; j < lines && line_item[j] != gatya_get_entry[i]; j++)
-			{
-			}
-			line_item[j] = gatya_get_entry[i];
-			line_cnt[j]++;
-			if (j == lines)
-			{
-				lines++;
-			}
+			str += "+" + get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1);
 		}
-		for (i = 0; i < lines; i++)
-		{
-			str = japan ? item_nam_tbl[line_item[i]] : e_item_nam_tbl[line_item[i]];
-			if (line_cnt[i] > 1)
-			{
-				str += (japan ? " ×" : " x") + get_str_large_num(app, line_cnt[i], 1);
-			}
-			app.code_put_work_str[i] = str;
-		}
-		app.generate_data[0] = lines;
+		app.code_put_work_str[0] = str;
 	}
 
-	// The draw: its effect (genCnt 0: Skip, key 18), the prizes (1), then "continue?" (2,
-	// selPos: 0 no, 1 yes).
+	// The draw: its effect (genCnt 0: Skip, key 18), the prizes one by one (1), then
+	// "continue?" (2, selPos: 0 no, 1 yes).
 	private void gatya_result_ctrl(GameLib app)
 	{
 		int ans;
@@ -1028,7 +993,7 @@ public partial class gameSystem
 				return;
 			}
 			snd_req_sub(app, KEY_DIR_9, 1);
-			if (app.kakin_gatya_mode == 0 && gatya_get_idx + 1 < gatya_get_num)
+			if (gatya_get_idx + 1 < gatya_get_num)
 			{
 				gatya_get_idx++;
 				gatya_prize_set(app);
@@ -1290,10 +1255,12 @@ public partial class gameSystem
 		if ((app.joyTrg & (1L << KEY_DIR_20)) != 0 && (app.shop_mode == (int)SHOP_MODE.SBUY_MODE_BUY || app.shop_mode == (int)SHOP_MODE.SBUY_MODE_SELL && app.shop_sell_type == 1))
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
-			app.cptDrw &= ~CON2_SH;
 			kill_menu();
 			setupPhaCustom(app, app.shop_mode, shop_open_no);
+			// the menu flags kept for the way back (returnPhaCustom) still draw the shop
 			changePhaCustom(app);
+			app.mnuFlg &= ~CON2_SH;
+			app.cptDrw &= ~CON2_SH;
 			return;
 		}
 		last = Math.Max(app.mnuMax - 1, 0) / SHOP_PAGE_NUM * SHOP_PAGE_NUM;

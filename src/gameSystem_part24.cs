@@ -670,6 +670,11 @@ public partial class gameSystem
 								}
 							}
 						}
+						else if (item_no < 0)
+						{
+							// 9999 (item_no -3 above): deleting a slot's effect, no item of its own
+							drawString_sub(app, gameSystem.japan ? "効果を削除" : "Delete effect", x + 60, y + 24, 8);
+						}
 						else
 						{
 							int flg_idx;
