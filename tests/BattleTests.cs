@@ -7,34 +7,6 @@ using Xunit;
 
 public class BattleTests
 {
-	// New Game (Snappy), the prologue fast-forwarded, out of Alden's gate onto the world map
-	static GameRun on_world_map()
-	{
-		GameRun g = new GameRun();
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		g.tap_key(14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		step(g, KeyCode.DownArrow);
-		step(g, KeyCode.DownArrow);
-		g.until_phase(13, 60);
-		g.frames(40);
-		return g;
-	}
-
 	// a step, cut short when it meets monsters
 	static void step(GameRun g, KeyCode key)
 	{
@@ -104,7 +76,7 @@ public class BattleTests
 	[Fact]
 	public void An_encounter_becomes_a_battle_with_the_maps_monsters_on_screen()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
 		until_command(g);
 		Assert.Equal(34, g.app.gamPha);
@@ -119,7 +91,7 @@ public class BattleTests
 	[Fact]
 	public void Attacks_win_and_the_result_gives_experience_gold_a_level_and_loot_then_the_field()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		int gold = pair(g, 308, 309);
 		int herbs = g.app.scr_flg[720];
 		// Leon one point short of his next level
@@ -148,7 +120,7 @@ public class BattleTests
 	[Fact]
 	public void Defending_takes_lighter_blows_and_the_vest_raises_defence_with_its_message()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		// Leon alone, as the party page would leave him: every blow is his
 		g.app.scr_hensu[270] = -1;
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
@@ -171,7 +143,7 @@ public class BattleTests
 	[Fact]
 	public void A_monster_pattern_fires_its_line_on_the_monsters_first_turn()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		step(g, KeyCode.RightArrow);
 		step(g, KeyCode.RightArrow);
 		g.until_phase(13, 60);
@@ -200,7 +172,7 @@ public class BattleTests
 	[Fact]
 	public void Defeat_ends_in_game_over_where_retry_fights_again_and_title_leaves()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		// both worn down to 1 HP: the monsters fell them in the first round
 		g.app.scr_hensu[394] = g.app.scr_hensu[395] = 1;
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
@@ -223,7 +195,7 @@ public class BattleTests
 	[Fact]
 	public void A_party_far_above_the_monsters_skips_the_battle_when_the_option_is_on()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		// the option (sys_save[45] bit 0), and both at level 40
 		g.app.sys_save[45] = 1;
 		g.app.scr_hensu[738] = g.app.scr_hensu[739] = 39;
@@ -240,7 +212,7 @@ public class BattleTests
 	[Fact]
 	public void A_map_monster_beaten_leaves_the_map_and_clearing_them_all_pays_the_bonus()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		int big_herbs = g.app.scr_flg[721];
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
 		// as a walking monster's encounter and the map's script would: the last of the map's

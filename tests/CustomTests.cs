@@ -4,30 +4,6 @@ using Xunit;
 
 public class CustomTests
 {
-	// a new game (the prologue fast-forwarded) on the field in Alden
-	static GameRun on_field()
-	{
-		GameRun g = new GameRun();
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		g.tap_key(14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		return g;
-	}
-
 	// The materials are set as counts: no shop sells them and no monster drops them yet.
 	static void give(GameRun g, int item, int cnt)
 	{
@@ -37,8 +13,7 @@ public class CustomTests
 	// page 5 of the field menu
 	static GameRun custom_page(GameRun g)
 	{
-		g.tap_key(14);
-		g.frames(12);
+		g.open_menu();
 		g.tap_key(19);
 		g.frames(2);
 		Assert.True(g.shows("Fortify weapons"));
@@ -91,7 +66,7 @@ public class CustomTests
 	[Fact]
 	public void Fortify_a_weapon_spends_the_materials_and_raises_level_and_slot_refused_without()
 	{
-		GameRun g = custom_page(on_field());
+		GameRun g = custom_page(GameRun.on_field());
 		give(g, 5, 1);
 		open_list(g, 0);
 		key(g, KeyCode.Return);
@@ -115,7 +90,7 @@ public class CustomTests
 	[Fact]
 	public void Fortify_armour_takes_the_robe_and_gives_the_vest()
 	{
-		GameRun g = custom_page(on_field());
+		GameRun g = custom_page(GameRun.on_field());
 		give(g, 354, 1);
 		give(g, 6, 2);
 		open_list(g, 1);
@@ -131,7 +106,7 @@ public class CustomTests
 	[Fact]
 	public void Rebirth_turns_the_long_sword_into_a_short_sword_keeping_its_attack()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		// Leon's weapon a Long Sword+3 already (fortified before)
 		g.app.scr_hensu[514] = 101;
 		set_wep_param(g, 1, 3);
@@ -158,7 +133,7 @@ public class CustomTests
 	[Fact]
 	public void A_crystal_set_raises_the_slot_until_level_4_then_is_refused()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		give(g, 424, 3);
 		custom_page(g);
 		open_list(g, 2);
@@ -179,7 +154,7 @@ public class CustomTests
 	[Fact]
 	public void A_slot_effect_is_deleted_and_a_locked_weapon_is_not_taken()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		set_wep_param(g, 11, 27 + 1);
 		set_wep_param(g, 3, 2);
 		custom_page(g);
@@ -200,7 +175,7 @@ public class CustomTests
 	[Fact]
 	public void A_favourite_is_locked_and_then_refused_by_fortify()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		give(g, 5, 2);
 		custom_page(g);
 		open_list(g, 3);
@@ -217,7 +192,7 @@ public class CustomTests
 	[Fact]
 	public void Cancel_on_the_first_page_goes_back_to_the_menu()
 	{
-		GameRun g = custom_page(on_field());
+		GameRun g = custom_page(GameRun.on_field());
 		key(g, KeyCode.Escape);
 		Assert.True(g.shows("Items") && g.shows("Custom") && !g.shows("Fortify weapons"));
 		Assert.Equal(5, g.app.selMnu);
@@ -226,7 +201,7 @@ public class CustomTests
 	[Fact]
 	public void Upgrades_two_steps_on_are_shown_but_only_the_next_is_done_and_Original_goes_back()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		give(g, 354, 1);
 		give(g, 5, 9);
 		give(g, 6, 9);
@@ -249,7 +224,7 @@ public class CustomTests
 	[Fact]
 	public void A_stock_weapon_is_fortified_in_its_stock_entry_its_slot_of_the_type_raised()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		g.call("item_chk", g.app, 100, 1);
 		int stock_rec = g.app.scr_hensu[1700] >> 8;
 		g.call("set_wep_param", g.app, stock_rec, 12, 26);
@@ -271,7 +246,7 @@ public class CustomTests
 	[Fact]
 	public void Workshop_from_the_coin_shop_browses_the_upgrades_and_goes_back_to_the_shop()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		// the coin shop, as the game's scripts open it (none runs here)
 		g.call("shop_open", g.app, 4, 1);
 		g.frames(2);

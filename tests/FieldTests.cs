@@ -4,56 +4,6 @@ using Xunit;
 
 public class FieldTests
 {
-	// The title entered as the data check would (phase 5), then its New Game button (key 14).
-	static GameRun title_new_game(string storage = null)
-	{
-		GameRun g = new GameRun(storage);
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		g.tap_key(14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		return g;
-	}
-
-	// Snappy, the prologue fast-forwarded, on the field in Alden at (7, 8)
-	static GameRun on_field()
-	{
-		GameRun g = title_new_game();
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		return g;
-	}
-
-	// one step (a cell) and the frames it takes
-	static void step(GameRun g, KeyCode key)
-	{
-		g.press(key);
-		g.frames(16);
-	}
-
-	// out of Alden's gate onto the world map, at (4, 4)
-	static GameRun on_world_map()
-	{
-		GameRun g = on_field();
-		step(g, KeyCode.DownArrow);
-		step(g, KeyCode.DownArrow);
-		g.until_phase(13, 60);
-		g.frames(40);
-		Assert.Equal(0, g.app.scr_hensu[299]);
-		return g;
-	}
-
 	static void at_cell(GameRun g, int x, int y)
 	{
 		Assert.Equal(x * 60, g.app.gchr_x[g.app.plyIdx]);
@@ -63,14 +13,14 @@ public class FieldTests
 	[Fact]
 	public void Difficulty_choice_is_stored_in_the_game_and_the_system_save()
 	{
-		GameRun g = title_new_game();
+		GameRun g = GameRun.title().new_game();
 		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.Return);
 		g.until_phase(43, 5);
 		Assert.Equal(2, g.app.scr_flg[140]);
 		Assert.Equal(2, g.app.sys_save[gameSystem.KEY_DIR_11]);
 
-		GameRun again = title_new_game(g.host.storage);
+		GameRun again = GameRun.title(g.host.storage).new_game();
 		Assert.Equal(2, again.app.sys_save[gameSystem.KEY_DIR_11]);
 		again.press(KeyCode.Return);
 		again.until_phase(43, 5);
@@ -81,7 +31,7 @@ public class FieldTests
 	[Fact]
 	public void Difficulty_choice_cancel_returns_to_the_title()
 	{
-		GameRun g = title_new_game();
+		GameRun g = GameRun.title().new_game();
 		g.press(KeyCode.Escape);
 		g.until_phase(7, 3);
 		Assert.True(g.shows("New Game"));
@@ -90,7 +40,7 @@ public class FieldTests
 	[Fact]
 	public void Prologue_scrolls_select_fast_forwards_and_it_ends_on_the_field()
 	{
-		GameRun g = title_new_game();
+		GameRun g = GameRun.title().new_game();
 		g.press(KeyCode.Return);
 		g.until_phase(43, 5);
 		g.frames(300);
@@ -114,7 +64,7 @@ public class FieldTests
 	[Fact]
 	public void Map_loading_fills_the_field_from_the_start_map()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		Assert.Equal(16, g.app.map_size_x);
 		Assert.Equal(11, g.app.map_size_y);
 		Assert.Equal(16 * 60, g.app.scr_max_x);
@@ -131,7 +81,7 @@ public class FieldTests
 	[Fact]
 	public void Walking_onto_the_gate_loads_the_world_map_and_names_it()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		Assert.Equal(24, g.app.map_size_x);
 		Assert.Equal(15, g.app.map_size_y);
 		Assert.Equal(1, g.app.scr_hensu[260]);
@@ -144,10 +94,10 @@ public class FieldTests
 	[Fact]
 	public void Walls_and_water_stop_the_party()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		for (int i = 0; i < 8; i++)
 		{
-			step(g, KeyCode.LeftArrow);
+			g.step(KeyCode.LeftArrow);
 		}
 		at_cell(g, 1, 8);
 		Assert.Equal(1, g.app.gchr_muki[g.app.plyIdx]);
@@ -156,7 +106,7 @@ public class FieldTests
 	[Fact]
 	public void A_touch_on_the_map_walks_the_party_there()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		g.tap(3 * 60 + 30, 8 * 60 + 30 - 20);
 		g.frames(70);
 		at_cell(g, 3, 8);
@@ -166,7 +116,7 @@ public class FieldTests
 	[Fact]
 	public void Menu_key_opens_the_main_menu_and_cancel_closes_it()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		g.tap_key(14);
 		Assert.Equal(gameSystem.CON2_MN, g.app.mnuFlg);
 		g.frames(12);
@@ -184,8 +134,8 @@ public class FieldTests
 	[Fact]
 	public void World_map_town_warp_puts_the_party_by_the_town()
 	{
-		GameRun g = on_world_map();
-		step(g, KeyCode.DownArrow);
+		GameRun g = GameRun.on_world_map();
+		g.step(KeyCode.DownArrow);
 		g.tap_key(15);
 		g.until_phase(41, 2);
 		g.frames(1);
@@ -208,9 +158,9 @@ public class FieldTests
 	[Fact]
 	public void Escape_from_the_cave_leads_out_to_the_world_map()
 	{
-		GameRun g = on_world_map();
-		step(g, KeyCode.RightArrow);
-		step(g, KeyCode.RightArrow);
+		GameRun g = GameRun.on_world_map();
+		g.step(KeyCode.RightArrow);
+		g.step(KeyCode.RightArrow);
 		g.until_phase(13, 60);
 		g.frames(30);
 		Assert.Equal(2, g.app.scr_hensu[299]);
@@ -233,7 +183,7 @@ public class FieldTests
 	[Fact]
 	public void World_map_in_a_town_offers_neither_warp_nor_escape_and_cancel_returns()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		g.tap_key(15);
 		g.until_phase(41, 2);
 		Assert.Equal(-1, g.app.selOdr);
@@ -250,7 +200,7 @@ public class FieldTests
 	[Fact]
 	public void Warp_list_holds_the_towns_entered_and_rolls_by_keys_and_touch()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		// as entering Brightwater would (map_name_chk)
 		g.app.scr_flg[1900 + 3] = 1;
 		g.tap_key(15);
@@ -277,8 +227,8 @@ public class FieldTests
 	[Fact]
 	public void Walking_on_the_world_map_meets_monsters()
 	{
-		GameRun g = on_world_map();
-		step(g, KeyCode.DownArrow);
+		GameRun g = GameRun.on_world_map();
+		g.step(KeyCode.DownArrow);
 		// a cell down and back up, a frame at a time so the battle's set-up isn't run
 		for (int i = 0; i < 400 && g.app.gamPha == 13; i++)
 		{
@@ -299,13 +249,13 @@ public class FieldTests
 	[Fact]
 	public void A_bell_keeps_monsters_away_while_its_steps_last()
 	{
-		GameRun g = on_world_map();
+		GameRun g = GameRun.on_world_map();
 		// as the bell (item effect 41, 3.cs:633) would
 		g.app.scr_hensu[1094] = 200 * 6;
-		step(g, KeyCode.DownArrow);
+		g.step(KeyCode.DownArrow);
 		for (int i = 0; i < 30; i++)
 		{
-			step(g, i % 2 == 0 ? KeyCode.DownArrow : KeyCode.UpArrow);
+			g.step(i % 2 == 0 ? KeyCode.DownArrow : KeyCode.UpArrow);
 		}
 		Assert.Equal(13, g.app.gamPha);
 		Assert.Equal(200 * 6 - 31 * 10, g.app.scr_hensu[1094]);
@@ -314,7 +264,7 @@ public class FieldTests
 	[Fact]
 	public void The_party_all_down_on_the_field_is_game_over()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		g.app.scr_hensu[394] = 0;
 		g.app.scr_hensu[1115] = 0;
 		g.frames(1);

@@ -4,32 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-	// a new game (the prologue fast-forwarded) on the field, the menu open
-	static GameRun menu_open()
-	{
-		GameRun g = new GameRun();
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		g.tap_key(14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		g.tap_key(14);
-		g.frames(12);
-		return g;
-	}
-
 	// a page of the top screen, by its button
 	static void page(GameRun g, int no)
 	{
@@ -66,7 +40,7 @@ public class MenuTests
 	[Fact]
 	public void Menu_cursor_moves_over_the_pages_and_cancel_closes_the_menu()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		Assert.True(g.shows("Items") && g.shows("Shop") && g.shows("Leon") && g.shows("Mia"));
 		key(g, KeyCode.RightArrow);
 		key(g, KeyCode.DownArrow);
@@ -82,7 +56,7 @@ public class MenuTests
 	[Fact]
 	public void Herb_heals_a_member_until_the_last_one_ends_the_use()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// hurt, as a battle would leave Mia
 		g.app.scr_hensu[395] = 5;
 		page(g, 0);
@@ -108,7 +82,7 @@ public class MenuTests
 	[Fact]
 	public void A_party_heal_asks_once_and_heals_everyone()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		g.app.scr_flg[724] = 2;
 		g.app.scr_hensu[394] = 10;
 		g.app.scr_hensu[395] = 10;
@@ -129,7 +103,7 @@ public class MenuTests
 	[Fact]
 	public void Herb_on_a_member_at_full_HP_is_refused_and_kept()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		page(g, 0);
 		key(g, KeyCode.Return);
 		key(g, KeyCode.Return);
@@ -142,7 +116,7 @@ public class MenuTests
 	[Fact]
 	public void Heal_magic_heals_and_costs_MP_until_MP_runs_out()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// Leon's healing crystal fitted, as a loaded game would have it
 		crystal_slot(g);
 		g.app.scr_hensu[530] = 426;
@@ -168,7 +142,7 @@ public class MenuTests
 	[Fact]
 	public void Equipping_a_weapon_and_armour_previews_then_changes_ATK_and_DEF()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// bought in a shop: a Long Sword (ATK 15) and Chain Mail (DEF 12)
 		g.call("item_chk", g.app, 101, 1);
 		g.call("item_chk", g.app, 356, 1);
@@ -194,7 +168,7 @@ public class MenuTests
 	[Fact]
 	public void A_crystal_fits_only_a_slot_of_its_element()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		crystal_slot(g);
 		g.app.scr_flg[720 + 426] = 1;
 		page(g, 1);
@@ -222,7 +196,7 @@ public class MenuTests
 	[Fact]
 	public void A_weapon_change_takes_off_the_crystals_the_new_weapon_cannot_hold()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		crystal_slot(g);
 		g.app.scr_hensu[530] = 426;
 		g.call("item_chk", g.app, 101, 1);
@@ -240,7 +214,7 @@ public class MenuTests
 	[Fact]
 	public void Status_page_turns_its_two_pages_and_changes_member()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		page(g, 2);
 		g.frames(3);
 		Assert.True(g.shows("Leon") && g.shows("ATK"));
@@ -260,7 +234,7 @@ public class MenuTests
 	[Fact]
 	public void Memo_lists_the_story_and_the_town_quests_taken()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// as the scripts would: story quest 0 done, 1 under way; town quest 5 counting slimes
 		g.app.scr_flg[400] = 2;
 		g.app.scr_flg[401] = 1;
@@ -278,7 +252,7 @@ public class MenuTests
 	[Fact]
 	public void Records_open_from_the_system_page_and_show_both_pages()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		g.app.scr_hensu[1057] = 123;
 		page(g, 8);
 		g.tap_key(16);
@@ -297,7 +271,7 @@ public class MenuTests
 	[Fact]
 	public void Arena_question_no_closes_it_and_yes_warps()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		page(g, 4);
 		Assert.True(g.shows("Go to the arena?"));
 		key(g, KeyCode.Return);
@@ -319,7 +293,7 @@ public class MenuTests
 	[Fact]
 	public void Stand_in_pages_close_as_they_open()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		page(g, 7);
 		Assert.Equal(gameSystem.CON2_MN, g.app.mnuFlg);
 		Assert.True(g.shows("Strategy"));

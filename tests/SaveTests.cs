@@ -1,6 +1,5 @@
 // Issue 5: saving and loading (Continue, the load and save screens, the clear-data save), help
 // and options.
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -10,54 +9,10 @@ public class SaveTests
 	// a store with a save in slot 2 (and the quick save) made on the field at (6, 8), 1234 gold
 	static string saved;
 
-	// the title with its buttons shown, the data check skipped as in FieldTests
-	static GameRun title(string storage = null)
-	{
-		GameRun g = new GameRun(storage);
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		return g;
-	}
-
-	// New Game, Snappy, the prologue fast-forwarded: on the field in Alden at (7, 8)
-	static GameRun on_field(GameRun g = null)
-	{
-		g = g ?? title();
-		title_button(g, 14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		return g;
-	}
-
-	// a tap on a title button the cursor is not on only moves the cursor there
-	static void title_button(GameRun g, int key)
-	{
-		g.tap_key(key);
-		g.frames(1);
-		if (g.app.gamPha == 7)
-		{
-			g.tap_key(key);
-			g.frames(1);
-		}
-	}
-
 	// an entry of the menu's system page: 0 save, 1 load, 3 help, 4 options
 	static void system_entry(GameRun g, int entry)
 	{
-		g.tap_key(14);
-		g.frames(12);
+		g.open_menu();
 		g.tap_key(22);
 		g.frames(2);
 		if (entry != 0)
@@ -81,22 +36,11 @@ public class SaveTests
 		g.frames(1);
 	}
 
-	static string copy(string storage)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		foreach (string f in Directory.GetFiles(storage))
-		{
-			File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-		}
-		return dir;
-	}
-
 	static string saved_store()
 	{
 		if (saved == null)
 		{
-			GameRun g = on_field();
+			GameRun g = GameRun.on_field();
 			g.press(KeyCode.LeftArrow);
 			g.frames(16);
 			// gold, as play would change it
@@ -106,7 +50,7 @@ public class SaveTests
 			Assert.True(g.shows("Saved."));
 			saved = g.host.storage;
 		}
-		return copy(saved);
+		return GameRun.copy(saved);
 	}
 
 	static void at_saved_place(GameRun g)
@@ -123,9 +67,9 @@ public class SaveTests
 	[Fact]
 	public void Save_on_the_field_then_Load_it_from_a_new_start()
 	{
-		GameRun g = title(saved_store());
+		GameRun g = GameRun.title(saved_store());
 		Assert.Equal(1, g.app.ttlDsp);
-		title_button(g, 16);
+		g.title_button(16);
 		g.until_phase(21, 2);
 		g.frames(10);
 		Assert.True(g.shows("Leon") && g.shows("1234G") && g.shows("No data"));
@@ -138,7 +82,7 @@ public class SaveTests
 	[Fact]
 	public void Continue_resumes_the_quick_save_and_is_grey_without_one()
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		Assert.Equal(0x808080, Renderer.shown.Find(i => i.text == "Continue").color);
 		g.tap_key(26);
 		g.frames(1);
@@ -146,7 +90,7 @@ public class SaveTests
 		g.frames(1);
 		Assert.Equal(7, g.app.gamPha);
 
-		g = title(saved_store());
+		g = GameRun.title(saved_store());
 		Assert.Equal(1, g.app.selNum);
 		Assert.Equal(0xffff00, Renderer.shown.Find(i => i.text == "Continue").color);
 		g.press(KeyCode.Return);
@@ -157,8 +101,8 @@ public class SaveTests
 	[Fact]
 	public void An_empty_slot_is_refused_and_cancel_goes_back_to_the_title()
 	{
-		GameRun g = title(saved_store());
-		title_button(g, 16);
+		GameRun g = GameRun.title(saved_store());
+		g.title_button(16);
 		g.frames(10);
 		choose_slot(g, 0);
 		g.frames(1);
@@ -171,7 +115,7 @@ public class SaveTests
 	[Fact]
 	public void Clear_data_notes_end_in_the_save_screen_and_its_save_is_marked()
 	{
-		GameRun g = on_field();
+		GameRun g = GameRun.on_field();
 		// the ending's script starts the notes
 		g.app.gamPha = 50;
 		g.frames(31);
@@ -193,7 +137,7 @@ public class SaveTests
 		g.frames(60);
 		g.press(KeyCode.Return);
 		g.frames(20);
-		title_button(g, 16);
+		g.title_button(16);
 		g.frames(11);
 		Assert.True(g.shows("◆Leon"));
 	}
@@ -201,21 +145,21 @@ public class SaveTests
 	[Fact]
 	public void Help_and_options_open_and_come_back()
 	{
-		GameRun g = title();
-		title_button(g, 15);
+		GameRun g = GameRun.title();
+		g.title_button(15);
 		g.until_phase(18, 2);
 		g.frames(10);
 		Assert.True(g.shows("Help") && !g.shows("New Game"));
 		g.press(KeyCode.Escape);
 		g.until_phase(7, 15);
-		title_button(g, 17);
+		g.title_button(17);
 		g.until_phase(19, 2);
 		g.frames(10);
 		Assert.True(g.shows("Options"));
 		g.tap_key(8);
 		g.until_phase(7, 15);
 
-		g = on_field(g);
+		g.to_field();
 		system_entry(g, 4);
 		Assert.True(g.shows("Options"));
 		g.press(KeyCode.Escape);
@@ -226,8 +170,8 @@ public class SaveTests
 	[Fact]
 	public void Load_on_the_field_replaces_the_game_in_play()
 	{
-		GameRun g = title(saved_store());
-		g = on_field(g);
+		GameRun g = GameRun.title(saved_store());
+		g.to_field();
 		system_entry(g, 1);
 		choose_slot(g, 1);
 		g.until_phase(13, 100);
@@ -242,8 +186,8 @@ public class SaveTests
 	[Fact]
 	public void Battles_loads_the_slot_into_the_arena()
 	{
-		GameRun g = title(saved_store());
-		title_button(g, 20);
+		GameRun g = GameRun.title(saved_store());
+		g.title_button(20);
 		g.frames(10);
 		choose_slot(g, 1);
 		g.until_phase(13, 100);

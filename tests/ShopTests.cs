@@ -7,44 +7,11 @@ using Xunit;
 
 public class ShopTests
 {
-	// the title with its buttons shown, the data check skipped as in FieldTests
-	static GameRun title()
-	{
-		GameRun g = new GameRun();
-		g.until_phase(79);
-		g.app.gamPha = 5;
-		g.until_phase(7);
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		return g;
-	}
-
-	// a new game (the prologue fast-forwarded) on the field, the menu open
-	static GameRun menu_open()
-	{
-		GameRun g = title();
-		g.tap_key(14);
-		g.until_phase(57, 5);
-		g.frames(2);
-		g.press(KeyCode.Return);
-		g.until_phase(43, 5);
-		for (int i = 0; i < 100 && g.app.gamPha == 43; i++)
-		{
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13);
-		g.frames(2);
-		g.tap_key(14);
-		g.frames(12);
-		return g;
-	}
-
 	// the menu's Shop page past its notice, on its top list, with points: the game gives
 	// points only by buying them or sharing, so a test sets them as the store would
 	static GameRun shop_open(int points = 0)
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		set_points(g, points);
 		tap(g, 25);
 		tap(g, 14);
@@ -137,7 +104,7 @@ public class ShopTests
 	[Fact]
 	public void Shop_page_shows_its_notice_once_and_cancel_goes_back_to_the_menu()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		tap(g, 25);
 		Assert.True(g.shows("OK"));
 		tap(g, 14);
@@ -353,7 +320,7 @@ public class ShopTests
 	[Fact]
 	public void Share_from_the_menu_grants_points_once_a_day_and_opens_the_tweet()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// sharing on, as the options set it
 		g.app.sys_save[72] = 1;
 		g.frames(1);
@@ -375,7 +342,7 @@ public class ShopTests
 	[Fact]
 	public void Share_cancelled_grants_nothing_and_opens_nothing()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		g.app.sys_save[72] = 1;
 		g.frames(1);
 		tap(g, 34);
@@ -390,7 +357,7 @@ public class ShopTests
 	[Fact]
 	public void The_daily_bonus_comes_again_the_next_day()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		g.app.sys_save[72] = 1;
 		DateTime yesterday = DateTime.Now.AddDays(-1);
 		g.app.sys_save[73] = (sbyte)yesterday.Year;
@@ -408,7 +375,7 @@ public class ShopTests
 	[Fact]
 	public void A_milestone_offer_grants_its_points_once()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		key(g, KeyCode.Escape);
 		g.frames(10);
 		// the first milestone reached, as the script raises it
@@ -428,7 +395,7 @@ public class ShopTests
 	[Fact]
 	public void Review_from_the_title_opens_the_store_page()
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		g.tap_key(19);
 		g.frames(1);
 		g.tap_key(19);
@@ -445,7 +412,7 @@ public class ShopTests
 	[Fact]
 	public void A_gold_shop_sells_for_half_its_price()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		// the shop a town's script opens
 		g.call("shop_open", g.app, 1, 0);
 		g.frames(3);
@@ -462,7 +429,7 @@ public class ShopTests
 	[Fact]
 	public void A_coin_shop_starts_the_workshop_by_key_34()
 	{
-		GameRun g = menu_open();
+		GameRun g = GameRun.menu_open();
 		g.call("shop_open", g.app, 4, 1);
 		g.frames(3);
 		Assert.NotNull(g.touch(34));

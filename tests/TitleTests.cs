@@ -1,58 +1,14 @@
 // Issue 3: the logo (phases 9, 2-4) and the title menu (5-7), after the data download.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class TitleTests
 {
-	// a store with the data downloaded and the question answered
-	static string ready;
-
-	static string store()
-	{
-		if (ready == null)
-		{
-			ready = DownloadTests.downloaded().host.storage;
-		}
-		return ready;
-	}
-
-	// a copy of the ready store with these records (a save slot, the quick save) in it
-	static string store_with(params int[] records)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		foreach (string f in Directory.GetFiles(store()))
-		{
-			File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-		}
-		foreach (int r in records)
-		{
-			File.WriteAllBytes(Path.Combine(dir, "record" + r + ".dat"), new byte[] { 1 });
-		}
-		return dir;
-	}
-
-	// a start up to the title, the logo skipped, with its buttons shown
-	static GameRun title(string storage = null)
-	{
-		GameRun g = DownloadTests.to_data_check(storage ?? store());
-		g.until_phase(4, 60);
-		g.frames(6);
-		g.tap(480, 320);
-		g.until_phase(7, 10);
-		g.frames(6);
-		g.tap(480, 320);
-		g.frames(1);
-		return g;
-	}
-
 	[Fact]
 	public void Logo_shows_and_a_tap_skips_it()
 	{
-		GameRun g = DownloadTests.to_data_check(store());
+		GameRun g = GameRun.to_data_check(GameRun.ready_store());
 		g.until_phase(4, 60);
 		g.frames(1);
 		Assert.Contains(Renderer.shown, i => i.kind == "img" && i.w == 1136 && i.h == 640);
@@ -64,7 +20,7 @@ public class TitleTests
 	[Fact]
 	public void Title_shows_its_art_until_a_tap_then_the_buttons()
 	{
-		GameRun g = DownloadTests.to_data_check(store());
+		GameRun g = GameRun.to_data_check(GameRun.ready_store());
 		g.until_phase(7, 250);
 		g.frames(6);
 		Assert.NotNull(g.touch(10));
@@ -88,7 +44,7 @@ public class TitleTests
 	[InlineData(20, 82)]
 	public void Each_button_reaches_its_phase(int key, int pha)
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		if (key != 14)
 		{
 			g.tap_key(key);
@@ -102,7 +58,7 @@ public class TitleTests
 	[Fact]
 	public void Load_and_Continue_answer_only_with_saves()
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		foreach (int key in new int[] { 16, 16, 26, 26 })
 		{
 			g.tap_key(key);
@@ -111,12 +67,12 @@ public class TitleTests
 		Assert.Equal(7, g.app.gamPha);
 		Assert.Equal(0, g.app.not_flip_cnt);
 
-		g = title(store_with(3, 7));
+		g = GameRun.title(GameRun.ready_store(3, 7));
 		Assert.Equal(1, g.app.selNum);
 		g.tap_key(26);
 		Assert.Equal(2, g.app.not_flip_cnt);
 
-		g = title(store_with(7));
+		g = GameRun.title(GameRun.ready_store(7));
 		g.tap_key(16);
 		g.frames(1);
 		g.tap_key(16);
@@ -126,7 +82,7 @@ public class TitleTests
 	[Fact]
 	public void Cursor_moves_with_the_keys_and_select_presses_its_button()
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		Assert.Equal(0, g.app.selNum);
 		g.press(KeyCode.RightArrow);
 		Assert.Equal(2, g.app.selNum);
@@ -143,7 +99,7 @@ public class TitleTests
 	[Fact]
 	public void Contact_and_social_open_their_pages_and_come_back()
 	{
-		GameRun g = title();
+		GameRun g = GameRun.title();
 		g.tap_key(24);
 		g.frames(1);
 		Assert.Equal("https://example.com/contact", Application.opened.Last());
