@@ -155,6 +155,18 @@ public partial class gameSystem
 		new int[] { 3, 4 },
 		new int[] { },
 	}, new int[] { }, new int[] { });
+	// by field, the monsters standing on the map (a row of emy_pos_set_area each, at most 8):
+	// {x, y (cells), group (scr_hensu[317]), the battle place (5-13) of each of the group's four
+	// (-1 none)}; the cave's orc and its skeleton with a bat keep to the way in
+	private static int[][][] map_emy_pos_src = tbl_pad(new int[][][] {
+		new int[][] { },
+		new int[][] { },
+		new int[][] {
+			new int[] { 8, 9, 4, 9, -1, -1, -1 },
+			new int[] { 5, 9, 3, 5, 6, -1, -1 },
+		},
+		new int[][] { },
+	}, new int[][] { }, new int[][] { });
 
 	// By field, a character a cell: '.' ground, ',' floor, '#' wall, '~' water, '^' mountain,
 	// 'h' house, 'w' well, a letter or '>' an entrance (map_worp_src).

@@ -40,6 +40,7 @@ public partial class gameSystem
 	private int[,] map_height;
 	private int[][] map_worp;
 	private int[] map_emy_grp = new int[0];
+	private int[][] map_emy_pos = new int[0][];
 	private int map_enc_step;
 	private int enc_cnt;
 	private int map_floor_no;
@@ -303,20 +304,25 @@ public partial class gameSystem
 		map_worp = map_worp_src[field];
 	}
 
-	// the map's encounters: its groups, and steps between two
+	// the map's encounters: its groups, steps between two, and the monsters standing on it
 	private void map_emy_tbl_get(GameLib app, int field, int place)
 	{
 		map_emy_grp = map_emy_src[field];
+		map_emy_pos = map_emy_pos_src[field];
 		map_enc_step = map_info_tbl[field][2];
 		app.enco_chk_flg = (map_emy_grp.Length > 0 && map_enc_step > 0) ? 1 : 0;
 	}
 
-	// no enemies walk the maps of the data: every encounter is a random one
+	// no battle with one of the map's monsters is under way (every caller passes 0 for mode)
 	private void emy_data_init(GameLib app, int mode)
 	{
 		app.btl_emy_pos_num = -1;
 	}
 
+	// The map's monsters, a row of emy_pos_set_area each: the places of its group in their
+	// battle, all -1 once it is beaten (emy_pop_kill). They come from the map's table, or on a
+	// continue as the save kept them; then saved (emy_data_save) with the count of those left
+	// (scr_hensu[KEY_DIR_24]), as a battle's return does (phase 71).
 	private void emy_pos_area_init(GameLib app)
 	{
 		int i;
@@ -328,8 +334,45 @@ public partial class gameSystem
 			for (j = 0; j < 4; j++)
 			{
 				app.emy_pos_set_area[i, j] = -1;
+				if (i >= map_emy_pos.Length)
+				{
+					continue;
+				}
+				if (app.continue_flg != 0)
+				{
+					app.emy_pos_set_area[i, j] = app.scr_hensu[EMY_DATA_HENSU + i * 4 + j];
+				}
+				else
+				{
+					app.emy_pos_set_area[i, j] = map_emy_pos[i][3 + j];
+				}
 			}
 		}
+		emy_data_save(app);
+		app.scr_hensu[KEY_DIR_24] = (short)get_emy_pop_cnt(app);
+	}
+
+	// the map's monster standing on a cell (its row of emy_pos_set_area), -1 none
+	private int emy_pop_idx(GameLib app, int x, int y)
+	{
+		int i;
+		int j;
+
+		for (i = 0; i < map_emy_pos.Length; i++)
+		{
+			if (map_emy_pos[i][0] != x || map_emy_pos[i][1] != y)
+			{
+				continue;
+			}
+			for (j = 0; j < app.emy_pos_set_area.GetLength(1); j++)
+			{
+				if (app.emy_pos_set_area[i, j] >= 0)
+				{
+					return i;
+				}
+			}
+		}
+		return -1;
 	}
 
 	// The area's name shows when the party comes into another area; entering a town also puts it
@@ -376,7 +419,8 @@ public partial class gameSystem
 	}
 
 	// The map's characters: the party leader, the ship and the airship. A pending warp places the
-	// leader.
+	// leader: the party comes from another map, not by a continue (the rest of the load reads
+	// continue_flg).
 	private void gctrl_gchr_init(GameLib app)
 	{
 		app.plyIdx = CHR_PLAYER;
@@ -384,6 +428,7 @@ public partial class gameSystem
 		app.gchr_flg[CHR_PLAYER] = 1;
 		if (app.worpFlg != 0)
 		{
+			app.continue_flg = 0;
 			app.gchr_x[CHR_PLAYER] = (short)app.worpPosX;
 			app.gchr_y[CHR_PLAYER] = (short)app.worpPosY;
 			app.gchr_muki[CHR_PLAYER] = app.worpMuki;
@@ -694,8 +739,10 @@ public partial class gameSystem
 		return dy < 0 ? 3 : 0;
 	}
 
-	// A step ends on a cell: an entrance takes the party to its map, otherwise the encounter
-	// count runs (not while a bell keeps monsters away, scr_hensu[1094]).
+	// A step ends on a cell: an entrance takes the party to its map, a monster standing there
+	// starts its battle (its row in btl_emy_pos_num: the battle's places, and its removal after a
+	// win, phase 71), otherwise the encounter count runs (not while a bell keeps monsters away,
+	// scr_hensu[1094]).
 	private void field_step_end(GameLib app)
 	{
 		int x;
@@ -719,6 +766,16 @@ public partial class gameSystem
 				efe_set(app, 14, 5, 0, 0, 0);
 				return;
 			}
+		}
+		i = emy_pop_idx(app, x, y);
+		if (i >= 0)
+		{
+			app.scr_hensu[317] = (short)map_emy_pos[i][2];
+			app.btl_emy_pos_num = i;
+			app.bk_gamPha = app.gamPha;
+			ply_next_pos_init(app);
+			app.gamPha = 32;
+			return;
 		}
 		if (app.enco_chk_flg == 0 || app.scr_hensu[1094] > 0)
 		{

@@ -213,24 +213,53 @@ public class BattleTests
 	public void A_map_monster_beaten_leaves_the_map_and_clearing_them_all_pays_the_bonus()
 	{
 		GameRun g = GameRun.on_world_map();
-		int big_herbs = g.app.scr_flg[721];
-		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
-		// as a walking monster's encounter and the map's script would: the last of the map's
-		// monsters, standing in places 5 and 6, and bonus set 0 for clearing them
-		g.app.btl_emy_pos_num = 1;
-		g.app.emy_pos_set_area[1, 0] = 5;
-		g.app.emy_pos_set_area[1, 1] = 6;
+		step(g, KeyCode.RightArrow);
+		step(g, KeyCode.RightArrow);
+		g.until_phase(13, 60);
+		g.frames(40);
+		// the cave's two monsters beside the way in (7, 9): the orc at (8, 9), the skeleton and
+		// the bat at (5, 9) in places 5 and 6
+		Assert.Equal(2, g.app.scr_hensu[299]);
+		Assert.True(g.shows("#,,,,M,@M,,,,,,#"));
+		Assert.Equal(2, g.app.scr_hensu[gameSystem.KEY_DIR_24]);
+		// bonus set 0 for clearing them, as the map's script would set it
 		g.app.scr_hensu[1240] = 100;
+		step(g, KeyCode.RightArrow);
+		Assert.Equal(32, g.app.gamPha);
+		Assert.Equal(0, g.app.btl_emy_pos_num);
+		fight(g, 37);
+		int big_herbs = g.app.scr_flg[721];
+		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
+		{
+			g.frames(10);
+			g.press(KeyCode.Return);
+		}
+		g.until_phase(13, 20);
+		g.frames(1);
+		// the orc is gone, the other one is left: no bonus yet
+		Assert.True(g.shows("#,,,,M,,@,,,,,,#"));
+		Assert.Equal(-1, g.app.emy_pos_set_area[0, 0]);
+		Assert.Equal(1, g.app.scr_hensu[gameSystem.KEY_DIR_24]);
+		Assert.Equal(big_herbs, g.app.scr_flg[721]);
+		Assert.Equal(100, g.app.scr_hensu[1240]);
+		step(g, KeyCode.LeftArrow);
+		step(g, KeyCode.LeftArrow);
+		step(g, KeyCode.LeftArrow);
+		Assert.Equal(32, g.app.gamPha);
+		Assert.Equal(1, g.app.btl_emy_pos_num);
 		until_command(g);
 		Assert.Equal(5, g.app.mon_set_area_tbl[0]);
 		Assert.Equal(6, g.app.mon_set_area_tbl[1]);
 		fight(g, 37);
-		for (int i = 0; i < 3 && g.app.gamPha == 37; i++)
+		big_herbs = g.app.scr_flg[721];
+		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
 		{
+			g.frames(10);
 			g.press(KeyCode.Return);
-			g.frames(5);
 		}
 		g.until_phase(13, 20);
+		g.frames(1);
+		Assert.True(g.shows("#,,,,@,,,,,,,,,#"));
 		Assert.Equal(-1, g.app.emy_pos_set_area[1, 0]);
 		Assert.Equal(0, g.app.scr_hensu[gameSystem.KEY_DIR_24]);
 		Assert.Equal(big_herbs + 1, g.app.scr_flg[721]);
