@@ -457,31 +457,78 @@ public partial class gameSystem
 		public int[] num;
 	}
 
+	// A drop-info window's table: its title lines and up to eight items with their drop
+	// percentages (13.cs getSetumeiWinItem).
 	public class SetumeiWinTbl
 	{
-		public SetumeiWinTbl CloneWinTbl() { return default; }
-		public int[] item;
-		public int[] rnd;
-		public string[] title;
+		public string[] title = new string[0];
+		public int[] item = new int[8];
+		public int[] rnd = new int[8];
+
+		public SetumeiWinTbl CloneWinTbl()
+		{
+			SetumeiWinTbl c;
+
+			c = new SetumeiWinTbl();
+			c.title = (string[])title.Clone();
+			c.item = (int[])item.Clone();
+			c.rnd = (int[])rnd.Clone();
+			return c;
+		}
 	}
 
+	// One of the two drop-info windows on screen (13.cs): which table it shows (num, -1 free),
+	// how it closes (type 0: with the next check), where and in what colours.
 	public class SetumeiWinCtrl
 	{
-		public void clear() { }
-		public int fcol;
-		public int fsize;
-		public int h;
-		public int iady;
-		public void init() { }
-		public int iofy;
 		public int num;
-		public void set(int[] p0, int p1, int p2) { }
-		public int tady;
-		public int tcol;
-		public int tofy;
 		public int type;
-		public int w;
 		public int x;
 		public int y;
+		public int w;
+		public int h;
+		public int fsize;
+		public int tcol;
+		public int tofy;
+		public int tady;
+		public int fcol;
+		public int iofy;
+		public int iady;
+
+		public void init()
+		{
+			clear();
+		}
+
+		public void clear()
+		{
+			num = -1;
+		}
+
+		// the script's parameters in the order of the fields above, x moved by ofx
+		public void set(int[] para, int cnt, int ofx)
+		{
+			int[] v;
+			int i;
+
+			v = new int[13];
+			for (i = 0; i < cnt && i < v.Length; i++)
+			{
+				v[i] = para[i];
+			}
+			num = v[0];
+			type = v[1];
+			x = v[2] + ofx;
+			y = v[3];
+			w = v[4];
+			h = v[5];
+			fsize = v[6];
+			tcol = v[7];
+			tofy = v[8];
+			tady = v[9];
+			fcol = v[10];
+			iofy = v[11];
+			iady = v[12];
+		}
 	}
 }

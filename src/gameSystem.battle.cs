@@ -1017,13 +1017,13 @@ public partial class gameSystem
 		app.btl_pha = BTL_PHA_NEXT;
 	}
 
-	// The damage of chr_idx's blow on tag_idx: attack less half the defence (each with its
-	// change in percent), at least 1; halved on a defender.
-	private int btl_dmg_get(GameLib app, int chr_idx, int tag_idx)
+	// The damage of a blow of atk on tag_idx: atk less half the defence (with its change in
+	// percent), at least 1; halved on a defender.
+	private int btl_dmg_get(GameLib app, int atk, int tag_idx)
 	{
 		int dmg;
 
-		dmg = btl_chr_str[chr_idx] * (100 + app.btl_chr_add_str[chr_idx]) / 100 - btl_chr_def[tag_idx] * (100 + app.btl_chr_add_def[tag_idx]) / 100 / 2;
+		dmg = atk - btl_chr_def[tag_idx] * (100 + app.btl_chr_add_def[tag_idx]) / 100 / 2;
 		if ((app.btl_chr_flg[tag_idx] & BTL_CHR_DEF) != 0)
 		{
 			dmg /= 2;
@@ -1072,7 +1072,7 @@ public partial class gameSystem
 	private void btl_attack(GameLib app, int chr_idx, int tag_idx)
 	{
 		btl_msg_log_set(app, btl_chr_name_get(app, chr_idx), japan ? "のこうげき！" : " attacks!", 0);
-		btl_damage_set(app, chr_idx, tag_idx, btl_dmg_get(app, chr_idx, tag_idx));
+		btl_damage_set(app, chr_idx, tag_idx, btl_dmg_get(app, btl_chr_str[chr_idx] * (100 + app.btl_chr_add_str[chr_idx]) / 100, tag_idx));
 		btl_act_end(app);
 	}
 
@@ -1184,16 +1184,7 @@ public partial class gameSystem
 		{
 			tag = btl_emy_tag_get(app, chr_idx - app.btl_ply_max);
 		}
-		val -= btl_chr_def[tag] * (100 + app.btl_chr_add_def[tag]) / 100 / 2;
-		if ((app.btl_chr_flg[tag] & BTL_CHR_DEF) != 0)
-		{
-			val /= 2;
-		}
-		if (val < 1)
-		{
-			val = 1;
-		}
-		btl_damage_set(app, chr_idx, tag, val);
+		btl_damage_set(app, chr_idx, tag, btl_dmg_get(app, val, tag));
 		btl_act_end(app);
 	}
 
@@ -1256,10 +1247,9 @@ public partial class gameSystem
 		drawString_sub(app, btl_chr_name_get(app, app.btl_act_que_tbl[0]), 830, 330, 9);
 		for (i = 0; i < BTL_CMD_MAX; i++)
 		{
-			window_draw(app, 720, 370 + i * 64, 220, 56, 1, 1, 100);
+			draw_win_cur_area(app, 720, 370 + i * 64, 220, 56, 1, 1, 100, BTL_CMD_KEY + i);
 			__setColor(app, i == app.selBtl ? 0xffff00 : 0xffffff);
 			drawString_sub(app, japan ? btl_cmd_str_tbl[i] : e_btl_cmd_str_tbl[i], 830, 384 + i * 64, 9);
-			sys_key_req(BTL_CMD_KEY + i, 720, 370 + i * 64, 220, 56, 1, 2);
 		}
 	}
 
@@ -1337,17 +1327,14 @@ public partial class gameSystem
 	// Character chr grows by lv_cnt levels (chr_lvup_tbl) and comes back to full HP and MP.
 	private void lvup_dat_set(GameLib app, int chr, int lv_cnt)
 	{
-		int[] up;
+		int i;
 
-		up = chr_lvup_tbl[chr];
-		sint_add2(app, app.scr_hensu, 402 + chr, 1123 + chr, up[0] * lv_cnt);
-		app.scr_hensu[418 + chr] += up[1] * lv_cnt;
-		app.scr_hensu[474 + chr] += up[2] * lv_cnt;
-		app.scr_hensu[490 + chr] += up[3] * lv_cnt;
-		app.scr_hensu[498 + chr] += up[4] * lv_cnt;
-		app.scr_hensu[506 + chr] += up[5] * lv_cnt;
+		for (i = 0; i < chr_lvup_tbl[chr].Length; i++)
+		{
+			stat_add_set(app, chr, i, chr_lvup_tbl[chr][i] * lv_cnt, 1);
+		}
 		sint_set2(app, app.scr_hensu, 394 + chr, 1115 + chr, chr_para_get(app, chr, 8));
-		app.scr_hensu[410 + chr] = app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr];
+		app.scr_hensu[410 + chr] = get_stat(app, chr, 1, 0);
 	}
 
 	// the skills of element zoku (skill_data_tbl) that come at rank (a level, an element rank):
@@ -1496,10 +1483,9 @@ public partial class gameSystem
 		drawString_sub(app, "GAME OVER", 480, 220, 9);
 		for (i = 0; i < 2; i++)
 		{
-			window_draw(app, 230 + i * 280, 380, 220, 64, 1, 1, 100);
+			draw_win_cur_area(app, 230 + i * 280, 380, 220, 64, 1, 1, 100, 14 + i);
 			__setColor(app, i == sel ? 0xffff00 : 0xffffff);
 			drawString_sub(app, japan ? (i == 0 ? "リトライ" : "タイトルへ") : (i == 0 ? "Retry" : "Title"), 340 + i * 280, 398, 9);
-			sys_key_req(14 + i, 230 + i * 280, 380, 220, 64, 1, 2);
 		}
 		sel = get_tap_key_idx(app.joyTrg, 14, 2);
 		if (sel < 0 && (app.joyTrg & _KEY_DIR_SELECT) != 0)
@@ -1522,17 +1508,17 @@ public partial class gameSystem
 		app.gamPha = 5;
 	}
 
-	// the name of the weapon in stock entry stock_idx (scr_hensu[1700 + e]: record << 8 | kind)
-	// with its + level; every caller passes 0 for mode
+	// the name of the weapon of a weapon list entry (a stock entry, or from 150 the one character
+	// e - 150 has on) with its + level; every caller passes 0 for mode
 	private string get_have_wep_name_code(GameLib app, int stock_idx, int mode)
 	{
-		int dat;
+		int item;
 		int lv;
 		string str;
 
-		dat = app.scr_hensu[1700 + stock_idx];
-		str = japan ? item_nam_tbl[100 + (dat & 255)] : e_item_nam_tbl[100 + (dat & 255)];
-		lv = get_wep_param(app, dat >> 8, 1);
+		item = getItemNumHaveWepList(app, stock_idx);
+		str = japan ? item_nam_tbl[item] : e_item_nam_tbl[item];
+		lv = get_wep_param(app, getParaNumHaveWepList(app, stock_idx), 1);
 		if (lv > 0)
 		{
 			str += "+" + lv;

@@ -587,6 +587,12 @@ public partial class gameSystem
 		{
 			return -1;
 		}
+		return getParaNumHaveWepList(app, list_num);
+	}
+
+	// the record of a weapon list entry (as getItemNumHaveWepList)
+	private int getParaNumHaveWepList(GameLib app, int list_num)
+	{
 		if (list_num >= 150)
 		{
 			return app.scr_hensu[1694 + list_num - 150];
@@ -682,7 +688,7 @@ public partial class gameSystem
 	{
 		int add;
 
-		add = get_wep_param(app, (app.scr_hensu[1700 + list_num] >> 8) & 0xff, 1);
+		add = get_wep_param(app, getParaNumHaveWepList(app, list_num), 1);
 		if (mode == 2)
 		{
 			return add;
@@ -699,7 +705,7 @@ public partial class gameSystem
 	// the same for a stock weapon
 	private int get_have_wep_next_exp(GameLib app, short list_num, int add_lv)
 	{
-		return (get_wep_param(app, (app.scr_hensu[1700 + list_num] >> 8) & 0xff, 1) + add_lv + 1) * WEP_EXP_STEP;
+		return (get_wep_param(app, getParaNumHaveWepList(app, list_num), 1) + add_lv + 1) * WEP_EXP_STEP;
 	}
 
 	// the shop the workshop preview was started from, back (shop.cs)

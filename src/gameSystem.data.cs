@@ -389,4 +389,13 @@ public partial class gameSystem
 		}
 		return e_chr_name_tbl[chr];
 	}
+
+	private string get_map_name(GameLib app, int area)
+	{
+		if (japan)
+		{
+			return map_str[area];
+		}
+		return e_map_str[area];
+	}
 }

@@ -19,9 +19,8 @@ public partial class gameSystem
 	private const int STR_CENTER = 1;
 
 	private static int draw_color = 0xffffff;
-	private static int shadow_color;
-	private static int huti_color;
-	private static int now_font_size = 24;
+	// the current font size in pixels (setFont)
+	private static int font_size = 24;
 	private static int g2d_ofs_x;
 	private static int g2d_ofs_y;
 	private static int g2d_view_w;
@@ -110,7 +109,7 @@ public partial class gameSystem
 		}
 		if (font_px <= 0)
 		{
-			font_px = now_font_size;
+			font_px = font_size;
 		}
 		w = str_width_px(str, font_px);
 		if ((flags & STR_CENTER) != 0)
@@ -126,7 +125,7 @@ public partial class gameSystem
 	{
 		if (font_px <= 0)
 		{
-			font_px = now_font_size;
+			font_px = font_size;
 		}
 		if (right_align != 0)
 		{
@@ -205,10 +204,7 @@ public partial class gameSystem
 	private void __setColor(GameLib app, int rgb)
 	{
 		draw_color = rgb;
-		if (shared_data != null)
-		{
-			shared_data.now_col = rgb;
-		}
+		shared_data.now_col = rgb;
 	}
 
 	// A message line by string number: the message data is not in the project, so the number
@@ -330,7 +326,7 @@ public partial class gameSystem
 
 	private void drawStringRight_sub(GameLib app, string str, int x, int y, int flags)
 	{
-		text_req(str, x - str_width_px(str, now_font_size), y, flags & ~STR_CENTER, 0, draw_color);
+		text_req(str, x - str_width_px(str, font_size), y, flags & ~STR_CENTER, 0, draw_color);
 	}
 
 	private void fillRectGradationRGB(int x, int y, int w, int h, int rgb_from, int rgb_to, int alpha_from, int alpha_to, int horizontal)
@@ -375,15 +371,10 @@ public partial class gameSystem
 	// full-width digits for Japanese text, plain ones for English
 	private string get_str_large_num(GameLib app, int num, int min_digits)
 	{
-		return large_num_str(num, min_digits);
+		return get_str_large_numL(app, num, min_digits);
 	}
 
 	private string get_str_large_numL(GameLib app, long num, int min_digits)
-	{
-		return large_num_str(num, min_digits);
-	}
-
-	private static string large_num_str(long num, int min_digits)
 	{
 		int i;
 		string str;
@@ -411,7 +402,7 @@ public partial class gameSystem
 
 	private int get_str_width(string str)
 	{
-		return str_width_px(str, now_font_size);
+		return str_width_px(str, font_size);
 	}
 
 	// par is a brightness percentage; a negative par greys the colour out
@@ -528,28 +519,23 @@ public partial class gameSystem
 	{
 		int old_px;
 
-		old_px = now_font_size;
+		old_px = font_size;
 		if (font_px == 999 || font_px <= 0)
 		{
 			return old_px;
 		}
-		now_font_size = font_px;
 		font_size = font_px;
-		if (app != null)
-		{
-			app.fontHeight = font_px;
-		}
+		app.fontHeight = font_px;
 		return old_px;
 	}
 
+	// Outlines and shadows are not recorded: a text is its position, colour and string.
 	private void setHutiColor(GameLib app, int rgb)
 	{
-		huti_color = rgb;
 	}
 
 	public static void setShadowColor(GameLib app, int rgb)
 	{
-		shadow_color = rgb;
 	}
 
 	// src_w/src_h -1 is the whole image; scales and alpha/bright are percentages
@@ -608,12 +594,12 @@ public partial class gameSystem
 
 	private int str_getHeight()
 	{
-		return now_font_size;
+		return font_size;
 	}
 
 	private int str_getWidth(string str)
 	{
-		return str_width_px(str, now_font_size);
+		return str_width_px(str, font_size);
 	}
 
 	// bg is the background colour index (4 the highlighted one); alpha -3 greys the window out

@@ -32,6 +32,7 @@ public partial class gameSystem
 	private const int WM_Y = 60;
 	private const int WM_CEL = 30;
 	private const int WM_TOWN_PTN = 398;
+	private const int SKILL_GAUGE_MAX = 100;
 
 	// the loaded map: its cells, which can be walked on, their heights, its entrances and its
 	// encounters
@@ -48,7 +49,6 @@ public partial class gameSystem
 	// the step under way: pixels left to the next cell, and which way (the facing)
 	private int walk_rest;
 	private int walk_dir;
-	private int[] gchr_cnt = new int[32];
 
 	// the screens of the map: {layer, x, y, cells across, cells down, width, height}, their
 	// scroll limits {min x, min y, max x, max y}, and where each looks
@@ -76,8 +76,6 @@ public partial class gameSystem
 
 	// A new game: party, their levels, HP, MP, stats and equipment, gold, first items and where
 	// the game starts (placed there by the first map load, as a warp).
-	private const int SKILL_GAUGE_MAX = 100;
-
 	private void game_data_init(GameLib app)
 	{
 		int i;
@@ -109,7 +107,7 @@ public partial class gameSystem
 			// entry), its stock entry 150 + c
 			app.scr_hensu[514 + chr] = dat[7];
 			app.scr_hensu[1694 + chr] = chr + 1;
-			app.scr_hensu[1700 + 150 + chr] = ((chr + 1) << 8) | (dat[7] - 100);
+			setHaveWepList(app, 150 + chr, dat[7] - 100, chr + 1);
 			app.scr_hensu[522 + chr] = dat[8];
 		}
 		sint_set2(app, app.scr_hensu, 308, 309, NEW_GAME_GOLD);
@@ -131,23 +129,7 @@ public partial class gameSystem
 		app.mnuFlg = 0;
 		app.cptDrw = 0;
 		app.efe_draw_flg = 0;
-		app.player_max = (sbyte)party_cnt(app);
-	}
-
-	private int party_cnt(GameLib app)
-	{
-		int i;
-		int cnt;
-
-		cnt = 0;
-		for (i = 0; i < 5; i++)
-		{
-			if (app.scr_hensu[269 + i] >= 0)
-			{
-				cnt++;
-			}
-		}
-		return cnt;
+		app.player_max = (sbyte)player_num_get(app);
 	}
 
 	// the field when the title opens: nothing loaded, no warp pending
@@ -450,7 +432,7 @@ public partial class gameSystem
 		app.gchr_y[CHR_AIRSHIP] = (short)app.scr_hensu[94];
 	}
 
-	// the one airship of the data takes off flying (6.cs:456 reads 2 and 5 as flying)
+	// the one airship of the data takes off flying (6.cs:461 reads 2 and 5 as flying)
 	private int airship_typ_get(GameLib app)
 	{
 		return 2;
@@ -478,7 +460,7 @@ public partial class gameSystem
 			}
 			if (app.scr_hensu[1700 + 150 + chr] == 0)
 			{
-				app.scr_hensu[1700 + 150 + chr] = (app.scr_hensu[1694 + chr] << 8) | (app.scr_hensu[514 + chr] - 100);
+				setHaveWepList(app, 150 + chr, app.scr_hensu[514 + chr] - 100, app.scr_hensu[1694 + chr]);
 			}
 		}
 	}
@@ -550,7 +532,7 @@ public partial class gameSystem
 		for (i = 0; i < 5; i++)
 		{
 			chr = app.scr_hensu[269 + i];
-			if (chr >= 0 && sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0)
+			if (chr >= 0 && chr_para_get(app, chr, 6) > 0)
 			{
 				return;
 			}
@@ -684,7 +666,6 @@ public partial class gameSystem
 		app.gchr_x[app.plyIdx] += (short)(dir_dx(walk_dir) * cel_move_cnt);
 		app.gchr_y[app.plyIdx] += (short)(dir_dy(walk_dir) * cel_move_cnt);
 		walk_rest -= cel_move_cnt;
-		gchr_cnt_ctrl(app, app.plyIdx);
 		if (app.scr_hensu[1094] > 0)
 		{
 			app.scr_hensu[1094]--;
@@ -949,7 +930,7 @@ public partial class gameSystem
 			list[cnt] = (short)towns[i];
 			if (mode == 0)
 			{
-				app.menu_one_page_data[cnt] = japan ? map_str[towns[i]] : e_map_str[towns[i]];
+				app.menu_one_page_data[cnt] = get_map_name(app, towns[i]);
 			}
 			cnt++;
 		}
@@ -966,8 +947,6 @@ public partial class gameSystem
 	{
 		image_ptn_set_name_png(app, "set1", WORLD_IMG, null, -1, WORLD_IMG_FILE, KEY_ALL_WORK_IDX);
 		image_ptn_set_name_png(app, "set1", WORLD_MARK_IMG, null, -1, WORLD_IMG_FILE + 1, KEY_ALL_WORK_IDX);
-		app.map_name_pha = 0;
-		dram_key_cnt = 0;
 	}
 
 	// The world-map overlay (phase 41): the world's picture with its towns and the party; then
@@ -986,7 +965,7 @@ public partial class gameSystem
 		fillRectRGB(0, 0, 960, 640, unchecked((int)0xc0000000), 0, 1);
 		SprReqSub(shared_data.all_img[WORLD_IMG], WM_X, WM_Y, -1, -1, -1, -1, 0, 0, 63, 58, 0, -1, 0, 100, 100);
 		__setColor(app, 0xffff00);
-		drawString_sub(app, japan ? map_str[world] : e_map_str[world], 480, 20, STR_CENTER);
+		drawString_sub(app, get_map_name(app, world), 480, 20, STR_CENTER);
 		towns = mini_map_town_point[world];
 		for (i = 0; i < towns.Length; i++)
 		{
@@ -994,7 +973,7 @@ public partial class gameSystem
 			y = WM_Y + map_jump_pos_tbl[towns[i]][1] * WM_CEL;
 			draw_ptn_sub(app, WM_TOWN_PTN, x, y, 50, 50, 0);
 			__setColor(app, 0xffffff);
-			drawString_sub(app, japan ? map_str[towns[i]] : e_map_str[towns[i]], x + 32, y, 0);
+			drawString_sub(app, get_map_name(app, towns[i]), x + 32, y, 0);
 		}
 		if (app.scr_hensu[299] <= 0)
 		{
@@ -1018,7 +997,7 @@ public partial class gameSystem
 		}
 		if (app.selOdr == 0)
 		{
-			name = japan ? map_str[app.shop_item_list[app.warp_cur]] : e_map_str[app.shop_item_list[app.warp_cur]];
+			name = get_map_name(app, app.shop_item_list[app.warp_cur]);
 			name = japan ? name + "へワープしますか？" : "Warp to " + name + "?";
 		}
 		else

@@ -15,10 +15,6 @@ public partial class gameSystem
 	private static int key_tag_cnt;
 	// after touch_pos_clr a touch counts again only once it has been let go
 	private bool touch_release_wait;
-	private string[] soft_label = new string[] { string.Empty, string.Empty };
-	// the on-screen pad's position (sys_save 200..203)
-	private int key_pad_x;
-	private int key_pad_y;
 	private int pad_last = -1;
 	private int soft_all_chg_flg;
 
@@ -41,9 +37,9 @@ public partial class gameSystem
 	private int sel_ctrl_idx;
 	private int sel_ctrl_cols = 1;
 
+	// the host shows no soft keys
 	private void _setSoftLabel(GameLib app, int side, string label)
 	{
-		soft_label[side] = label;
 	}
 
 	// every caller passes 0 for extra1..extra8
@@ -115,10 +111,9 @@ public partial class gameSystem
 		touch_pos_clr();
 	}
 
+	// the on-screen pad's position (sys_save 200..203): the host draws no pad
 	private void key_pos_chg(int pad_x, int pad_y)
 	{
-		key_pad_x = pad_x;
-		key_pad_y = pad_y;
 	}
 
 	private void key_proc(GameLib app)
@@ -289,10 +284,7 @@ public partial class gameSystem
 
 	private void sel_ctrl_init(GameLib app, int mode, int sel, int max)
 	{
-		sel_ctrl_mode = mode;
-		sel_ctrl_idx = sel;
-		sel_ctrl_cols = 1;
-		app.selMax = max;
+		sel_ctrl_sub_init(app, mode, sel, max, 1, 1);
 	}
 
 	// Both labels are blanked once after pad_chg_chk saw a change; the labels in use are asked

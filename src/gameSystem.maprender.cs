@@ -25,6 +25,7 @@ public partial class gameSystem
 		int r;
 		int c;
 		char[] line;
+		string name;
 
 		gctrl_v2_scr_push(app, 0);
 		sx = v2_scr_x[0];
@@ -55,14 +56,12 @@ public partial class gameSystem
 			app.map_name_pha--;
 			window_draw(app, 280, 40, 400, 64, 8, 5, 100);
 			__setColor(app, 0xffffff);
+			name = get_map_name(app, app.map_name_idx);
 			if (map_floor_no > 0)
 			{
-				drawString_sub(app, string.Format("{0} B{1}", japan ? map_str[app.map_name_idx] : e_map_str[app.map_name_idx], map_floor_no), 480, 58, STR_CENTER);
+				name = string.Format("{0} B{1}", name, map_floor_no);
 			}
-			else
-			{
-				drawString_sub(app, japan ? map_str[app.map_name_idx] : e_map_str[app.map_name_idx], 480, 58, STR_CENTER);
-			}
+			drawString_sub(app, name, 480, 58, STR_CENTER);
 		}
 		if (app.gamPha == 13 && app.mnuFlg == 0 && (app.efe_draw_flg == 0 || (app.efe_draw_flg & 128) != 0))
 		{
@@ -107,14 +106,12 @@ public partial class gameSystem
 		_fillRect(MINI_MAP_X + app.gchr_x[app.plyIdx] / CEL_SIZE * cel, MINI_MAP_Y + app.gchr_y[app.plyIdx] / CEL_SIZE * cel, cel, cel);
 	}
 
+	// The characters' animation counts: the stand-in draws no walk animation, so it keeps none.
 	private void gchr_init(GameLib app)
 	{
-		Array.Clear(gchr_cnt, 0, gchr_cnt.Length);
 	}
 
-	// a character's animation count, a step of its walk every 8 frames
 	private void gchr_cnt_ctrl(GameLib app, int chr_idx)
 	{
-		gchr_cnt[chr_idx] = (gchr_cnt[chr_idx] + 1) % 32;
 	}
 }

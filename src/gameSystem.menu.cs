@@ -208,7 +208,7 @@ public partial class gameSystem
 			stat_gage_draw(app, chr_para_get(app, chr, 6), chr_para_get(app, chr, 8), x + 12, MENU_PARTY_Y + 106, 0);
 			drawString_sub(app, "MP", x + 12, MENU_PARTY_Y + 118, 0);
 			draw_kazu_str_sub(app, app.scr_hensu[410 + chr], 1, x + 150, MENU_PARTY_Y + 118, 1, 8, 0);
-			stat_gage_draw(app, app.scr_hensu[410 + chr], app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr], x + 12, MENU_PARTY_Y + 146, 1);
+			stat_gage_draw(app, app.scr_hensu[410 + chr], get_stat(app, chr, 1, 0), x + 12, MENU_PARTY_Y + 146, 1);
 		}
 		__setColor(app, 0xffba00);
 		drawString_sub(app, japan ? "所持金" : "Gold", 600, 500, 0);
@@ -389,11 +389,7 @@ public partial class gameSystem
 		for (i = 0; i < page_cnt && i < PAGE_KEY_MAX; i++)
 		{
 			tx = x - page_cnt * (w + 4) / 2 + i * (w + 4);
-			window_draw(app, tx, y, w, h, i == lit ? 0x4010 : KEY_DIR_2, i == lit ? 4 : 0, 100);
-			if (slide_x == 0)
-			{
-				sys_key_req(PAGE_KEY_STA + i, tx, y, w, h, 1, 2);
-			}
+			draw_win_cur_area(app, tx, y, w, h, i == lit ? 0x4010 : KEY_DIR_2, i == lit ? 4 : 0, 100, slide_x == 0 ? PAGE_KEY_STA + i : 0);
 		}
 	}
 
@@ -1510,7 +1506,7 @@ public partial class gameSystem
 				hp = chr_para_get(app, chr, 6);
 				hp_max = chr_para_get(app, chr, 8);
 				mp = app.scr_hensu[410 + chr];
-				mp_max = app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr];
+				mp_max = get_stat(app, chr, 1, 0);
 			}
 			px = x + i * 188;
 			menu_bup_draw_sub(app, px + 16, y + 8, chr, 0, 0, hp <= 0 ? 1 : 0, 0, -1);
@@ -1547,15 +1543,14 @@ public partial class gameSystem
 			drawString_sub(app, val != 0 ? "○" : "×", x + 60, y + 66, 9);
 			return;
 		}
+		val = getItemPara(app, item, 0);
 		if (mode == 1)
 		{
-			now = app.scr_hensu[522 + chr] >= (int)ITEM_NO_PROTECTOR.ITEM_NO_B_PROTECTOR ? amr_def_tbl[app.scr_hensu[522 + chr] - (int)ITEM_NO_PROTECTOR.ITEM_NO_B_PROTECTOR] : 0;
-			val = amr_def_tbl[item - (int)ITEM_NO_PROTECTOR.ITEM_NO_B_PROTECTOR];
+			now = getItemPara(app, app.scr_hensu[522 + chr], 0);
 		}
 		else
 		{
 			now = get_equ_wep_atk(app, chr, 0);
-			val = wep_str_tbl[item - (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON];
 			if (mode >= 150)
 			{
 				val += get_wep_param(app, app.scr_hensu[1700 + mode - 150] >> 8, 1);
@@ -1599,30 +1594,11 @@ public partial class gameSystem
 	// on; gray 1 greys it.
 	private void wep_name_draw(GameLib app, int entry, int x, int y, int gray, int flags)
 	{
-		int item;
-		int rec;
-		string str;
-
-		if (entry >= 150)
-		{
-			item = app.scr_hensu[514 + entry - 150];
-			rec = app.scr_hensu[1694 + entry - 150];
-		}
-		else
-		{
-			item = (app.scr_hensu[1700 + entry] & 255) + (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON;
-			rec = app.scr_hensu[1700 + entry] >> 8;
-		}
 		if (gray != 0)
 		{
 			__setColor(app, 0x808080);
 		}
-		str = japan ? item_nam_tbl[item] : e_item_nam_tbl[item];
-		if (get_wep_param(app, rec, 1) > 0)
-		{
-			str += "+" + get_wep_param(app, rec, 1);
-		}
-		drawString_sub(app, str, x, y, flags);
+		drawString_sub(app, get_have_wep_name_code(app, entry, 0), x, y, flags);
 	}
 
 	// a weapon record's crystal slots: icon and level of each, left to right
@@ -1656,28 +1632,31 @@ public partial class gameSystem
 		kill_menu();
 	}
 
-	// Input of a list of 8 a page (2 columns) on have_item_list: the page tabs, a drag, the
-	// cells (keys 14-21: a second tap on one chooses it) and the cursor. Nonzero: chosen.
-	private int menu_list_ctrl(GameLib app)
+	// Input of a list of max entries, rows x cols a page from sta, the cursor on idx: the page
+	// tabs (tab_w x tab_h at tab_y), a drag, the cells (keys 14 on: a second tap on one chooses
+	// it) and the cursor. Nonzero: chosen.
+	private int menu_list_ctrl(GameLib app, ref int idx, ref int sta, int max, int rows, int cols, int tab_y, int tab_w, int tab_h)
 	{
+		int page;
 		int last;
 		int res;
-		int idx;
-		int sta;
+		int cell;
+		int old_sta;
 		int decide;
 
 		decide = 0;
-		last = Math.Max(app.have_item_list_max - 1, 0) / 8 * 8;
-		res = menu_flick_chk(app, app.itemIdxSta, last);
+		page = rows * cols;
+		last = Math.Max(max - 1, 0) / page * page;
+		res = menu_flick_chk(app, sta, last);
 		if (res == 0)
 		{
-			res = page_window_touch_ctrl(app, 480, 561, 28, 36, (app.have_item_list_max + 7) / 8, app.itemIdxSta / 8);
+			res = page_window_touch_ctrl(app, 480, tab_y, tab_w, tab_h, (max + page - 1) / page, sta / page);
 			if (res > 0)
 			{
-				if (res - 1 != app.itemIdxSta / 8)
+				if (res - 1 != sta / page)
 				{
 					snd_req_sub(app, KEY_DIR_9, 1);
-					menu_flick_set(app, res - 1, app.itemIdxSta, 8, 0);
+					menu_flick_set(app, res - 1, sta, page, 0);
 				}
 				else
 				{
@@ -1687,21 +1666,21 @@ public partial class gameSystem
 		}
 		else if (res == 2)
 		{
-			menu_flick_set(app, 0, app.itemIdxSta, 8, 1);
+			menu_flick_set(app, 0, sta, page, 1);
 		}
 		else if (res == 3)
 		{
-			menu_flick_set(app, last / 8, app.itemIdxSta, 8, 1);
+			menu_flick_set(app, last / page, sta, page, 1);
 		}
 		if (res == 0)
 		{
-			if ((app.joyCnt & 1225L) == 0 && (app.joyTrg & 4177920L) != 0)
+			cell = get_tap_key_idx(app.joyTrg, 14, page);
+			if ((app.joyCnt & 1225L) == 0 && cell >= 0 && sta + cell < max)
 			{
-				idx = get_sc_key_idx(app.joyTrg & 4177920L) + app.itemIdxSta;
-				if (idx != app.itemIdx)
+				if (sta + cell != idx)
 				{
 					snd_req_sub(app, KEY_DIR_8, 1);
-					app.itemIdx = idx;
+					idx = sta + cell;
 				}
 				else
 				{
@@ -1714,31 +1693,38 @@ public partial class gameSystem
 			}
 			else
 			{
-				item_csr_ctrl3(app, 4, app.have_item_list_max, 2, ref app.itemIdx, ref app.itemIdxSta);
+				item_csr_ctrl3(app, rows, max, cols, ref idx, ref sta);
 			}
 		}
-		sta = app.itemIdxSta;
-		if (menu_flick_ctrl(app, ref app.itemIdxSta, 8) != 0)
+		old_sta = sta;
+		if (menu_flick_ctrl(app, ref sta, page) != 0)
 		{
 			if (app.menu_flick_jump_idx >= 0)
 			{
-				app.itemIdx = app.itemIdxSta = app.menu_flick_jump_idx;
+				idx = sta = app.menu_flick_jump_idx;
 				app.menu_flick_jump_idx = -1;
 			}
 			else
 			{
-				app.itemIdx += app.itemIdxSta - sta;
+				idx += sta - old_sta;
 			}
-			if (app.itemIdx >= app.have_item_list_max)
+			if (idx >= max)
 			{
-				app.itemIdx = app.have_item_list_max - 1;
+				idx = max - 1;
 			}
+			page_window_touch_init(app);
 		}
-		if (app.have_item_list_max <= 0)
+		if (max <= 0)
 		{
 			return 0;
 		}
 		return decide;
+	}
+
+	// the item and magic pages' lists: have_item_list, 8 a page in 2 columns
+	private int menu_item_list_ctrl(GameLib app)
+	{
+		return menu_list_ctrl(app, ref app.itemIdx, ref app.itemIdxSta, app.have_item_list_max, 4, 2, 561, 28, 36);
 	}
 
 	// the page indicator and side arrows of such a list
@@ -1780,7 +1766,7 @@ public partial class gameSystem
 	{
 		int item;
 
-		if (menu_list_ctrl(app) == 0)
+		if (menu_item_list_ctrl(app) == 0)
 		{
 			return;
 		}
@@ -1845,7 +1831,7 @@ public partial class gameSystem
 		int skill;
 		int chr;
 
-		if (menu_list_ctrl(app) == 0)
+		if (menu_item_list_ctrl(app) == 0)
 		{
 			return;
 		}
@@ -1886,7 +1872,7 @@ public partial class gameSystem
 		drawString_sub(app, get_chr_name(app, chr), 40, 30, 8);
 		drawString_sub(app, "MP", 600, 30, 8);
 		draw_kazu_str_sub(app, app.scr_hensu[410 + chr], 1, 760, 30, 1, 8, 0);
-		draw_kazu_str_sub(app, app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr], 1, 880, 30, 1, 8, 0);
+		draw_kazu_str_sub(app, get_stat(app, chr, 1, 0), 1, 880, 30, 1, 8, 0);
 		if (app.have_item_list_max <= 0)
 		{
 			drawString_sub(app, japan ? "使える魔法がありません。" : "No magic to use.", 480, 300, 9);
@@ -1994,10 +1980,9 @@ public partial class gameSystem
 		{
 			x = 70;
 			y = 206 + i * 48;
-			window_draw(app, x, y, 820, 44, i == app.selEqu ? 0x4010 : 4096, i == app.selEqu ? 4 : 0, 100);
+			draw_win_cur_area(app, x, y, 820, 44, i == app.selEqu ? 0x4010 : 4096, i == app.selEqu ? 4 : 0, 100, 14 + i);
 			__setColor(app, i == app.selEqu ? 0xffff00 : 0xffffff);
 			drawString_sub(app, japan ? soubi_slot_str_tbl[i] : e_soubi_slot_str_tbl[i], x + 16, y + 8, 8);
-			sys_key_req(14 + i, x, y, 820, 44, 1, 2);
 			if (i == SOUBI_SLOT_MAX)
 			{
 				continue;
@@ -2024,12 +2009,8 @@ public partial class gameSystem
 		for (i = 0; i < app.player_max; i++)
 		{
 			x = 190 - (app.player_max - 1) * KEY_DIR_31 + i * 90;
-			menu_bup_draw_sub(app, x, 564, app.scr_hensu[269 + i], 0, 0, 0, 0, -1);
+			menu_bup_draw_sub(app, x, 564, app.scr_hensu[269 + i], 0, 0, i == app.show_chr ? 2 : 0, 0, -1);
 			sys_key_req(22 + i, x, 564, 90, 66, 1, 2);
-			if (i == app.show_chr)
-			{
-				window_draw(app, x, 564, 90, 66, SYS_KEY_BUTTON_ON, 11, 100);
-			}
 		}
 	}
 
@@ -2096,7 +2077,7 @@ public partial class gameSystem
 	}
 
 	// The system page: save, load, records, help, options (keys 14-18; a second tap chooses).
-	// The screens are the save's (issue 5) but the records (menu_rireki_init, 11.cs).
+	// The screens are save.cs's but the records (menu_rireki_init, 11.cs).
 	private void menu_sys_init(GameLib app)
 	{
 		app.sftKeyChg = 3;

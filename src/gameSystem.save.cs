@@ -96,7 +96,7 @@ public partial class gameSystem
 			app.scr_flg[KEY_DIR_23] = 0;
 		}
 		kill_menu_ret_all(app);
-		app.player_max = (sbyte)party_cnt(app);
+		app.player_max = (sbyte)player_num_get(app);
 		app.image_ptn[1] = get_ply_ptn(app, app.scr_hensu[269]);
 		app.map_name_idx = app.scr_hensu[260];
 		app.map_name_cancel = 0;
@@ -329,10 +329,10 @@ public partial class gameSystem
 				continue;
 			}
 			str = dat[5] != 0 ? "◆" : string.Empty;
-			str += japan ? chr_name_tbl[dat[1]] : e_chr_name_tbl[dat[1]];
+			str += get_chr_name(app, dat[1]);
 			drawString_sub(app, str, x + 200, y + 14, 0);
 			drawString_sub(app, "Lv." + (dat[2] + 1), x + 420, y + 14, 0);
-			drawString_sub(app, japan ? map_str[dat[3]] : e_map_str[dat[3]], x + 200, y + 50, 0);
+			drawString_sub(app, get_map_name(app, dat[3]), x + 200, y + 50, 0);
 			drawString_sub(app, dat[4] + "G", x + 560, y + 50, 0);
 		}
 	}

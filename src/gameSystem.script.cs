@@ -23,10 +23,7 @@ public partial class gameSystem
 	private void run_scr(GameLib app)
 	{
 		field_ctrl(app);
-		if (app.scr_hensu[0] != 0)
-		{
-			app.scr_hensu[0] = 0;
-		}
+		app.scr_hensu[0] = 0;
 	}
 
 	// no event runs, so nothing locks the field

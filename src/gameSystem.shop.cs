@@ -212,13 +212,10 @@ public partial class gameSystem
 	{
 		int point;
 
-		app.mnuFlg = CON2_MN | KEY_DIR_2 | CON2_KKN;
+		app.mnuFlg = CON2_MN | KEY_DIR_2;
 		app.scr_hensu[7] = 1;
-		app.kakin_shop_flg = 1;
-		app.menu_title = japan ? "ショップ" : "Shop";
-		add_menu(kakin_chk_ctrl, menu_layer_draw, kakin_page_ret);
 		app.selGrp = grp;
-		kakin_top_back(app);
+		menu_kakin_init(app);
 		if (grp == 1)
 		{
 			gatya_init(app);
@@ -950,8 +947,6 @@ public partial class gameSystem
 	private void gatya_prize_set(GameLib app)
 	{
 		int entry;
-		int item;
-		string str;
 
 		entry = gatya_get_entry[gatya_get_idx];
 		app.gatya_rare = gatya_get_rare[gatya_get_idx];
@@ -962,13 +957,7 @@ public partial class gameSystem
 			return;
 		}
 		app.selUse = entry;
-		item = (app.scr_hensu[1700 + entry] & 255) + (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON;
-		str = japan ? item_nam_tbl[item] : e_item_nam_tbl[item];
-		if (get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1) > 0)
-		{
-			str += "+" + get_wep_param(app, app.scr_hensu[1700 + entry] >> 8, 1);
-		}
-		app.code_put_work_str[0] = str;
+		app.code_put_work_str[0] = get_have_wep_name_code(app, entry, 0);
 	}
 
 	// The draw: its effect (genCnt 0: Skip, key 18), the prizes one by one (1), then
@@ -1243,15 +1232,10 @@ public partial class gameSystem
 		menu_ret_cancel_flg = app.shop_sel_flg != 0 ? 1 : 0;
 	}
 
-	// The list, 6 a page: a drag, the page tabs, the cells (keys 14-19: a second tap on one
-	// chooses it), the cursor; key 34 to the workshop (2.cs draws it for the coin shops).
+	// The list, 6 a page (menu_list_ctrl: keys 14-19 the cells); key 34 to the workshop (2.cs
+	// draws it for the coin shops).
 	private void shop_list_ctrl(GameLib app)
 	{
-		int last;
-		int res;
-		int idx;
-		int sta;
-
 		if ((app.joyTrg & (1L << KEY_DIR_20)) != 0 && (app.shop_mode == (int)SHOP_MODE.SBUY_MODE_BUY || app.shop_mode == (int)SHOP_MODE.SBUY_MODE_SELL && app.shop_sell_type == 1))
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
@@ -1263,67 +1247,9 @@ public partial class gameSystem
 			app.cptDrw &= ~CON2_SH;
 			return;
 		}
-		last = Math.Max(app.mnuMax - 1, 0) / SHOP_PAGE_NUM * SHOP_PAGE_NUM;
-		res = menu_flick_chk(app, app.menu_idx_start, last);
-		if (res == 2)
+		if (menu_list_ctrl(app, ref app.menu_csr, ref app.menu_idx_start, app.mnuMax, SHOP_PAGE_NUM / 2, 2, 184, 14, 22) != 0)
 		{
-			menu_flick_set(app, 0, app.menu_idx_start, SHOP_PAGE_NUM, 1);
-		}
-		else if (res == 3)
-		{
-			menu_flick_set(app, last / SHOP_PAGE_NUM, app.menu_idx_start, SHOP_PAGE_NUM, 1);
-		}
-		else if (res == 0)
-		{
-			res = page_window_touch_ctrl(app, 480, 184, 14, 22, (app.mnuMax + SHOP_PAGE_NUM - 1) / SHOP_PAGE_NUM, app.menu_idx_start / SHOP_PAGE_NUM);
-			idx = get_tap_key_idx(app.joyTrg, 14, SHOP_PAGE_NUM);
-			if (res > 0 && res - 1 != app.menu_idx_start / SHOP_PAGE_NUM)
-			{
-				snd_req_sub(app, KEY_DIR_8, 1);
-				menu_flick_set(app, res - 1, app.menu_idx_start, SHOP_PAGE_NUM, 0);
-			}
-			else if (res > 0)
-			{
-				page_window_touch_init(app);
-			}
-			else if ((app.joyCnt & 1225L) == 0 && idx >= 0 && app.menu_idx_start + idx < app.mnuMax)
-			{
-				if (app.menu_idx_start + idx != app.menu_csr)
-				{
-					snd_req_sub(app, KEY_DIR_8, 1);
-					app.menu_csr = app.menu_idx_start + idx;
-				}
-				else
-				{
-					shop_item_decide(app);
-				}
-			}
-			else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
-			{
-				shop_item_decide(app);
-			}
-			else
-			{
-				item_csr_ctrl3(app, 3, app.mnuMax, 2, ref app.menu_csr, ref app.menu_idx_start);
-			}
-		}
-		sta = app.menu_idx_start;
-		if (menu_flick_ctrl(app, ref app.menu_idx_start, SHOP_PAGE_NUM) != 0)
-		{
-			if (app.menu_flick_jump_idx >= 0)
-			{
-				app.menu_csr = app.menu_idx_start = app.menu_flick_jump_idx;
-				app.menu_flick_jump_idx = -1;
-			}
-			else
-			{
-				app.menu_csr += app.menu_idx_start - sta;
-			}
-			if (app.menu_csr >= app.mnuMax)
-			{
-				app.menu_csr = app.mnuMax - 1;
-			}
-			page_window_touch_init(app);
+			shop_item_decide(app);
 		}
 	}
 
@@ -1397,11 +1323,7 @@ public partial class gameSystem
 			{
 				return 0;
 			}
-			if (get_have_item_num(app, item, 0) + buy + set > set + kakin_item_para[csr, (int)KAKIN_ITEM_PARA.KAKIN_ITEM_PARA_4] - 1)
-			{
-				return 0;
-			}
-			return (app.scr_hensu[90] != 0 || csr < kakin_item_para.GetLength(0)) ? 1 : 0;
+			return get_have_item_num(app, item, 0) + buy < kakin_item_para[csr, (int)KAKIN_ITEM_PARA.KAKIN_ITEM_PARA_4] ? 1 : 0;
 		}
 		return get_have_item_num(app, item, 1) - (buy + set) >= 0 ? 1 : 0;
 	}

@@ -12,7 +12,6 @@ public partial class gameSystem : MonoBehaviour
 	partial void download_tables_init();
 	partial void title_tables_init();
 	partial void field_tables_init();
-	partial void save_tables_init();
 	partial void menu_tables_init();
 	partial void custom_tables_init();
 	partial void battle_tables_init();
@@ -29,11 +28,9 @@ public partial class gameSystem : MonoBehaviour
 		screen_height = 640;
 		screen_ofx = 0;
 		screen_ofy = 0;
-		layer_zoom = new float[] { 1, 1, 1, 1 };
 		download_tables_init();
 		title_tables_init();
 		field_tables_init();
-		save_tables_init();
 		menu_tables_init();
 		custom_tables_init();
 		battle_tables_init();

@@ -24,7 +24,6 @@ public partial class gameSystem
 	private int data_download_progress;
 	private int data_download_retry_cnt;
 	private int draw_pos_bai_flg;
-	private int font_size;
 	private int game_q_save_data;
 	private int game_q_save_flg;
 	private GSYS GSYS = new GSYS();
@@ -61,6 +60,7 @@ public partial class gameSystem
 	public static int screen_ofy;
 	private int selDestItemNum;
 	private int selIdxCustomEquip;
+	// 13.cs first named this value selSourceAtkLv; its callers now use the fuller name
 	private int selSourceAtkLv;
 	private int selSourceAtkLvAdd;
 	private int selSourceCharNum;

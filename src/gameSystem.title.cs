@@ -126,9 +126,7 @@ public partial class gameSystem
 			app.title_bg_cnt = 0;
 			app.title_bg_add_hugo = 1;
 		}
-		clip_enable_flg = false;
 		SprReqSubF(shared_data.all_img[2], -(app.title_bg_cnt >> 16), (640 - 768) / 2, -1, -1, -1, -1, 0, 0, 1136 / (float) Iget_image_width(2), 768 / (float) Iget_image_height(2), 0, -1, 0, 100, 100);
-		clip_enable_flg = true;
 		app.title_bg_cnt2 = (app.title_bg_cnt2 + 1) % (960 + get_ptn_width(app, TITLE_KUMO_PTN));
 		draw_ptn(app, TITLE_KUMO_PTN, 960 - app.title_bg_cnt2, 60);
 		draw_ptn(app, TITLE_LOGO_PTN, (960 - get_ptn_width(app, TITLE_LOGO_PTN)) / 2, 120);
@@ -328,9 +326,7 @@ public partial class gameSystem
 		{
 			image_ptn_set_name_png(app, "set", 1, null, -1, START_IMG_FILE, KEY_ALL_WORK_IDX);
 		}
-		clip_enable_flg = false;
 		SprReqSubF(shared_data.all_img[1], (960 - 1136) / 2, 0, -1, -1, -1, -1, 0, 0, 1136 / (float) Iget_image_width(1), 640 / (float) Iget_image_height(1), 0, -1, 0, 100, 100);
-		clip_enable_flg = true;
 	}
 
 	private void init_start_end()

@@ -1,11 +1,9 @@
 // Stand-in for the analytics service: it sends nothing and prints what it got.
 using System;
-using System.Collections.Generic;
 
 public static class Analytics
 {
 	public static bool enabled;
-	public static List<string> log = new List<string>();
 
 	public static void setting(bool on)
 	{
@@ -23,7 +21,6 @@ public static class Analytics
 
 	static void write(string s)
 	{
-		log.Add(s);
 		Console.WriteLine(s);
 	}
 }

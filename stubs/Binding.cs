@@ -3,7 +3,6 @@
 public static class Binding
 {
 	public static string sdcard_path = "";
-	public static bool news_shown;
 
 	public static void exe_plugin_init()
 	{
@@ -25,11 +24,9 @@ public static class Binding
 
 	public static void news_window_open()
 	{
-		news_shown = true;
 	}
 
 	public static void news_window_close()
 	{
-		news_shown = false;
 	}
 }

@@ -8,11 +8,10 @@ public class GSYS
 	public bool game_btl_flg;
 	public bool btl_release_tex_flg2;
 	public int res_unload_req_flg;
-	public int route_ctrl_flg;
 
 	public void fbx_data_read(int idx, string name)
 	{
-		cobj_data_obj[idx] = new GameObject { name = name };
+		cobj_data_obj[idx] = new GameObject();
 	}
 
 	public void obj_parent_set(int idx, int parent_idx, string name)
@@ -21,7 +20,6 @@ public class GSYS
 
 	public void route_ctrl_init(int mode)
 	{
-		route_ctrl_flg = mode;
 	}
 
 	public void route_ctrl_exec()

@@ -6,7 +6,6 @@ public static class Sound
 {
 	public static List<string> log = new List<string>();
 	public static int bgm_playing = -1;
-	public static int volume = 100;
 
 	public static void play(int no)
 	{
@@ -30,7 +29,6 @@ public static class Sound
 
 	public static void set_volume(int vol)
 	{
-		volume = vol;
 		log.Add("volume " + vol);
 	}
 }

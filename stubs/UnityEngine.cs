@@ -6,46 +6,26 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Object
-	{
-		public string name;
-	}
-
-	public class Component : Object
-	{
-		public GameObject gameObject;
-	}
-
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
-
 	// The host advances started coroutines once a frame: `yield return 0` waits one frame,
 	// `yield return www` waits until the download is done.
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour
 	{
 		public readonly List<IEnumerator> coroutines = new List<IEnumerator>();
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
 			coroutines.Add(routine);
-			return new Coroutine();
 		}
 	}
 
-	public class Coroutine
-	{
-	}
-
-	public class GameObject : Object
+	public class GameObject
 	{
 		public Transform transform = new Transform();
-		static public readonly List<GameObject> scene = new List<GameObject>();
 
+		// the scene holds no objects here
 		static public GameObject Find(string name)
 		{
-			return scene.Find(o => o.name == name);
+			return null;
 		}
 	}
 
@@ -86,7 +66,6 @@ namespace UnityEngine
 	static public class Input
 	{
 		static public readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> held_before = new HashSet<KeyCode>();
 		static public bool mouse_held;
 		static bool mouse_held_before;
 		static public Vector3 mousePosition;
@@ -94,19 +73,12 @@ namespace UnityEngine
 		// the host calls this once a frame, after Update, so "down" means pressed this frame
 		static public void next_frame()
 		{
-			held_before.Clear();
-			held_before.UnionWith(held);
 			mouse_held_before = mouse_held;
 		}
 
 		static public bool GetKey(KeyCode key)
 		{
 			return held.Contains(key);
-		}
-
-		static public bool GetKeyDown(KeyCode key)
-		{
-			return held.Contains(key) && !held_before.Contains(key);
 		}
 
 		static public bool GetMouseButton(int button)

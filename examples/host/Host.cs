@@ -47,7 +47,6 @@ public class Host
 			Input.mousePosition = new Vector3(x, 640 - y, 0);
 		}
 		Time.time = frames / 60f;
-		Time.realtimeSinceStartup = Time.time;
 		game.Update();
 		run_coroutines();
 		Input.next_frame();
