@@ -1,12 +1,12 @@
+// Stand-in for Unity's WWW download and the download server, which can't be had: a request for
+// the code's download address is answered from the folder server_folder (the host's --server),
+// after `frames` frames of the host's clock; a file the folder lacks, or any other address,
+// answers with an error.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-	// Stand-in for Unity's WWW download. The download server can't be had: a request for the
-	// code's download address is answered from the folder server_folder (the host's --server),
-	// after `frames` frames of the host's clock; a file the folder lacks, or any other address,
-	// answers with an error.
 	public class WWW : IDisposable
 	{
 		public const string download_address = "http://downloads.example/apk_files/AD01070010/";
