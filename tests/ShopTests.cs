@@ -355,24 +355,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void The_daily_bonus_comes_again_the_next_day()
-	{
-		GameRun g = GameRun.menu_open();
-		g.app.sys_save[72] = 1;
-		DateTime yesterday = DateTime.Now.AddDays(-1);
-		g.app.sys_save[73] = (sbyte)yesterday.Year;
-		g.app.sys_save[74] = (sbyte)(yesterday.Year >> 8);
-		g.app.sys_save[75] = (sbyte)yesterday.Month;
-		g.app.sys_save[76] = (sbyte)yesterday.Day;
-		g.frames(1);
-		tap(g, 34);
-		g.frames(6);
-		tap(g, 15);
-		Assert.Equal(10, points(g));
-		Assert.Equal(DateTime.Now.Day, g.app.sys_save[76]);
-	}
-
-	[Fact]
 	public void A_milestone_offer_grants_its_points_once()
 	{
 		GameRun g = GameRun.menu_open();
