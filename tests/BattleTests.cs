@@ -37,6 +37,18 @@ public class BattleTests
 	}
 
 	// every member attacks until the battle ends in phase pha
+	// through the result screen back onto the field
+	static void result_to_field(GameRun g)
+	{
+		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
+		{
+			g.frames(10);
+			g.press(KeyCode.Return);
+		}
+		g.until_phase(13, 20);
+		g.frames(1);
+	}
+
 	static void fight(GameRun g, int pha)
 	{
 		for (int i = 0; i < 50 && g.app.gamPha != pha; i++)
@@ -229,13 +241,7 @@ public class BattleTests
 		Assert.Equal(0, g.app.btl_emy_pos_num);
 		fight(g, 37);
 		int big_herbs = g.app.scr_flg[721];
-		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
-		{
-			g.frames(10);
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13, 20);
-		g.frames(1);
+		result_to_field(g);
 		// the orc is gone, the other one is left: no bonus yet
 		Assert.True(g.shows("#,,,,M,,@,,,,,,#"));
 		Assert.Equal(-1, g.app.emy_pos_set_area[0, 0]);
@@ -252,13 +258,7 @@ public class BattleTests
 		Assert.Equal(6, g.app.mon_set_area_tbl[1]);
 		fight(g, 37);
 		big_herbs = g.app.scr_flg[721];
-		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
-		{
-			g.frames(10);
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13, 20);
-		g.frames(1);
+		result_to_field(g);
 		Assert.True(g.shows("#,,,,@,,,,,,,,,#"));
 		Assert.Equal(-1, g.app.emy_pos_set_area[1, 0]);
 		Assert.Equal(0, g.app.scr_hensu[gameSystem.KEY_DIR_24]);
