@@ -178,10 +178,10 @@ public partial class gameSystem {
 				py = 538;
 				qOut = 4096;
 				qIn = 0;
-				// The highlight is shown only when sys_save[17] is nonzero. Modes IZM4 and IZM5
+				// The highlight is shown only when sys_save[KEY_DIR_17] is nonzero. Modes IZM4 and IZM5
 				// highlight every member.
 				if (app.selUse == i || app.item_use_mode == (int) ITEM_USE_MODE.ITEM_USE_MODE_IZM4 ||app.item_use_mode == (int) ITEM_USE_MODE.ITEM_USE_MODE_IZM5) {
-					if (app.sys_save[17] != 0) {
+					if (app.sys_save[KEY_DIR_17] != 0) {
 						qIn = 1;
 					}
 				}
@@ -325,9 +325,9 @@ public partial class gameSystem {
 									drawString_sub(app, "Single item mode", 733, 293, 8);
 								}
 								hue = 100;
-								// The colour pulse is used only in full-use mode when sys_save[17]
+								// The colour pulse is used only in full-use mode when sys_save[KEY_DIR_17]
 								// is nonzero; otherwise the intensity stays at 100.
-								if (app.max_use_flg == 2 && app.sys_save[17] != 0) {
+								if (app.max_use_flg == 2 && app.sys_save[KEY_DIR_17] != 0) {
 									hue = icade_col_par_get();
 								}
 								draw_ptn_sub2(app, 65, 733, 217, 100, 100, 0,  100, hue, 0, 0, 0, 0, 0, 0);
@@ -343,7 +343,7 @@ public partial class gameSystem {
 									drawString_sub(app, "All item use mode", 733, 293, 8);
 								}
 								hue = 100;
-								if (app.max_use_flg == 2 && app.sys_save[17] != 0) {
+								if (app.max_use_flg == 2 && app.sys_save[KEY_DIR_17] != 0) {
 									hue = icade_col_par_get();
 								}
 								draw_ptn_sub2(app, 66, 833, 217, 100, 100, 0, 100, hue, 0, 0, 0, 0, 0, 0);
@@ -484,7 +484,7 @@ public partial class gameSystem {
 						qOut = (int)WINDOW_PARTS.WP_SYS1;
 						qIn = 0;
 						qL = 100;
-						if (app.selOdr != 0 && btnIndex == app.selGrp && app.sys_save[17] != 0) {
+						if (app.selOdr != 0 && btnIndex == app.selGrp && app.sys_save[KEY_DIR_17] != 0) {
 							qOut |= (int)WINDOW_PARTS.SYS_BAT_ZKN_WP;
 							qIn = 4;
 							__setColor(app, 0xffff00); //RCOL
@@ -644,7 +644,7 @@ public partial class gameSystem {
 							__setColor(app, 0xffffff); //RCOL
 							qOut = 2;
 							qIn = 0;
-							if (k == app.selAsk && app.sys_save[17] != 0) {
+							if (k == app.selAsk && app.sys_save[KEY_DIR_17] != 0) {
 								qOut |= (int)WINDOW_PARTS.SYS_BAT_ZKN_WP;
 								qIn = 4;
 								__setColor(app, 0xffff00); //RCOL
@@ -863,7 +863,7 @@ public partial class gameSystem {
 								qOut = 2;
 								qIn = 0;
 								__setColor(app, 0xffffff); //RCOL
-								if (px == app.selMnu && app.sys_save[17] != 0) {
+								if (px == app.selMnu && app.sys_save[KEY_DIR_17] != 0) {
 									qOut |= (int)WINDOW_PARTS.SYS_BAT_ZKN_WP;
 									qIn = 4;
 									__setColor(app, 0xffff00); //RCOL

@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Saving and loading: the game's saves in the record store, the load and save screens (from the
 // title, phases 20/21, 82 and 24/25, and from the menu's system page), the clear data, and the
-// help and options screens (stand-ins).
+// options screen and the help screen (a stand-in).
 public partial class gameSystem
 {
 	// The quick save is record QUICK_SAVE_RECORD (Continue loads it with game_load(app, 3)),
@@ -23,6 +23,11 @@ public partial class gameSystem
 	private const int EMY_DATA_HENSU = 1250;
 	// the slots' windows are touch keys 14-18
 	private const long SAVE_KEY_ALL = 0x1FL << 14;
+	// the options: where each keeps its word in sys_save (bit 0 on or off), and its name: the
+	// menu's share button, the battle short cut, the cursor highlight, the external controller
+	private int[] option_save_tbl = { 72, 45, KEY_DIR_17, 101 };
+	private string[] option_str_tbl = { "シェアボタン", "戦闘ショートカット", "カーソル強調", "外部コントローラー" };
+	private string[] e_option_str_tbl = { "Share button", "Battle short cut", "Cursor highlight", "External controller" };
 
 	// The cleared game becomes the clear data the save screen saves next: its clear count goes
 	// up. No quick save is made of it, so Continue still resumes the game from before the clear
@@ -399,8 +404,9 @@ public partial class gameSystem
 		save_list_draw(app);
 	}
 
-	// Options (title phases 17/19, the system page's entry): a plain stand-in, the option
-	// settings are not in the project. It shows its title; cancel goes back.
+	// Options (title phases 17/19, the system page's entry): a row for each setting of the
+	// system save, with its word in sys_save. A tap on a row, or select on the cursor's row
+	// (up and down move it), switches it on or off and saves the system save.
 	private void menu_option_init(GameLib app)
 	{
 		app.menu_title = japan ? "オプション" : "Options";
@@ -410,15 +416,48 @@ public partial class gameSystem
 
 	private void menu_option_ctrl(GameLib app)
 	{
-		if (app.title_jump != 0)
+		int max;
+
+		if (app.title_jump != 0 && save_screen_title_ctrl(app) != 0)
 		{
-			save_screen_title_ctrl(app);
+			return;
 		}
+		max = option_save_tbl.Length;
+		if ((app.joyCnt & 1225L) == 0 && (app.joyTrg & tap_key_get(14, max)) != 0)
+		{
+			app.selOpt = get_sc_key_idx(app.joyTrg & tap_key_get(14, max));
+		}
+		else if ((app.joyTrg & _KEY_DIR_SELECT) == 0)
+		{
+			if ((app.joyTrg & 9L) != 0)
+			{
+				snd_req_sub(app, KEY_DIR_8, 1);
+				app.selOpt = (app.selOpt + ((app.joyTrg & 1L) != 0 ? max - 1 : 1)) % max;
+			}
+			return;
+		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		app.sys_save[option_save_tbl[app.selOpt]] ^= 1;
+		data_idx_save(app, app.sys_save, 0, 0, SYS_KEY_BUTTON_ON);
 	}
 
+	// the title bar and the rows (keys 14 on): the setting's name, then On or Off
 	private void menu_option_draw(GameLib app)
 	{
+		int i;
+		int x;
+		int y;
+
 		save_screen_title_draw(app);
+		x = 120 + save_screen_ofs_x(app);
+		for (i = 0; i < option_save_tbl.Length; i++)
+		{
+			y = 100 + i * 104;
+			draw_win_cur_area(app, x, y, 720, 92, i == app.selOpt ? 0x4010 : KEY_DIR_2, i == app.selOpt ? 4 : 0, 100, 14 + i);
+			__setColor(app, i == app.selOpt ? 0xffff00 : 0xffffff);
+			drawString_sub(app, japan ? option_str_tbl[i] : e_option_str_tbl[i], x + 24, y + 30, 0);
+			drawString_sub(app, (app.sys_save[option_save_tbl[i]] & 1) != 0 ? "ON" : "OFF", x + 600, y + 30, 0);
+		}
 	}
 
 	// The save screen: the game in play into the slot chosen. The cleared game's save

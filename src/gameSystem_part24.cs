@@ -232,9 +232,9 @@ public partial class gameSystem
 							alpha = -3;
 							win_flg = (4096 | (win_flg & 16384));
 						}
-						// In sell mode with sys_save[17] set, the selected highlight is removed
+						// In sell mode with sys_save[KEY_DIR_17] set, the selected highlight is removed
 						// while selOdr is nonzero.
-						if ((app.shop_mode == 1 || app.shop_mode == 7) && app.shop_sell_type == 0 && app.selOdr != 0 && app.sys_save[17] != 0)
+						if ((app.shop_mode == 1 || app.shop_mode == 7) && app.shop_sell_type == 0 && app.selOdr != 0 && app.sys_save[KEY_DIR_17] != 0)
 						{
 							win_flg &= -16385;
 							bg_color_idx = 0;
@@ -324,7 +324,7 @@ public partial class gameSystem
 					}
 					else if (draw_type == 15 || draw_type == 16)
 					{
-						if (app.selOpt != 0 && app.sys_save[17] != 0)
+						if (app.selOpt != 0 && app.sys_save[KEY_DIR_17] != 0)
 						{
 							win_flg &= -16385;
 							bg_color_idx = 0;

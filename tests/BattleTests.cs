@@ -205,11 +205,32 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void A_party_far_above_the_monsters_skips_the_battle_when_the_option_is_on()
+	public void The_battle_short_cut_switched_on_skips_only_a_battle_far_below_the_party()
 	{
 		GameRun g = GameRun.on_world_map();
-		// the option (sys_save[45] bit 0), and both at level 40
-		g.app.sys_save[45] = 1;
+		// the option switched on in the system page's Options, the menu closed again
+		g.open_menu();
+		g.tap_key(22);
+		g.frames(2);
+		g.tap_key(18);
+		g.frames(1);
+		g.tap_key(18);
+		g.frames(1);
+		g.tap_key(15);
+		g.frames(1);
+		Assert.Equal(1, g.app.sys_save[45]);
+		for (int i = 0; i < 3; i++)
+		{
+			g.press(KeyCode.Escape);
+			g.frames(12);
+		}
+		// at level 1 the battle is fought
+		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
+		until_command(g);
+		Assert.NotNull(g.touch(14));
+		fight(g, 37);
+		result_to_field(g);
+		// both at level 40: the battle goes straight to its result
 		g.app.scr_hensu[738] = g.app.scr_hensu[739] = 39;
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
 		for (int i = 0; i < 30 && g.app.gamPha != 37; i++)

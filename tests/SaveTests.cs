@@ -143,28 +143,39 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void Help_and_options_open_and_come_back()
+	public void Options_are_switched_by_tap_and_keys_saved_and_kept_on_the_next_start()
 	{
 		GameRun g = GameRun.title();
-		g.title_button(15);
-		g.until_phase(18, 2);
-		g.frames(10);
-		Assert.True(g.shows("Help") && !g.shows("New Game"));
-		g.press(KeyCode.Escape);
-		g.until_phase(7, 15);
 		g.title_button(17);
 		g.until_phase(19, 2);
 		g.frames(10);
-		Assert.True(g.shows("Options"));
+		// a tap switches the share button on, select the row the cursor is moved to
+		g.tap_key(14);
+		g.frames(1);
+		g.press(KeyCode.DownArrow);
+		g.frames(1);
+		g.press(KeyCode.DownArrow);
+		g.frames(1);
+		g.press(KeyCode.Return);
+		g.frames(1);
+		Assert.Equal(1, g.app.sys_save[72]);
+		Assert.Equal(0, g.app.sys_save[45]);
+		Assert.Equal(1, g.app.sys_save[gameSystem.KEY_DIR_17]);
+		// select again switches it off
+		g.press(KeyCode.Return);
+		g.frames(1);
+		Assert.Equal(0, g.app.sys_save[gameSystem.KEY_DIR_17]);
 		g.tap_key(8);
 		g.until_phase(7, 15);
 
-		g.to_field();
-		system_entry(g, 4);
-		Assert.True(g.shows("Options"));
-		g.press(KeyCode.Escape);
-		g.frames(1);
-		Assert.True(g.shows("Records"));
+		GameRun again = GameRun.title(g.host.storage);
+		Assert.Equal(1, again.app.sys_save[72]);
+		again.to_field();
+		system_entry(again, 4);
+		Assert.True(again.shows("Share button") && again.shows("ON"));
+		again.press(KeyCode.Escape);
+		again.frames(1);
+		Assert.True(again.shows("Records"));
 	}
 
 	[Fact]

@@ -317,13 +317,24 @@ public class ShopTests
 		Assert.True(g.shows("There was no new FRP."));
 	}
 
+	// the menu open with sharing switched on in the system page's Options, back on the top screen
+	static GameRun share_on()
+	{
+		GameRun g = GameRun.menu_open();
+		tap(g, 22);
+		tap(g, 18);
+		tap(g, 18);
+		tap(g, 14);
+		Assert.Equal(1, g.app.sys_save[72]);
+		key(g, KeyCode.Escape);
+		key(g, KeyCode.Escape);
+		return g;
+	}
+
 	[Fact]
 	public void Share_from_the_menu_grants_points_once_a_day_and_opens_the_tweet()
 	{
-		GameRun g = GameRun.menu_open();
-		// sharing on, as the options set it
-		g.app.sys_save[72] = 1;
-		g.frames(1);
+		GameRun g = share_on();
 		tap(g, 34);
 		g.frames(6);
 		Assert.True(g.shows("By tweeting from the menu, you can get 10 FRP a day!"));
@@ -337,14 +348,22 @@ public class ShopTests
 		tap(g, 15);
 		Assert.Equal(10, points(g));
 		Assert.Equal(urls + 2, Application.opened.Count);
+		// a day later the bonus comes again: the day of the last bonus moved back by one
+		DateTime yesterday = DateTime.Now.AddDays(-1);
+		g.app.sys_save[73] = (sbyte)yesterday.Year;
+		g.app.sys_save[74] = (sbyte)(yesterday.Year >> 8);
+		g.app.sys_save[75] = (sbyte)yesterday.Month;
+		g.app.sys_save[76] = (sbyte)yesterday.Day;
+		tap(g, 34);
+		g.frames(6);
+		tap(g, 15);
+		Assert.Equal(20, points(g));
 	}
 
 	[Fact]
 	public void Share_cancelled_grants_nothing_and_opens_nothing()
 	{
-		GameRun g = GameRun.menu_open();
-		g.app.sys_save[72] = 1;
-		g.frames(1);
+		GameRun g = share_on();
 		tap(g, 34);
 		g.frames(6);
 		int urls = Application.opened.Count;
