@@ -585,6 +585,7 @@ public partial class gameSystem
 				snd_req_sub(app, KEY_DIR_9, 1);
 				ply_next_pos_init(app);
 				app.bk_gamPha = app.gamPha;
+				app.genFlg = 0;
 				app.gamPha = 40;
 				return;
 			}

@@ -1073,12 +1073,15 @@ public partial class gameSystem
 		e_menu_sel_ans_str_tbl[11] = e_menu_sel_ans_str_tbl[MENU_SEL_ARENA];
 		menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "メイン", "サブ" };
 		e_menu_sel_ans_str_tbl[KEY_DIR_15] = new string[] { "Main", "Sub" };
-		menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = new string[] { "誰の自動回復を設定しますか？" };
-		e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = new string[] { "Set whose auto-recovery?" };
-		menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = new string[] { "装備できなくなる結晶石は外れます。", "武器を替えますか？" };
-		e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = new string[] { "Crystals the new weapon can't hold come off.", "Change weapons?" };
-		menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = new string[] { "キャンセル", "替える" };
-		e_menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = new string[] { "Cancel", "Change" };
+		// rows 36 and 56 are each read by two questions: a plain confirmation
+		menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = new string[] { "よろしいですか？" };
+		e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = new string[] { "Is this all right?" };
+		menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = menu_sel_ans_str_tbl[MENU_SEL_ARENA];
+		e_menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36] = e_menu_sel_ans_str_tbl[MENU_SEL_ARENA];
+		menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36];
+		e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_36];
+		menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = menu_sel_ans_str_tbl[MENU_SEL_ARENA];
+		e_menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_56] = e_menu_sel_ans_str_tbl[MENU_SEL_ARENA];
 		menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_57] = new string[] { "を", "どうしますか？" };
 		e_menu_sel_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_57] = new string[] { ":", "What will you do with it?" };
 		menu_sel_ans_str_tbl[(int)MENU_SEL_STR.MENU_SEL_STR_57] = new string[] { "キャンセル", "装備する", "スキル" };

@@ -58,6 +58,11 @@ public partial class gameSystem : MonoBehaviour
 			StartCoroutine(coroutine_data_chk(app));
 		}
 		paint_sub(app);
+		// the engine's error window over the frame while the game has an error for it to show
+		if (shared_data.err_code != 0)
+		{
+			Renderer.add("error", 0, 0, 0, 0, 0, shared_data.err_code, null);
+		}
 		Renderer.present();
 	}
 

@@ -1,13 +1,13 @@
 // Stand-in for the renderer: nothing is drawn. It keeps what a frame asked for (texts with position
-// and colour, rectangles, windows, sprite patterns and touch areas) so the host can print the
-// screen and tests can read it.
+// and colour, rectangles, windows, sprite patterns, touch areas, and the engine's error window with
+// the game's error code) so the host can print the screen and tests can read it.
 using System.Collections.Generic;
 
 public static class Renderer
 {
 	public class Item
 	{
-		public string kind;		// text, rect, window, ptn, touch
+		public string kind;		// text, rect, window, ptn, touch, error
 		public int x, y, w, h;
 		public int color;
 		public int no;			// pattern number, window parts, or touch key
@@ -20,6 +20,7 @@ public static class Renderer
 				case "text": return string.Format("text {0},{1} #{2:x6} {3}", x, y, color & 0xffffff, text);
 				case "ptn": return string.Format("ptn {0} at {1},{2}", no, x, y);
 				case "touch": return string.Format("touch key {0} {1},{2} {3}x{4}", no, x, y, w, h);
+				case "error": return string.Format("error window: error code {0}", no);
 				case "window": return string.Format("window {0},{1} {2}x{3} parts {4}", x, y, w, h, no);
 				default: return string.Format("{0} {1},{2} {3}x{4} #{5:x6}", kind, x, y, w, h, color & 0xffffff);
 			}

@@ -138,7 +138,11 @@ public class CustomTests
 		custom_page(g);
 		open_list(g, 2);
 		set_fire_crystal(g);
-		select(g, 2);
+		// the confirmation answered by a tap on Yes
+		Assert.True(g.shows("Is this all right?"));
+		g.tap_key(15);
+		g.frames(4);
+		key(g, KeyCode.Return);
 		Assert.Equal(27 + 1, wep_param(g, 11));
 		Assert.Equal(1, wep_param(g, 3));
 		Assert.Equal(2, g.app.scr_flg[720 + 424]);

@@ -132,27 +132,31 @@ public class FieldTests
 	}
 
 	[Fact]
-	public void World_map_town_warp_puts_the_party_by_the_town()
+	public void World_map_town_warp_puts_the_party_by_the_town_and_lists_the_towns_again()
 	{
 		GameRun g = GameRun.on_world_map();
 		g.step(KeyCode.DownArrow);
-		g.tap_key(15);
-		g.until_phase(41, 2);
-		g.frames(1);
-		g.press(KeyCode.Return);
-		g.frames(1);
-		Assert.True(g.shows("Alden"));
-		Assert.NotNull(g.touch(18));
-		Assert.Equal(1, g.app.mnuMax);
-		g.press(KeyCode.Return);
-		g.frames(1);
-		Assert.True(g.shows("Warp to Alden?"));
-		g.press(KeyCode.Return);
-		g.until_phase(11, 15);
-		g.until_phase(13, 60);
-		Assert.Equal(0, g.app.scr_hensu[299]);
-		Assert.Equal(1, g.app.scr_hensu[260]);
-		at_cell(g, 5, 3);
+		for (int i = 0; i < 2; i++)
+		{
+			g.tap_key(15);
+			g.until_phase(41, 2);
+			g.frames(1);
+			g.press(KeyCode.Return);
+			g.frames(1);
+			Assert.True(g.shows("Alden"));
+			Assert.NotNull(g.touch(18));
+			Assert.Equal(1, g.app.mnuMax);
+			g.press(KeyCode.Return);
+			g.frames(1);
+			Assert.True(g.shows("Warp to Alden?"));
+			g.press(KeyCode.Return);
+			g.until_phase(11, 15);
+			g.until_phase(13, 60);
+			Assert.Equal(0, g.app.scr_hensu[299]);
+			Assert.Equal(1, g.app.scr_hensu[260]);
+			at_cell(g, 5, 3);
+			g.frames(30);
+		}
 	}
 
 	[Fact]

@@ -203,7 +203,7 @@ public class MenuTests
 		page(g, 1);
 		key(g, KeyCode.Return);
 		key(g, KeyCode.Return);
-		Assert.True(g.shows("Change weapons?"));
+		Assert.True(g.shows("Is this all right?"));
 		key(g, KeyCode.RightArrow);
 		key(g, KeyCode.Return);
 		Assert.Equal(101, g.app.scr_hensu[514]);

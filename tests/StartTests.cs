@@ -35,13 +35,15 @@ public class StartTests
 	}
 
 	[Fact]
-	public void Boot_waits_while_the_record_store_cannot_be_opened()
+	public void Boot_waits_showing_the_error_while_the_record_store_cannot_be_opened()
 	{
 		string file = Path.GetTempFileName();
 		GameRun g = new GameRun(file + "/store");
 		g.frames(5);
+		File.Delete(file);
 		Assert.Equal(0, g.app.gamPha);
 		Assert.Equal(20, g.app.gamMod);
+		Assert.Contains(Renderer.shown, i => i.kind == "error" && i.no == 3);
 	}
 
 	[Fact]
