@@ -3,8 +3,8 @@ using UnityEngine;
 
 // The main menu (menu_ctrl, 3.cs, runs it): the stack of open pages, the top screen with its
 // twelve page buttons and the party, the helpers the pages share (cursor, page flick, page
-// tabs, question window), the item/equipment/skill rules with their tables, and the pages the
-// first commit calls but doesn't hold (items, magic, equipment, system, skill list).
+// tabs, question window), the item/equipment/skill rules with their tables, and the pages
+// menu_ctrl opens (items, magic, equipment, system, skill list).
 public partial class gameSystem
 {
 	// the page buttons of the top screen as key bits: pages 0-11 are keys 14-25
@@ -122,7 +122,7 @@ public partial class gameSystem
 		twitter_button_flg = 0;
 	}
 
-	// Nonzero: the page can be opened. Nothing in the game locks a page yet; the paid shop's
+	// Nonzero: the page can be opened. No page of the game is locked; the paid shop's
 	// own refusal (crack_flg) is menu_ctrl's.
 	private int main_menu_lock_chk(GameLib app, int page)
 	{
@@ -2158,7 +2158,7 @@ public partial class gameSystem
 	}
 
 	// The treasure chests of each area (by its fields' places), and {scr_hensu index, chests}
-	// not counted while that entry is 0: no field of the game has a chest yet.
+	// not counted while that entry is 0: no field of the game has a chest.
 	private int[][] map_item_max_tbl = { new int[] { 0 }, new int[] { 0 }, new int[] { 0 }, new int[] { 0 } };
 	private int[] takara_sousuu_minus_chk = { };
 

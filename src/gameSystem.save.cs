@@ -63,7 +63,7 @@ public partial class gameSystem
 	// The game in record: the state back, then the map it was saved on is entered as a
 	// continue (phase 11, continue_flg: the map load keeps the party where it was). From the
 	// title's Battles (ttl_btl_flg) the party goes to the arena instead, as the menu's arena
-	// question sends it (3.cs:83-107).
+	// question sends it.
 	private void game_load(GameLib app, int record)
 	{
 		byte[] rec;

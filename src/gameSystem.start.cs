@@ -8,7 +8,7 @@ public partial class gameSystem : MonoBehaviour
 	private string dia_str = string.Empty;
 	private string otoiawase_url = "https://example.com/contact";
 
-	// Each area gives the tables the first commit declares their data in its own file.
+	// Each area gives the game's tables their data in its own file.
 	partial void download_tables_init();
 	partial void title_tables_init();
 	partial void field_tables_init();
@@ -87,7 +87,7 @@ public partial class gameSystem : MonoBehaviour
 		Analytics.send("level " + level);
 	}
 
-	// A modal message. "rewrite" redraws the open one each frame (gameSystem.cs:61); select or a
+	// A modal message. "rewrite" redraws the open one each frame; select or a
 	// tap anywhere (key 15) closes it there.
 	private void dialog(GameLib app, string msg)
 	{

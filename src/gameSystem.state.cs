@@ -60,7 +60,7 @@ public partial class gameSystem
 	public static int screen_ofy;
 	private int selDestItemNum;
 	private int selIdxCustomEquip;
-	// 13.cs first named this value selSourceAtkLv; its callers now use the fuller name
+	// the +level of the weapon being customised, read as selSourceAtkLvAdd; this name of it is unused
 	private int selSourceAtkLv;
 	private int selSourceAtkLvAdd;
 	private int selSourceCharNum;

@@ -35,7 +35,7 @@ public partial class gameSystem
 		"The button at the lower right opens the menu.",
 	};
 	private int[] e_tougijyou_level_tbl;
-	// loading stages a row walks one a frame; 4 ends the row (gameSystem.cs:200-270)
+	// loading stages a row walks one a frame (get_res_mode); 4 ends the row
 	private sbyte[][] get_res_mode_tbl = {
 		new sbyte[] { 1, 2, 3, 7, 9, 4 },
 		new sbyte[] { 1, 2, 8, 7, 9, 4 },

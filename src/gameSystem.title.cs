@@ -39,7 +39,7 @@ public partial class gameSystem
 	// soft-key labels by number, up to KEY_DIR_7 (the dialog's); the host shows no soft keys
 	private string[] sftKeyTbl;
 
-	// The title sets layers 1-6 back to no zoom (gameSystem.cs:2166); its screens are the first to
+	// The title sets layers 1-6 back to no zoom; its screens are the first to
 	// set soft keys (paint_sub's end), all blank.
 	partial void title_tables_init()
 	{
@@ -53,7 +53,7 @@ public partial class gameSystem
 		}
 	}
 
-	// the image all screens draw their parts from (the map load reads it too, 6.cs:395)
+	// the image all screens draw their parts from (the map load reads it too)
 	private void app_image_load()
 	{
 		image_ptn_set_name_png(app, "set", 0, null, -1, 2, KEY_ALL_WORK_IDX);

@@ -1,4 +1,4 @@
-// Issue 8: battles: the encounter's battle, attack and the result, defend, an enemy pattern, the
+// Battles: the encounter's battle, attack and the result, defend, an enemy pattern, the
 // return to the field, defeat and the game over.
 using System.Collections.Generic;
 using System.Linq;

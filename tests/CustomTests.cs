@@ -1,10 +1,10 @@
-// Issue 7: custom equipment (main-menu page 5) and the workshop preview (phases 200/201).
+// Custom equipment (main-menu page 5) and the workshop preview (phases 200/201).
 using UnityEngine;
 using Xunit;
 
 public class CustomTests
 {
-	// The materials are set as counts: no shop sells them and no monster drops them yet.
+	// The materials are set as counts: no shop sells them and no monster drops them.
 	static void give(GameRun g, int item, int cnt)
 	{
 		g.app.scr_flg[720 + item] = (sbyte)cnt;

@@ -1,4 +1,4 @@
-// Issue 3: the additional data download (phases 60/61) from the server folder stand-in.
+// The additional data download (phases 60/61) from the server folder stand-in.
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -94,18 +94,26 @@ public class DownloadTests
 		Assert.True(g.host.ended);
 	}
 
+	// a part the server lacks, or serves with an MD5 that doesn't match its _hs.bin
 	[Fact]
-	public void A_file_the_server_lacks_ends_on_the_error_screen_after_the_retries()
+	public void A_file_the_server_lacks_or_serves_damaged_ends_on_the_error_screen_after_the_retries()
 	{
-		string lacking = GameRun.copy(GameRun.server);
-		File.Delete(Path.Combine(lacking, "X01data01.bin"));
-		GameRun g = GameRun.to_data_check(null, lacking);
-		g.until_mod(26);
-		g.tap_key(14);
-		g.until_mod(30, 100);
-		Assert.True(g.shows("An error has occurred."));
-		Assert.False(File.Exists(Path.Combine(g.host.storage, "data01.dat")));
-		g.tap_key(14);
-		Assert.True(g.host.ended);
+		foreach (bool damaged in new[] { false, true })
+		{
+			string server = GameRun.copy(GameRun.server);
+			File.Delete(Path.Combine(server, "X01data01.bin"));
+			if (damaged)
+			{
+				File.WriteAllText(Path.Combine(server, "X01data01.bin"), "damaged");
+			}
+			GameRun g = GameRun.to_data_check(null, server);
+			g.until_mod(26);
+			g.tap_key(14);
+			g.until_mod(30, 100);
+			Assert.True(g.shows("An error has occurred."));
+			Assert.False(File.Exists(Path.Combine(g.host.storage, "data01.dat")));
+			g.tap_key(14);
+			Assert.True(g.host.ended);
+		}
 	}
 }

@@ -1,4 +1,4 @@
-// Issue 4: new game, prologue, map loading, the field and the world map.
+// New game, prologue, map loading, the field and the world map.
 using UnityEngine;
 using Xunit;
 
@@ -254,7 +254,7 @@ public class FieldTests
 	public void A_bell_keeps_monsters_away_while_its_steps_last()
 	{
 		GameRun g = GameRun.on_world_map();
-		// as the bell (item effect 41, 3.cs:633) would
+		// as the bell (item effect 41) would
 		g.app.scr_hensu[1094] = 200 * 6;
 		g.step(KeyCode.DownArrow);
 		for (int i = 0; i < 30; i++)

@@ -248,7 +248,7 @@ public class GameRun
 		tap(area.x + area.w / 2, area.y + area.h / 2);
 	}
 
-	// calls one of the game's own methods, as the code that is not in reach yet would
+	// calls one of the game's own methods, to set up what play can't reach here
 	public object call(string name, params object[] args)
 	{
 		MethodInfo m = typeof(gameSystem).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)

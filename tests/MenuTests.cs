@@ -1,4 +1,4 @@
-// Issue 6: the main menu from the field and its pages.
+// The main menu from the field and its pages.
 using UnityEngine;
 using Xunit;
 
@@ -288,14 +288,5 @@ public class MenuTests
 		g.until_phase(13, 60);
 		Assert.Equal(gameSystem.KEY_DIR_15, g.app.scr_hensu[299]);
 		Assert.Equal(0, g.app.mnuFlg);
-	}
-
-	[Fact]
-	public void Stand_in_pages_close_as_they_open()
-	{
-		GameRun g = GameRun.menu_open();
-		page(g, 7);
-		Assert.Equal(gameSystem.CON2_MN, g.app.mnuFlg);
-		Assert.True(g.shows("Strategy"));
 	}
 }

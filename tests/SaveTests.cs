@@ -1,5 +1,5 @@
-// Issue 5: saving and loading (Continue, the load and save screens, the clear-data save), help
-// and options.
+// Saving and loading (Continue, the load and save screens, the clear-data save) and the
+// options.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -47,7 +47,18 @@ public class SaveTests
 			g.app.scr_hensu[308] = 1234;
 			system_entry(g, 0);
 			choose_slot(g, 1);
+			// the dialog holds the screen until a tap, or on the second save select, closes it
+			Assert.True(g.shows("Saved.") && !g.shows("File 2"));
+			g.tap(100, 100);
+			g.frames(1);
+			Assert.True(!g.shows("Saved.") && g.shows("File 2"));
+			g.frames(5);
+			g.press(KeyCode.Return);
+			g.frames(1);
 			Assert.True(g.shows("Saved."));
+			g.press(KeyCode.Return);
+			g.frames(1);
+			Assert.True(!g.shows("Saved.") && g.shows("File 2"));
 			saved = g.host.storage;
 		}
 		return GameRun.copy(saved);

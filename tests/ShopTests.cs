@@ -1,4 +1,4 @@
-// Issue 9: the paid shop (menu page 11, the title's Review), its tower draws and item shop, the
+// The paid shop (menu page 11, the title's Review), its tower draws and item shop, the
 // store's points, sharing and the daily bonus.
 using System;
 using System.Linq;
@@ -298,16 +298,15 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Refresh_brings_in_points_paid_at_the_store()
+	public void A_paid_purchase_brings_in_its_points_and_refresh_then_finds_none()
 	{
 		GameRun g = shop_open(5);
-		// the store paid, as only a test can make it
+		// the store pays the next purchase, as only a test can make it
 		Store.pay(300);
-		Assert.True(Store.purchase());
-		tap(g, 17);
+		tap(g, 16);
 		tap(g, 14);
 		key(g, KeyCode.Escape);
-		Assert.True(g.shows("FRP data refreshed."));
+		Assert.True(g.shows("FRP purchased."));
 		Assert.Equal(305, points(g));
 		key(g, KeyCode.Return);
 		g.frames(5);
@@ -315,6 +314,7 @@ public class ShopTests
 		tap(g, 14);
 		key(g, KeyCode.Escape);
 		Assert.True(g.shows("There was no new FRP."));
+		Assert.Equal(305, points(g));
 	}
 
 	// the menu open with sharing switched on in the system page's Options, back on the top screen

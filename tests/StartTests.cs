@@ -1,4 +1,4 @@
-// Issue 2: boot, the first-run introduction, the analytics question, loading and the dialog.
+// Boot, the first-run introduction, the analytics question, loading and the start's error.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -115,26 +115,5 @@ public class StartTests
 		Assert.Equal(360, g.app.draw_gage_len);
 		g.frames(1);
 		Assert.Equal(79, g.app.gamPha);
-	}
-
-	[Fact]
-	public void Dialog_holds_the_frame_until_select_or_a_tap_closes_it()
-	{
-		GameRun g = new GameRun();
-		g.until_phase(79);
-		g.call("dialog", g.app, "Can't be used!");
-		g.frames(3);
-		Assert.True(g.shows("Can't be used!"));
-		Assert.False(g.shows("Welcome"));
-		g.press(KeyCode.Return);
-		Assert.Equal(0, g.app.dialogFlg);
-		g.frames(1);
-		Assert.True(g.shows("Welcome"));
-
-		g.frames(5);
-		g.call("dialog", g.app, "Can't be used!");
-		g.frames(1);
-		g.tap(100, 100);
-		Assert.Equal(0, g.app.dialogFlg);
 	}
 }

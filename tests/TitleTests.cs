@@ -1,4 +1,4 @@
-// Issue 3: the logo (phases 9, 2-4) and the title menu (5-7), after the data download.
+// The logo (phases 9, 2-4) and the title menu (5-7), after the data download.
 using System.Linq;
 using UnityEngine;
 using Xunit;
