@@ -168,6 +168,18 @@ public partial class gameSystem
 		new int[][] { },
 	}, new int[][] { }, new int[][] { });
 
+	// by field, the event cells (map_eve, the stand-in script's events, gameSystem.script.cs):
+	// {x, y (cells), event}
+	private static int[][][] map_eve_src = tbl_pad(new int[][][] {
+		new int[][] { },
+		new int[][] {
+			new int[] { 9, 3, EVE_SHOP_BUY },	// the shop counter before the house at (9, 2)
+			new int[] { 10, 3, EVE_SHOP_SELL },
+		},
+		new int[][] { },
+		new int[][] { },
+	}, new int[][] { }, new int[][] { });
+
 	// By field, a character a cell: '.' ground, ',' floor, '#' wall, '~' water, '^' mountain,
 	// 'h' house, 'w' well, a letter or '>' an entrance (map_worp_src).
 	private static string[] town_cel_src = {

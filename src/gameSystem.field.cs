@@ -34,12 +34,13 @@ public partial class gameSystem
 	private const int WM_TOWN_PTN = 398;
 	private const int SKILL_GAUGE_MAX = 100;
 
-	// the loaded map: its cells, which can be walked on, their heights, its entrances and its
-	// encounters
+	// the loaded map: its cells, which can be walked on, their heights, its entrances, its event
+	// cells and its encounters
 	private string[] map_cel;
 	private bool[,] map_stop;
 	private int[,] map_height;
 	private int[][] map_worp;
+	private int[][] map_eve;
 	private int[] map_emy_grp = new int[0];
 	private int[][] map_emy_pos = new int[0][];
 	private int map_enc_step;
@@ -281,9 +282,26 @@ public partial class gameSystem
 		}
 	}
 
+	// the map's entrances and its event cells
 	private void gctrl_map_worp_get(GameLib app, int field, int place)
 	{
 		map_worp = map_worp_src[field];
+		map_eve = map_eve_src[field];
+	}
+
+	// the map's event cell at x, y (its row of map_eve), -1 none
+	private int map_eve_idx(int x, int y)
+	{
+		int i;
+
+		for (i = 0; i < map_eve.Length; i++)
+		{
+			if (map_eve[i][0] == x && map_eve[i][1] == y)
+			{
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	// the map's encounters: its groups, steps between two, and the monsters standing on it
@@ -720,10 +738,10 @@ public partial class gameSystem
 		return dy < 0 ? 3 : 0;
 	}
 
-	// A step ends on a cell: an entrance takes the party to its map, a monster standing there
-	// starts its battle (its row in btl_emy_pos_num: the battle's places, and its removal after a
-	// win, phase 71), otherwise the encounter count runs (not while a bell keeps monsters away,
-	// scr_hensu[1094]).
+	// A step ends on a cell: an entrance takes the party to its map, an event cell asks for its
+	// event (scr_hensu[3], run by run_scr), a monster standing there starts its battle (its row in
+	// btl_emy_pos_num: the battle's places, and its removal after a win, phase 71), otherwise the
+	// encounter count runs (not while a bell keeps monsters away, scr_hensu[1094]).
 	private void field_step_end(GameLib app)
 	{
 		int x;
@@ -747,6 +765,14 @@ public partial class gameSystem
 				efe_set(app, 14, 5, 0, 0, 0);
 				return;
 			}
+		}
+		i = map_eve_idx(x, y);
+		if (i >= 0)
+		{
+			app.scr_hensu[3] = map_eve[i][2];
+			app.scr_hensu[0] = 1;
+			ply_next_pos_init(app);
+			return;
 		}
 		i = emy_pop_idx(app, x, y);
 		if (i >= 0)

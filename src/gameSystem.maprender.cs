@@ -4,8 +4,9 @@ using UnityEngine;
 // Stand-in for the map renderer: the real one (tiles, layers, character sprites and their
 // animation) is bigger than all its callers, and its art is not in the project. Here a map is
 // drawn as text, a line per row of cells on screen (the cells' characters of the map tables,
-// '@' the party leader, 'M' a monster standing on the map), with the leader's sprite pattern,
-// the area's name, the field's buttons, the mini map and the frame overlay on top.
+// '@' the party leader, 'M' a monster standing on the map, an event cell its event's letter),
+// with the leader's sprite pattern, the area's name, the field's buttons, the mini map and the
+// frame overlay on top.
 public partial class gameSystem
 {
 	private const int MINI_MAP_X = 770;
@@ -13,6 +14,8 @@ public partial class gameSystem
 	private const int MINI_MAP_W = 180;
 	private const int MINI_MAP_H = 120;
 	private const char MAP_EMY_CEL = 'M';
+	// by event (map_eve_src): S the shop's counter to buy, $ to sell
+	private const string MAP_EVE_CEL = " S$";
 
 	private void paint_scr(GameLib app)
 	{
@@ -24,6 +27,7 @@ public partial class gameSystem
 		int py;
 		int r;
 		int c;
+		int e;
 		char[] line;
 		string name;
 
@@ -46,7 +50,8 @@ public partial class gameSystem
 			for (c = 0; c < line.Length; c++)
 			{
 				cx = sx / CEL_SIZE + c;
-				line[c] = (cx == px && cy == py) ? '@' : emy_pop_idx(app, cx, cy) >= 0 ? MAP_EMY_CEL : map_cel[cy][cx];
+				e = map_eve_idx(cx, cy);
+				line[c] = (cx == px && cy == py) ? '@' : emy_pop_idx(app, cx, cy) >= 0 ? MAP_EMY_CEL : e >= 0 ? MAP_EVE_CEL[map_eve[e][2]] : map_cel[cy][cx];
 			}
 			drawString_sub(app, new string(line), 0, r * CEL_SIZE - sy % CEL_SIZE, 0);
 		}

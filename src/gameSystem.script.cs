@@ -4,11 +4,18 @@ using UnityEngine;
 // Stand-in for the script interpreter: the real one (events, messages, bust-ups, choices, name
 // input) is bigger than all its callers, and the scripts it runs (mstr_NNN) are not in the
 // project. Here an event asked for ends at once, no message is ever shown or waiting and nothing
-// locks the field; the windows, bust-ups and name input draw as placeholders when asked. run_scr
-// also runs the field's own controls (field_ctrl), which are real.
+// locks the field; the windows, bust-ups and name input draw as placeholders when asked. The
+// events of the maps' event cells (map_eve_src) each do the one thing their script does, through
+// the game's own entry points. run_scr also runs the field's own controls (field_ctrl), which
+// are real.
 public partial class gameSystem
 {
 	private const int BUP_PTN = 500;	// a character's bust-up from BUP_PTN + id
+
+	// the events of the maps' event cells (scr_hensu[3])
+	private const int EVE_SHOP_BUY = 1;
+	private const int EVE_SHOP_SELL = 2;
+	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
 
 	// a map's script starts: no message is left over
 	private void scr_init(GameLib app, int top, int size)
@@ -19,11 +26,23 @@ public partial class gameSystem
 	}
 
 	// The field's controls, then the script: an event asked for (scr_hensu[0]: 3 on entering a
-	// map, 1 for event scr_hensu[3]) has no script to run and ends here.
+	// map, 1 for event scr_hensu[3]) ends here, one of an event cell's once it has done its one
+	// thing.
 	private void run_scr(GameLib app)
 	{
+		int eve;
+
 		field_ctrl(app);
+		eve = app.scr_hensu[0] == 1 ? app.scr_hensu[3] : 0;
 		app.scr_hensu[0] = 0;
+		if (eve == EVE_SHOP_BUY)
+		{
+			shop_open(app, (int)SHOP_MODE.SHOP_MODE_BUY, SHOP_GOLD);
+		}
+		else if (eve == EVE_SHOP_SELL)
+		{
+			shop_open(app, (int)SHOP_MODE.SHOP_MODE_SELL, SHOP_GOLD);
+		}
 	}
 
 	// no event runs, so nothing locks the field

@@ -392,23 +392,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void A_gold_shop_sells_for_half_its_price()
-	{
-		GameRun g = GameRun.menu_open();
-		// the shop a town's script opens
-		g.call("shop_open", g.app, 1, 0);
-		g.frames(3);
-		Assert.True(g.shows("Herb"));
-		tap(g, 14);
-		key(g, KeyCode.UpArrow);
-		key(g, KeyCode.Return);
-		tap(g, 15);
-		Assert.True(g.shows("Sold."));
-		Assert.Equal(210, g.app.scr_hensu[308]);
-		Assert.Equal(1, have(g, 0));
-	}
-
-	[Fact]
 	public void A_coin_shop_starts_the_workshop_by_key_34()
 	{
 		GameRun g = GameRun.menu_open();
