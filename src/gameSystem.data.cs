@@ -178,7 +178,9 @@ public partial class gameSystem
 		},
 		new int[][] { },
 		new int[][] { },
-	}, new int[][] { }, new int[][] { });
+	}, new int[][] {
+		new int[] { 6, 16, EVE_EXCHANGE },	// the exchange booth
+	}, new int[][] { });
 
 	// By field, a character a cell: '.' ground, ',' floor, '#' wall, '~' water, '^' mountain,
 	// 'h' house, 'w' well, a letter or '>' an entrance (map_worp_src).

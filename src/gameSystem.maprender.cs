@@ -14,8 +14,8 @@ public partial class gameSystem
 	private const int MINI_MAP_W = 180;
 	private const int MINI_MAP_H = 120;
 	private const char MAP_EMY_CEL = 'M';
-	// by event (map_eve_src): S the shop's counter to buy, $ to sell
-	private const string MAP_EVE_CEL = " S$";
+	// by event (map_eve_src): S the shop's counter to buy, $ to sell, X the exchange booth
+	private const string MAP_EVE_CEL = " S$X";
 
 	private void paint_scr(GameLib app)
 	{

@@ -15,7 +15,9 @@ public partial class gameSystem
 	// the events of the maps' event cells (scr_hensu[3])
 	private const int EVE_SHOP_BUY = 1;
 	private const int EVE_SHOP_SELL = 2;
+	private const int EVE_EXCHANGE = 3;
 	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
+	private const int SHOP_COIN = 1;	// and of the exchange booth
 
 	// a map's script starts: no message is left over
 	private void scr_init(GameLib app, int top, int size)
@@ -42,6 +44,10 @@ public partial class gameSystem
 		else if (eve == EVE_SHOP_SELL)
 		{
 			shop_open(app, (int)SHOP_MODE.SHOP_MODE_SELL, SHOP_GOLD);
+		}
+		else if (eve == EVE_EXCHANGE)
+		{
+			shop_open(app, (int)SHOP_MODE.SBUY_MODE_BUY, SHOP_COIN);
 		}
 	}
 

@@ -242,32 +242,4 @@ public class CustomTests
 		Assert.Equal(0, (int)g.call("get_wep_param", g.app, stock_rec, 11));
 		Assert.Equal(100, g.app.scr_hensu[514]);
 	}
-
-	[Fact]
-	public void Workshop_from_the_coin_shop_browses_the_upgrades_and_goes_back_to_the_shop()
-	{
-		GameRun g = GameRun.on_field();
-		// the coin shop, as the game's scripts open it (none runs here)
-		g.call("shop_open", g.app, 4, 1);
-		g.frames(2);
-		g.tap_key(34);
-		g.frames(2);
-		Assert.Equal(201, g.app.gamPha);
-		// weapons and armour only: the tabs of slots and favourites take no touch
-		Assert.True(g.touch(29) != null && g.touch(30) == null);
-		open_list(g, 0);
-		key(g, KeyCode.Return);
-		key(g, KeyCode.RightArrow);
-		Assert.True(g.shows("Long Sword＋2"));
-		// a preview: the upgrade is shown, not done
-		key(g, KeyCode.Return);
-		Assert.Equal(0, g.app.selSys);
-		for (int i = 0; i < 3; i++)
-		{
-			key(g, KeyCode.Escape);
-		}
-		Assert.Equal(13, g.app.gamPha);
-		Assert.Equal(4, g.app.shop_mode);
-		Assert.True(g.shows("Fire Crystal") && g.touch(34) != null);
-	}
 }

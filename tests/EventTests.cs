@@ -29,6 +29,19 @@ public class EventTests
 		}
 	}
 
+	// from the field: the menu's arena question answered yes, in the arena at (9, 16)
+	static GameRun arena(GameRun g)
+	{
+		g.open_menu();
+		tap(g, 18);
+		key(g, KeyCode.RightArrow);
+		g.press(KeyCode.Return);
+		g.frames(30);
+		g.until_phase(13, 60);
+		g.frames(40);
+		return g;
+	}
+
 	static int gold(GameRun g)
 	{
 		return g.app.scr_hensu[308];
@@ -66,5 +79,32 @@ public class EventTests
 		Assert.True(g.shows("Sold."));
 		Assert.Equal(95, gold(g));
 		Assert.Equal(3, g.app.scr_flg[720]);
+	}
+
+	[Fact]
+	public void The_exchange_booths_key_34_opens_the_workshop_which_browses_and_goes_back()
+	{
+		GameRun g = arena(GameRun.on_field());
+		walk(g, "lll");
+		Assert.True(g.shows("Coins: ") && g.shows("Fire Crystal"));
+		tap(g, 34);
+		Assert.Equal(201, g.app.gamPha);
+		Assert.False(g.shows("Coins: "));
+		// weapons and armour only: the tabs of slots and favourites take no touch
+		Assert.True(g.touch(29) != null && g.touch(30) == null);
+		key(g, KeyCode.DownArrow);
+		key(g, KeyCode.Return);
+		key(g, KeyCode.Return);
+		key(g, KeyCode.RightArrow);
+		Assert.True(g.shows("Long Sword＋2"));
+		// a preview: the upgrade is shown, not done
+		key(g, KeyCode.Return);
+		Assert.Equal(0, g.app.selSys);
+		for (int i = 0; i < 3; i++)
+		{
+			key(g, KeyCode.Escape);
+		}
+		Assert.Equal(13, g.app.gamPha);
+		Assert.True(g.shows("Fire Crystal") && g.touch(34) != null);
 	}
 }

@@ -390,16 +390,4 @@ public class ShopTests
 		tap(g, 14);
 		g.until_phase(7, 5);
 	}
-
-	[Fact]
-	public void A_coin_shop_starts_the_workshop_by_key_34()
-	{
-		GameRun g = GameRun.menu_open();
-		g.call("shop_open", g.app, 4, 1);
-		g.frames(3);
-		Assert.NotNull(g.touch(34));
-		tap(g, 34);
-		Assert.Equal(201, g.app.gamPha);
-		Assert.False(g.shows("Coins: "));
-	}
 }
