@@ -1254,7 +1254,8 @@ public partial class gameSystem
 	}
 
 	// Phase 47: the battle is won: experience, gold, the level-ups each member has coming (the
-	// result screen plays and makes them, lvup_cnt), the loot. Then the result (37).
+	// result screen plays and makes them, lvup_cnt), the loot, the count of a sub quest. Then the
+	// result (37).
 	private void pha_btl_end_ini(GameLib app)
 	{
 		int i;
@@ -1296,6 +1297,7 @@ public partial class gameSystem
 		app.btl_get_exp_bonus = exp_bonus * app.get_exp_late2;
 		app.btl_get_gold_bonus = gold_bonus * app.get_gold_late2;
 		sint_add(app, app.scr_hensu, 308, app.btl_get_gold + app.btl_get_gold_bonus);
+		sub_quest_mon_chk(app);
 		for (i = 0; i < app.btl_ply_max; i++)
 		{
 			chr = app.scr_hensu[269 + i];

@@ -175,6 +175,7 @@ public partial class gameSystem
 		new int[][] {
 			new int[] { 9, 3, EVE_SHOP_BUY },	// the shop counter before the house at (9, 2)
 			new int[] { 10, 3, EVE_SHOP_SELL },
+			new int[] { 6, 6, EVE_QUEST },	// a villager by the well
 		},
 		new int[][] { },
 		new int[][] { },

@@ -14,8 +14,9 @@ public partial class gameSystem
 	private const int MINI_MAP_W = 180;
 	private const int MINI_MAP_H = 120;
 	private const char MAP_EMY_CEL = 'M';
-	// by event (map_eve_src): S the shop's counter to buy, $ to sell, X the exchange booth
-	private const string MAP_EVE_CEL = " S$X";
+	// by event (map_eve_src): S the shop's counter to buy, $ to sell, X the exchange booth, V the
+	// villager
+	private const string MAP_EVE_CEL = " S$XV";
 
 	private void paint_scr(GameLib app)
 	{

@@ -1010,6 +1010,8 @@ public partial class gameSystem
 	private short[] quest_narabi_tbl;
 	// a quest with a count: {quest, flag set while counting, how many, flag counting them}
 	private int[,] sub_quest_mon_cnt = { { 5, 450, 5, 451 } };
+	// the monster each row counts (mon_name_tbl): the slime
+	private int[] sub_quest_mon_no = { 0 };
 
 	private string[] rireki_str_tbl = {
 		"獲得した魔石", "獲得した濡れ羽", "獲得した金貨", "開けた宝箱", "作った回復薬", "作ったレア薬",

@@ -16,8 +16,11 @@ public partial class gameSystem
 	private const int EVE_SHOP_BUY = 1;
 	private const int EVE_SHOP_SELL = 2;
 	private const int EVE_EXCHANGE = 3;
+	private const int EVE_QUEST = 4;
 	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
 	private const int SHOP_COIN = 1;	// and of the exchange booth
+	private const int QUEST_FIRST = 0;	// the villager's quests: the first of the story
+	private const int QUEST_SLIME = 5;	// and the slime hunt
 
 	// a map's script starts: no message is left over
 	private void scr_init(GameLib app, int top, int size)
@@ -48,6 +51,63 @@ public partial class gameSystem
 		else if (eve == EVE_EXCHANGE)
 		{
 			shop_open(app, (int)SHOP_MODE.SBUY_MODE_BUY, SHOP_COIN);
+		}
+		else if (eve == EVE_QUEST)
+		{
+			quest_take(app, QUEST_FIRST);
+			quest_take(app, QUEST_SLIME);
+		}
+	}
+
+	// A quest is given: under way (scr_flg[400 + no] 1), and counting its monsters where it has a
+	// count (sub_quest_mon_cnt); one taken before stays as it is.
+	private void quest_take(GameLib app, int no)
+	{
+		int i;
+
+		if (app.scr_flg[400 + no] != 0)
+		{
+			return;
+		}
+		app.scr_flg[400 + no] = 1;
+		for (i = 0; i < sub_quest_mon_cnt.GetLength(0); i++)
+		{
+			if (sub_quest_mon_cnt[i, 0] == no)
+			{
+				app.scr_flg[sub_quest_mon_cnt[i, 1]] = 1;
+			}
+		}
+	}
+
+	// After a won battle, as its script does: a sub quest that counts adds the monsters of its
+	// kind (sub_quest_mon_no) the group had, and is done at its number.
+	private void sub_quest_mon_chk(GameLib app)
+	{
+		int i;
+		int j;
+		int cnt;
+
+		for (i = 0; i < sub_quest_mon_cnt.GetLength(0); i++)
+		{
+			if (app.scr_flg[sub_quest_mon_cnt[i, 1]] <= 0)
+			{
+				continue;
+			}
+			cnt = app.scr_flg[sub_quest_mon_cnt[i, 3]];
+			for (j = 0; j < BTL_EMY_MAX; j++)
+			{
+				if (app.now_monster_group_tbl[j] == sub_quest_mon_no[i])
+				{
+					cnt++;
+				}
+			}
+			cnt = Math.Min(cnt, sub_quest_mon_cnt[i, 2]);
+			app.scr_flg[sub_quest_mon_cnt[i, 3]] = (sbyte)cnt;
+			if (cnt == sub_quest_mon_cnt[i, 2])
+			{
+				app.scr_flg[400 + sub_quest_mon_cnt[i, 0]] = 2;
+				app.scr_flg[sub_quest_mon_cnt[i, 1]] = 0;
+			}
 		}
 	}
 

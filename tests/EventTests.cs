@@ -16,7 +16,27 @@ public class EventTests
 		g.frames(4);
 	}
 
-	// Steps (u, d, l, r), each cell in full.
+	// A battle until it is won (every member attacks), then through the result to the field.
+	static void win(GameRun g)
+	{
+		for (int i = 0; i < 3000 && g.app.gamPha != 37; i++)
+		{
+			g.frames(1);
+			if (g.app.gamPha == 34 && g.touch(14) != null)
+			{
+				g.press(KeyCode.Return);
+			}
+		}
+		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
+		{
+			g.frames(10);
+			g.press(KeyCode.Return);
+		}
+		g.until_phase(13, 20);
+		g.frames(1);
+	}
+
+	// Steps (u, d, l, r), each cell in full; a battle met on the way is won first.
 	static void walk(GameRun g, string way)
 	{
 		foreach (char c in way)
@@ -26,7 +46,20 @@ public class EventTests
 			{
 				g.frames(1);
 			}
+			if (g.app.gamPha == 32)
+			{
+				win(g);
+			}
 		}
+	}
+
+	// a walk that ends on an entrance, the map it leads to faded in
+	static void enter(GameRun g, string way)
+	{
+		walk(g, way);
+		g.frames(30);
+		g.until_phase(13, 60);
+		g.frames(40);
 	}
 
 	// from the field: the menu's arena question answered yes, in the arena at (9, 16)
@@ -40,6 +73,16 @@ public class EventTests
 		g.until_phase(13, 60);
 		g.frames(40);
 		return g;
+	}
+
+	// the memo's page (main quests), then the sub quests
+	static void memo(GameRun g)
+	{
+		g.open_menu();
+		tap(g, 17);
+		Assert.True(g.shows("Setting Out"));
+		tap(g, 16);
+		Assert.True(g.shows("Slime Hunt") && !g.shows("Setting Out"));
 	}
 
 	static int gold(GameRun g)
@@ -106,5 +149,36 @@ public class EventTests
 		}
 		Assert.Equal(13, g.app.gamPha);
 		Assert.True(g.shows("Fire Crystal") && g.touch(34) != null);
+	}
+
+	[Fact]
+	public void The_villagers_quests_show_in_the_memo_and_won_slime_battles_count_it_down_to_done()
+	{
+		GameRun g = GameRun.on_field();
+		walk(g, "uul");
+		memo(g);
+		Assert.True(g.shows("Guard") && g.shows("Remaining to suppress: 5"));
+		key(g, KeyCode.Escape);
+		key(g, KeyCode.Escape);
+		g.frames(10);
+		enter(g, "rdddd");
+		// to and fro until a battle with two slimes (group 1) is won
+		for (int i = 0; i < 400 && g.app.scr_flg[451] == 0; i++)
+		{
+			walk(g, i % 2 == 0 ? "d" : "u");
+		}
+		Assert.Equal(2, g.app.scr_flg[451]);
+		memo(g);
+		Assert.True(g.shows("Remaining to suppress: 3"));
+		key(g, KeyCode.Escape);
+		key(g, KeyCode.Escape);
+		g.frames(10);
+		for (int i = 0; i < 800 && g.app.scr_flg[405] == 1; i++)
+		{
+			walk(g, i % 2 == 0 ? "d" : "u");
+		}
+		Assert.Equal(5, g.app.scr_flg[451]);
+		memo(g);
+		Assert.True(g.shows("Completed") && !g.shows("Remaining to suppress: 0"));
 	}
 }

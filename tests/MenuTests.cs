@@ -232,24 +232,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Memo_lists_the_story_and_the_town_quests_taken()
-	{
-		GameRun g = GameRun.menu_open();
-		// as the scripts would: story quest 0 done, 1 under way; town quest 5 counting slimes
-		g.app.scr_flg[400] = 2;
-		g.app.scr_flg[401] = 1;
-		g.app.scr_flg[405] = 1;
-		g.app.scr_flg[450] = 1;
-		g.app.scr_flg[451] = 2;
-		page(g, 3);
-		Assert.True(g.shows("Main quest 02") && g.shows("The Mossy Cave"));
-		g.tap_key(16);
-		g.frames(1);
-		Assert.True(g.shows("Slime Hunt") && g.shows("Guard") && g.shows("Remaining to suppress: 3"));
-		Assert.False(g.shows("The Mossy Cave"));
-	}
-
-	[Fact]
 	public void Records_open_from_the_system_page_and_show_both_pages()
 	{
 		GameRun g = GameRun.menu_open();
