@@ -97,6 +97,10 @@ public partial class gameSystem
 		new int[] { 3, 2, -1, -1 },
 		new int[] { 4, -1, -1, -1 },
 	};
+	// the arena's courses (scr_hensu[KEY_DIR_14]): the groups of its row of battles
+	private int[][] tougijyou_grp_tbl = {
+		new int[] { 0, 1, 2 },
+	};
 	// the monsters' skill sets (skill_data_tbl numbers)
 	private short[][] mon_skill_tbl = {
 		new short[] { 0 },
@@ -138,6 +142,8 @@ public partial class gameSystem
 		taihou_str_tbl = new short[100];
 		btl_bgm_bos_tbl = new short[,] { { 4, 5 } };
 		game_lv_late = new int[] { 100, 100, 110 };
+		// the arena's courses: the level the result shows
+		tougijyou_level_tbl = e_tougijyou_level_tbl = new int[] { 1 };
 		slv_late = new int[] { 100, 100, 100 };
 		game_lv_def_late = new int[] { 100, 100, 110 };
 		game_lv_spd_late = new int[] { 100, 100, 100 };

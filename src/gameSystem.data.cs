@@ -181,6 +181,7 @@ public partial class gameSystem
 		new int[][] { },
 	}, new int[][] {
 		new int[] { 6, 16, EVE_EXCHANGE },	// the exchange booth
+		new int[] { 9, 13, EVE_ARENA },	// the gate to the arena's battles
 	}, new int[][] { });
 
 	// By field, a character a cell: '.' ground, ',' floor, '#' wall, '~' water, '^' mountain,

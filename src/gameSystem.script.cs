@@ -17,6 +17,8 @@ public partial class gameSystem
 	private const int EVE_SHOP_SELL = 2;
 	private const int EVE_EXCHANGE = 3;
 	private const int EVE_QUEST = 4;
+	private const int EVE_ARENA = 5;
+	private const int EVE_ARENA_NEXT = 6;	// the arena's row goes on after a battle
 	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
 	private const int SHOP_COIN = 1;	// and of the exchange booth
 	private const int QUEST_FIRST = 0;	// the villager's quests: the first of the story
@@ -56,6 +58,15 @@ public partial class gameSystem
 		{
 			quest_take(app, QUEST_FIRST);
 			quest_take(app, QUEST_SLIME);
+		}
+		else if (eve == EVE_ARENA)
+		{
+			app.tougijyou_btl_cnt = 0;
+			arena_btl_next(app);
+		}
+		else if (eve == EVE_ARENA_NEXT)
+		{
+			arena_btl_next(app);
 		}
 	}
 
@@ -108,6 +119,37 @@ public partial class gameSystem
 				app.scr_flg[400 + sub_quest_mon_cnt[i, 0]] = 2;
 				app.scr_flg[sub_quest_mon_cnt[i, 1]] = 0;
 			}
+		}
+	}
+
+	// The arena's row of battles (tougijyou_grp_tbl by course, scr_hensu[KEY_DIR_14]): its next
+	// one, as an arena battle (scr_flg[142] 2, counted on the result): phase 33 the first, 52 each
+	// next (which counts it). The event is asked for again, to go on once the battle is won; the
+	// row ends after its last.
+	private void arena_btl_next(GameLib app)
+	{
+		int[] row;
+
+		row = tougijyou_grp_tbl[app.scr_hensu[KEY_DIR_14]];
+		if (app.tougijyou_btl_cnt >= row.Length)
+		{
+			return;
+		}
+		app.scr_flg[142] = 2;
+		app.scr_hensu[317] = row[app.tougijyou_btl_cnt];
+		app.btl_emy_pos_num = -1;
+		app.scr_hensu[3] = EVE_ARENA_NEXT;
+		app.scr_hensu[0] = 1;
+		app.bk_gamPha = app.gamPha;
+		ply_next_pos_init(app);
+		if (app.tougijyou_btl_cnt == 0)
+		{
+			app.tougijyou_btl_cnt = 1;
+			app.gamPha = 33;
+		}
+		else
+		{
+			app.gamPha = 52;
 		}
 	}
 

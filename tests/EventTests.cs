@@ -16,8 +16,9 @@ public class EventTests
 		g.frames(4);
 	}
 
-	// A battle until it is won (every member attacks), then through the result to the field.
-	static void win(GameRun g)
+	// A battle until it is won (every member attacks), its result showing result when given,
+	// then through the result to the field.
+	static void win(GameRun g, string result = null)
 	{
 		for (int i = 0; i < 3000 && g.app.gamPha != 37; i++)
 		{
@@ -27,6 +28,8 @@ public class EventTests
 				g.press(KeyCode.Return);
 			}
 		}
+		g.frames(1);
+		Assert.True(result == null || g.shows(result));
 		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
 		{
 			g.frames(10);
@@ -180,5 +183,20 @@ public class EventTests
 		Assert.Equal(5, g.app.scr_flg[451]);
 		memo(g);
 		Assert.True(g.shows("Completed") && !g.shows("Remaining to suppress: 0"));
+	}
+
+	[Fact]
+	public void The_arena_gate_starts_its_row_each_next_battle_counted_and_it_ends_after_the_last()
+	{
+		GameRun g = arena(GameRun.on_field());
+		walk(g, "uuu");
+		Assert.Equal(1, g.app.tougijyou_btl_cnt);
+		for (int n = 1; n <= 3; n++)
+		{
+			win(g, "Anywhere Battle course: 1　" + n + " ");
+		}
+		g.frames(30);
+		Assert.Equal(13, g.app.gamPha);
+		Assert.Equal(3, g.app.tougijyou_btl_cnt);
 	}
 }
