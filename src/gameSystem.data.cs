@@ -177,7 +177,9 @@ public partial class gameSystem
 			new int[] { 10, 3, EVE_SHOP_SELL },
 			new int[] { 6, 6, EVE_QUEST },	// a villager by the well
 		},
-		new int[][] { },
+		new int[][] {
+			new int[] { 10, 1, EVE_SHRINE },	// the shrine at the end of the cave
+		},
 		new int[][] { },
 	}, new int[][] {
 		new int[] { 6, 16, EVE_EXCHANGE },	// the exchange booth

@@ -19,6 +19,7 @@ public partial class gameSystem
 	private const int EVE_QUEST = 4;
 	private const int EVE_ARENA = 5;
 	private const int EVE_ARENA_NEXT = 6;	// the arena's row goes on after a battle
+	private const int EVE_SHRINE = 7;
 	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
 	private const int SHOP_COIN = 1;	// and of the exchange booth
 	private const int QUEST_FIRST = 0;	// the villager's quests: the first of the story
@@ -67,6 +68,10 @@ public partial class gameSystem
 		else if (eve == EVE_ARENA_NEXT)
 		{
 			arena_btl_next(app);
+		}
+		else if (eve == EVE_SHRINE)
+		{
+			app.gamPha = 50;
 		}
 	}
 

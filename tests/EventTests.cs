@@ -1,4 +1,5 @@
 // The maps' event cells, reached by walking onto them as a player would.
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -198,5 +199,36 @@ public class EventTests
 		g.frames(30);
 		Assert.Equal(13, g.app.gamPha);
 		Assert.Equal(3, g.app.tougijyou_btl_cnt);
+	}
+
+	[Fact]
+	public void The_shrine_at_the_caves_end_leads_to_the_clear_data_save_and_the_load_list_marks_it()
+	{
+		GameRun g = GameRun.on_world_map();
+		enter(g, "rr");
+		walk(g, "rrrrruurruuuuululll");
+		Assert.Equal(50, g.app.gamPha);
+		g.frames(31);
+		g.press(KeyCode.Return);
+		g.frames(1);
+		Assert.True(g.shows("Anyway, you will now be taken to the completed game data save screen."));
+		g.press(KeyCode.Return);
+		g.until_phase(25, 2);
+		Assert.Equal(1, g.app.clr_save_flg);
+		g.frames(11);
+		Assert.True(g.shows("Save"));
+		g.tap_key(14);
+		g.frames(7);
+		g.press(KeyCode.Return);
+		g.until_phase(7, 30);
+		Assert.Equal(1, g.app.sys_save[gameSystem.KEY_DIR_5]);
+		Assert.Equal(1, g.app.sav_tmp_dat[0][5]);
+		Assert.False(File.Exists(Path.Combine(g.host.storage, "record3.dat")));
+		g.frames(60);
+		g.press(KeyCode.Return);
+		g.frames(20);
+		g.title_button(16);
+		g.frames(11);
+		Assert.True(g.shows("◆Leon"));
 	}
 }

@@ -1,6 +1,5 @@
 // Issue 5: saving and loading (Continue, the load and save screens, the clear-data save), help
 // and options.
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -110,36 +109,6 @@ public class SaveTests
 		g.press(KeyCode.Escape);
 		g.until_phase(7, 15);
 		Assert.True(g.shows("Load Game"));
-	}
-
-	[Fact]
-	public void Clear_data_notes_end_in_the_save_screen_and_its_save_is_marked()
-	{
-		GameRun g = GameRun.on_field();
-		// the ending's script starts the notes
-		g.app.gamPha = 50;
-		g.frames(31);
-		g.press(KeyCode.Return);
-		g.frames(1);
-		Assert.True(g.shows("Anyway, you will now be taken to the completed game data save screen."));
-		g.press(KeyCode.Return);
-		g.until_phase(25, 2);
-		Assert.Equal(1, g.app.clr_save_flg);
-		g.frames(11);
-		Assert.True(g.shows("Save"));
-		choose_slot(g, 0);
-		g.frames(6);
-		g.press(KeyCode.Return);
-		g.until_phase(7, 30);
-		Assert.Equal(1, g.app.sys_save[gameSystem.KEY_DIR_5]);
-		Assert.Equal(1, g.app.sav_tmp_dat[0][5]);
-		Assert.False(File.Exists(Path.Combine(g.host.storage, "record3.dat")));
-		g.frames(60);
-		g.press(KeyCode.Return);
-		g.frames(20);
-		g.title_button(16);
-		g.frames(11);
-		Assert.True(g.shows("◆Leon"));
 	}
 
 	[Fact]
