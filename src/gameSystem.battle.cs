@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 // The battle: its start (phase 32 from the field's encounter, 33/52 from the map's script, 49 a
-// retry), the first commit's loading phases (75-77), the loop (34: the round's order, the party's
+// retry), the loading phases (75-77), the loop (34: the round's order, the party's
 // commands, the enemies' patterns, damage, the end), the result and the return to the field
 // (47/37, then 71) and the game over (38/39). The 3D side (models, motions, camera) is a
 // stand-in: the battle shows the enemies as named windows with their HP, the round's order, the
@@ -358,7 +358,7 @@ public partial class gameSystem
 
 	// A character joins the battle: type 0 a party member, 1 an enemy, each as the next index; 2
 	// the extra fighter, kept aside (BTL_TAIHOU_IDX) and out of play: nothing here brings it in,
-	// and gameSystem2.cs:844 takes every index below btl_ply_max for a member. The stats are the
+	// and the battle's set-up takes every index below btl_ply_max for a member. The stats are the
 	// battle's (equipment and difficulty counted in); for an enemy mgc_base is its magic defence.
 	private void btl_chr_make(GameLib app, int type, int hp_max, int hp, int sp_max, int sp, int atk, int atk_base, int def, int def_base, int mgc, int mgc_base, int agl, int model_no, int ptn_start, int stat, int size_type, int area_no, int lv, int mon_flg)
 	{

@@ -7,7 +7,7 @@ using UnityEngine;
 public partial class gameSystem
 {
 	// Areas (scr_hensu[260]): 0 Alden (town), 1 the world (world 1), 2 Mossy Cave, 3 Brightwater
-	// (town), 29 the arena the menu's arena question warps to (3.cs:98). Fields (scr_hensu[299],
+	// (town), 29 the arena the menu's arena question warps to. Fields (scr_hensu[299],
 	// the map loaded): 0 the world map, 1 Alden, 2 Mossy Cave, 3 Brightwater, 29 the arena.
 	// Areas and fields 4-28 are placeholder rows.
 	private const int AREA_MAX = KEY_DIR_15 + 1;
@@ -20,7 +20,7 @@ public partial class gameSystem
 	private static string[] chr_name_tbl = { "レオン", "ミア", "ガント", "セラ", "ロッド", "アイビー" };
 	private static string[] e_chr_name_tbl = { "Leon", "Mia", "Gant", "Sera", "Rod", "Ivy" };
 
-	// a new game's characters: level (kept less one, shown + 1: 9.cs:638), max HP, max MP, STR,
+	// a new game's characters: level (kept less one, shown + 1), max HP, max MP, STR,
 	// VIT, INT, SPD, weapon, armour
 	private static int[][] chr_init_tbl = {
 		new int[] { 0, 60, 12, 10, 8, 5, 7, 100, 355 },

@@ -164,8 +164,7 @@ public partial class gameSystem
 	{
 	}
 
-	// The battle's models go with the next unload (the battle set-up clears the flag again,
-	// gameSystem2.cs:875).
+	// The battle's models go with the next unload (the battle set-up clears the flag again).
 	private void btl_chr_img_init(GameLib app)
 	{
 		GSYS.btl_release_tex_flg2 = true;
@@ -450,7 +449,7 @@ public partial class gameSystem
 		app.gchr_y[CHR_AIRSHIP] = (short)app.scr_hensu[94];
 	}
 
-	// the one airship of the data takes off flying (6.cs:461 reads 2 and 5 as flying)
+	// the one airship of the data takes off flying (the map load reads 2 and 5 as flying)
 	private int airship_typ_get(GameLib app)
 	{
 		return 2;

@@ -7,7 +7,7 @@ using UnityEngine;
 // screen); the points (kakin_hensu); sharing (6.cs twitter_ctrl).
 public partial class gameSystem
 {
-	// the record the points are kept in (gameSystem.cs:2109)
+	// the record the points are kept in
 	private const int KAKIN_RECORD = 6;
 	// the top list's entries: items, towers, buy points, refresh points, review
 	private const int KAKIN_MENU_MAX = 5;
@@ -558,8 +558,8 @@ public partial class gameSystem
 
 	// ---- the points ----
 
-	// Points change by add and are saved at once, as the title and the field do
-	// (gameSystem.cs:2108-2110); then any the store holds come in.
+	// Points change by add and are saved at once, as the title and the field do; then any the
+	// store holds come in.
 	private void kakin_point_add(GameLib app, int add)
 	{
 		sint_add(app, app.kakin_hensu, 0, add);
@@ -1282,7 +1282,7 @@ public partial class gameSystem
 		return 1;
 	}
 
-	// Nonzero: one more step of the entry under the cursor can be had, as 2.cs:767-800 asks
+	// Nonzero: one more step of the entry under the cursor can be had, as the shop's screen asks
 	// (the money for it, the most that may be held, what there is to sell).
 	private int shop_step_chk(GameLib app)
 	{
