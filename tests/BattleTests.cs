@@ -37,18 +37,6 @@ public class BattleTests
 	}
 
 	// every member attacks until the battle ends in phase pha
-	// through the result screen back onto the field
-	static void result_to_field(GameRun g)
-	{
-		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
-		{
-			g.frames(10);
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13, 20);
-		g.frames(1);
-	}
-
 	static void fight(GameRun g, int pha)
 	{
 		for (int i = 0; i < 50 && g.app.gamPha != pha; i++)
@@ -229,7 +217,7 @@ public class BattleTests
 		until_command(g);
 		Assert.NotNull(g.touch(14));
 		fight(g, 37);
-		result_to_field(g);
+		g.result_to_field();
 		// both at level 40: the battle goes straight to its result
 		g.app.scr_hensu[738] = g.app.scr_hensu[739] = 39;
 		meet(g, KeyCode.DownArrow, KeyCode.UpArrow);
@@ -262,7 +250,7 @@ public class BattleTests
 		Assert.Equal(0, g.app.btl_emy_pos_num);
 		fight(g, 37);
 		int big_herbs = g.app.scr_flg[721];
-		result_to_field(g);
+		g.result_to_field();
 		// the orc is gone, the other one is left: no bonus yet
 		Assert.True(g.shows("#,,,,M,,@,,,,,,#"));
 		Assert.Equal(-1, g.app.emy_pos_set_area[0, 0]);
@@ -279,7 +267,7 @@ public class BattleTests
 		Assert.Equal(6, g.app.mon_set_area_tbl[1]);
 		fight(g, 37);
 		big_herbs = g.app.scr_flg[721];
-		result_to_field(g);
+		g.result_to_field();
 		Assert.True(g.shows("#,,,,@,,,,,,,,,#"));
 		Assert.Equal(-1, g.app.emy_pos_set_area[1, 0]);
 		Assert.Equal(0, g.app.scr_hensu[gameSystem.KEY_DIR_24]);

@@ -31,13 +31,7 @@ public class EventTests
 		}
 		g.frames(1);
 		Assert.True(result == null || g.shows(result));
-		for (int i = 0; i < 6 && g.app.gamPha == 37; i++)
-		{
-			g.frames(10);
-			g.press(KeyCode.Return);
-		}
-		g.until_phase(13, 20);
-		g.frames(1);
+		g.result_to_field();
 	}
 
 	// Steps (u, d, l, r), each cell in full; a battle met on the way is won first.

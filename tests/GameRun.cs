@@ -180,6 +180,18 @@ public class GameRun
 		return this;
 	}
 
+	// through a battle's result screen back onto the field
+	public void result_to_field()
+	{
+		for (int i = 0; i < 6 && app.gamPha == 37; i++)
+		{
+			frames(10);
+			press(KeyCode.Return);
+		}
+		until_phase(13, 20);
+		frames(1);
+	}
+
 	// one step (a cell) and the frames it takes
 	public void step(KeyCode key)
 	{
