@@ -197,13 +197,7 @@ public class BattleTests
 	{
 		GameRun g = GameRun.on_world_map();
 		// the option switched on in the system page's Options, the menu closed again
-		g.open_menu();
-		g.tap_key(22);
-		g.frames(2);
-		g.tap_key(18);
-		g.frames(1);
-		g.tap_key(18);
-		g.frames(1);
+		g.system_entry(4);
 		g.tap_key(15);
 		g.frames(1);
 		Assert.Equal(1, g.app.sys_save[45]);

@@ -180,6 +180,22 @@ public class GameRun
 		return this;
 	}
 
+	// from the field: the menu open on an entry of its system page: 0 save, 1 load, 3 help,
+	// 4 options
+	public void system_entry(int entry)
+	{
+		open_menu();
+		tap_key(22);
+		frames(2);
+		if (entry != 0)
+		{
+			tap_key(14 + entry);
+			frames(1);
+		}
+		tap_key(14 + entry);
+		frames(1);
+	}
+
 	// through a battle's result screen back onto the field
 	public void result_to_field()
 	{

@@ -8,21 +8,6 @@ public class SaveTests
 	// a store with a save in slot 2 (and the quick save) made on the field at (6, 8), 1234 gold
 	static string saved;
 
-	// an entry of the menu's system page: 0 save, 1 load, 3 help, 4 options
-	static void system_entry(GameRun g, int entry)
-	{
-		g.open_menu();
-		g.tap_key(22);
-		g.frames(2);
-		if (entry != 0)
-		{
-			g.tap_key(14 + entry);
-			g.frames(1);
-		}
-		g.tap_key(14 + entry);
-		g.frames(1);
-	}
-
 	// a tap moves the cursor to the slot, a second one chooses it
 	static void choose_slot(GameRun g, int slot)
 	{
@@ -44,7 +29,7 @@ public class SaveTests
 			g.frames(16);
 			// gold, as play would change it
 			g.app.scr_hensu[308] = 1234;
-			system_entry(g, 0);
+			g.system_entry(0);
 			choose_slot(g, 1);
 			// the dialog holds the screen until a tap, or on the second save select, closes it
 			Assert.True(g.shows("Saved.") && !g.shows("File 2"));
@@ -151,7 +136,7 @@ public class SaveTests
 		GameRun again = GameRun.title(g.host.storage);
 		Assert.Equal(1, again.app.sys_save[72]);
 		again.to_field();
-		system_entry(again, 4);
+		again.system_entry(4);
 		Assert.True(again.shows("Share button") && again.shows("ON"));
 		again.press(KeyCode.Escape);
 		again.frames(1);
@@ -163,7 +148,7 @@ public class SaveTests
 	{
 		GameRun g = GameRun.title(saved_store());
 		g.to_field();
-		system_entry(g, 1);
+		g.system_entry(1);
 		choose_slot(g, 1);
 		g.until_phase(13, 100);
 		at_saved_place(g);

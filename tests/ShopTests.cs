@@ -320,10 +320,8 @@ public class ShopTests
 	// the menu open with sharing switched on in the system page's Options, back on the top screen
 	static GameRun share_on()
 	{
-		GameRun g = GameRun.menu_open();
-		tap(g, 22);
-		tap(g, 18);
-		tap(g, 18);
+		GameRun g = GameRun.on_field();
+		g.system_entry(4);
 		tap(g, 14);
 		Assert.Equal(1, g.app.sys_save[72]);
 		key(g, KeyCode.Escape);
