@@ -37,7 +37,7 @@ public partial class gameSystem
 	private static int[][] new_game_item_tbl = {
 		new int[] { 0, 3 },
 		new int[] { 2, 1 },
-		new int[] { 424, 1 },
+		new int[] { 424, 2 },
 	};
 
 	// where a new game starts: field, place, area, x, y (cells)
@@ -184,6 +184,8 @@ public partial class gameSystem
 	}, new int[][] {
 		new int[] { 6, 16, EVE_EXCHANGE },	// the exchange booth
 		new int[] { 9, 13, EVE_ARENA },	// the gate to the arena's battles
+		new int[] { 5, 16, EVE_EXCHANGE_SELL },	// the booth's other cell
+		new int[] { 10, 16, EVE_ARENA_EXIT },	// the way out, beside the way in
 	}, new int[][] { });
 
 	// By field, a character a cell: '.' ground, ',' floor, '#' wall, '~' water, '^' mountain,

@@ -15,8 +15,9 @@ public partial class gameSystem
 	private const int MINI_MAP_H = 120;
 	private const char MAP_EMY_CEL = 'M';
 	// by event (map_eve_src): S the shop's counter to buy, $ to sell, X the exchange booth, V the
-	// villager, G the arena's gate (none for the row going on), + the shrine
-	private const string MAP_EVE_CEL = " S$XVG +";
+	// villager, G the arena's gate (none for the row going on), + the shrine, $ the booth's sale,
+	// E the arena's way out
+	private const string MAP_EVE_CEL = " S$XVG +$E";
 
 	private void paint_scr(GameLib app)
 	{

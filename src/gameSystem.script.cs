@@ -20,6 +20,8 @@ public partial class gameSystem
 	private const int EVE_ARENA = 5;
 	private const int EVE_ARENA_NEXT = 6;	// the arena's row goes on after a battle
 	private const int EVE_SHRINE = 7;
+	private const int EVE_EXCHANGE_SELL = 8;
+	private const int EVE_ARENA_EXIT = 9;
 	private const int SHOP_GOLD = 0;	// the goods (shop_item_tbl) of the town's shop
 	private const int SHOP_COIN = 1;	// and of the exchange booth
 	private const int QUEST_FIRST = 0;	// the villager's quests: the first of the story
@@ -73,6 +75,32 @@ public partial class gameSystem
 		{
 			app.gamPha = 50;
 		}
+		else if (eve == EVE_EXCHANGE_SELL)
+		{
+			shop_open(app, (int)SHOP_MODE.SBUY_MODE_SELL, SHOP_COIN);
+		}
+		else if (eve == EVE_ARENA_EXIT)
+		{
+			arena_exit(app);
+		}
+	}
+
+	// The arena's way out: back to the place the party came from (kept in 1227..1232 by the
+	// warp in), through the load (phase 11) and a fade-in there.
+	private void arena_exit(GameLib app)
+	{
+		app.gamPha = 11;
+		app.fldNum = -1;
+		app.worpPosX = app.scr_hensu[1227];
+		app.worpPosY = app.scr_hensu[1228];
+		app.scr_hensu[299] = app.scr_hensu[1229];
+		app.scr_hensu[1114] = app.scr_hensu[1230];
+		app.scr_hensu[260] = app.scr_hensu[1231];
+		app.scr_flg[KEY_DIR_23] = (sbyte)app.scr_hensu[1232];
+		app.worpMap = (app.scr_hensu[299] << 2) | app.scr_hensu[300];
+		app.worpFlg = 2;
+		efe_set(app, KEY_DIR_SC_DN, 10, 0, 0, 0);
+		app.map_effect_mode = 2;
 	}
 
 	// A quest is given: under way (scr_flg[400 + no] 1), and counting its monsters where it has a

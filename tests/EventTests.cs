@@ -88,6 +88,11 @@ public class EventTests
 		return g.app.scr_hensu[308];
 	}
 
+	static int coins(GameRun g)
+	{
+		return g.app.scr_hensu[255];
+	}
+
 	[Fact]
 	public void The_shop_counter_buys_for_gold_refuses_past_it_and_its_other_cell_sells()
 	{
@@ -147,6 +152,52 @@ public class EventTests
 		}
 		Assert.Equal(13, g.app.gamPha);
 		Assert.True(g.shows("Fire Crystal") && g.touch(34) != null);
+	}
+
+	[Fact]
+	public void The_booths_other_cell_buys_for_coins_which_the_booth_takes_for_a_crystal()
+	{
+		GameRun g = arena(GameRun.on_field());
+		walk(g, "ulllld");
+		Assert.True(g.shows("Coins: ") && g.shows("Magic Water"));
+		// both Fire Crystals, 25 coins each
+		tap(g, 16);
+		tap(g, 16);
+		key(g, KeyCode.UpArrow);
+		key(g, KeyCode.Return);
+		tap(g, 15);
+		Assert.True(g.shows("Exchanged."));
+		Assert.Equal(50, coins(g));
+		Assert.Equal(0, g.app.scr_flg[720 + 424]);
+		tap(g, 14);
+		key(g, KeyCode.Escape);
+		g.frames(10);
+		walk(g, "r");
+		// the Healing Crystal: 80 coins, 50 held
+		tap(g, 16);
+		tap(g, 16);
+		Assert.Equal(0, g.app.shop_sel_flg);
+		tap(g, 14);
+		tap(g, 14);
+		key(g, KeyCode.Return);
+		tap(g, 15);
+		Assert.Equal(0, coins(g));
+		Assert.Equal(1, g.app.scr_flg[720 + 424]);
+	}
+
+	[Fact]
+	public void The_arenas_way_out_leads_back_to_the_place_left()
+	{
+		GameRun g = GameRun.on_field();
+		walk(g, "l");
+		enter(arena(g), "r");
+		Assert.Equal(1, g.app.scr_hensu[299]);
+		Assert.Equal(6 * 60, g.app.gchr_x[0]);
+		Assert.Equal(8 * 60, g.app.gchr_y[0]);
+		Assert.True(g.shows("Alden") && g.shows("#,,,,,@,,,,,,,,#"));
+		tap(g, 15);
+		g.frames(10);
+		Assert.True(g.shows("Brightwater"));
 	}
 
 	[Fact]
