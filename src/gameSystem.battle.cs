@@ -58,7 +58,7 @@ public partial class gameSystem
 	private int[] btl_chr_area = new int[BTL_CHR_MAX];
 	private int[] btl_area_chr = new int[BTL_AREA_MAX];
 	private string[] btl_emy_name = new string[BTL_EMY_MAX];
-	// the skills each enemy may use (monster_skill_tbl_set), -1 the end
+	// the skills each enemy may use (monster_skill_tbl_set)
 	private int[][] btl_emy_skill = new int[BTL_EMY_MAX][];
 	// the round: how many of btl_act_que_tbl have still to act, and its whole order as shown
 	private int btl_que_cnt;
@@ -409,7 +409,7 @@ public partial class gameSystem
 		{
 			app.btl_mon_ev_chk[i] = new bool[BTL_THK_MAX];
 			app.btl_mon_ev_cnt[i] = new int[BTL_THK_MAX];
-			btl_emy_skill[i] = new int[] { -1 };
+			btl_emy_skill[i] = new int[0];
 		}
 	}
 
@@ -478,12 +478,11 @@ public partial class gameSystem
 		{
 			num = skill_max;
 		}
-		btl_emy_skill[emy_idx] = new int[num + 1];
+		btl_emy_skill[emy_idx] = new int[num];
 		for (i = 0; i < num; i++)
 		{
 			btl_emy_skill[emy_idx][i] = mon_skill_tbl[skill_set][i];
 		}
-		btl_emy_skill[emy_idx][num] = -1;
 	}
 
 	// The skills the character has used start at none (skl_count, the enemies' pattern 18).
@@ -528,17 +527,11 @@ public partial class gameSystem
 		}
 	}
 
-	// 1 while area_no holds an enemy (emy_flg 1) or a party member (0)
+	// 1 while an enemy stands in area_no (only enemies take places; every caller asks for one,
+	// emy_flg 1)
 	private int area_chr_chk(GameLib app, int area_no, int emy_flg)
 	{
-		int chr;
-
-		chr = btl_area_chr[area_no];
-		if (chr < 0 || (chr >= app.btl_ply_max) != (emy_flg != 0))
-		{
-			return 0;
-		}
-		return 1;
+		return btl_area_chr[area_no] >= 0 ? 1 : 0;
 	}
 
 	// Nonzero while a monster of size_type still finds room in the places gameSystem2.cs picks
@@ -1147,9 +1140,7 @@ public partial class gameSystem
 			btl_act_end(app);
 			return;
 		}
-		for (num = 0; btl_emy_skill[emy][num] >= 0; num++)
-		{
-		}
+		num = btl_emy_skill[emy].Length;
 		if (num > 0 && srnd(app) % 3 == 0)
 		{
 			app.btl_chr_skill[chr_idx] = (short)btl_emy_skill[emy][srnd(app) % num];
@@ -1307,7 +1298,7 @@ public partial class gameSystem
 		for (i = 0; i < app.btl_ply_max; i++)
 		{
 			chr = app.scr_hensu[269 + i];
-			if (chr < 0 || !btl_chr_act_chk(app, i))
+			if (!btl_chr_act_chk(app, i))
 			{
 				continue;
 			}
@@ -1454,10 +1445,6 @@ public partial class gameSystem
 		for (i = 0; i < app.btl_ply_max; i++)
 		{
 			chr = app.scr_hensu[269 + i];
-			if (chr < 0)
-			{
-				continue;
-			}
 			sint_set2(app, app.scr_hensu, 394 + chr, 1115 + chr, app.btl_chr_hp[i]);
 			app.scr_hensu[410 + chr] = app.btl_chr_sp[i];
 			app.scr_hensu[1040 + chr] = app.btl_chr_stat[i];

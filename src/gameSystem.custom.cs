@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // Custom equipment (main-menu page 5, 7.cs/8.cs/9.cs/13.cs): the upgrade tables, the lists the
@@ -94,16 +93,9 @@ public partial class gameSystem
 		return m;
 	}
 
-	// a question of page 5 (null: kept) and its answers, the tables grown to take it
+	// a question of page 5 (null: kept) and its answers
 	private void custom_sel_str_set(int idx, string msg, string e_msg, string[] ans, string[] e_ans)
 	{
-		if (menu_sel_str_tbl.Length <= idx)
-		{
-			Array.Resize(ref menu_sel_str_tbl, idx + 1);
-			Array.Resize(ref e_menu_sel_str_tbl, idx + 1);
-			Array.Resize(ref menu_sel_ans_str_tbl, idx + 1);
-			Array.Resize(ref e_menu_sel_ans_str_tbl, idx + 1);
-		}
 		if (msg != null)
 		{
 			menu_sel_str_tbl[idx] = new string[] { msg };
@@ -643,7 +635,6 @@ public partial class gameSystem
 
 	private void wep_list_set3(GameLib app, int chr, short list_num)
 	{
-		app.selUse = 0;
 		wep_list_set2(app, chr, list_num, 0);
 	}
 
@@ -683,23 +674,16 @@ public partial class gameSystem
 		return SLOT_TYPE_ZOKU + item_dat_tbl[item][1];
 	}
 
-	// ATK of a stock weapon: mode 2 only what its +level adds
+	// what a listed weapon's +level adds to its ATK (every caller asks for mode 2)
 	private int get_have_wep_atk(GameLib app, int list_num, int mode)
 	{
-		int add;
-
-		add = get_wep_param(app, getParaNumHaveWepList(app, list_num), 1);
-		if (mode == 2)
-		{
-			return add;
-		}
-		return wep_str_tbl[app.scr_hensu[1700 + list_num] & 0xff] + add;
+		return get_wep_param(app, getParaNumHaveWepList(app, list_num), 1);
 	}
 
 	// the experience the next level of character chr's weapon takes, add_lv levels on
 	private int get_equ_wep_next_exp(GameLib app, int chr, int add_lv)
 	{
-		return (get_wep_param(app, app.scr_hensu[1694 + chr], 1) + add_lv + 1) * WEP_EXP_STEP;
+		return get_have_wep_next_exp(app, (short)(150 + chr), add_lv);
 	}
 
 	// the same for a stock weapon

@@ -36,7 +36,6 @@ public partial class gameSystem
 	{
 		byte[] hash;
 		byte[] md5;
-		int i;
 
 		try
 		{
@@ -47,18 +46,7 @@ public partial class gameSystem
 		{
 			return false;
 		}
-		if (hash.Length != md5.Length)
-		{
-			return false;
-		}
-		for (i = 0; i < md5.Length; i++)
-		{
-			if (hash[i] != md5[i])
-			{
-				return false;
-			}
-		}
-		return true;
+		return hash.AsSpan().SequenceEqual(md5);
 	}
 
 	// downloads a queued file takes: one, or one a part of a split file

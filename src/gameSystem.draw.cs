@@ -603,7 +603,7 @@ public partial class gameSystem
 	}
 
 	// bg is the background colour index (4 the highlighted one); alpha -3 greys the window out
-	private void window_draw(GameLib app, int x, int y, int w, int h, int parts, int bg, int alpha)
+	private static void window_req(int x, int y, int w, int h, int parts, int bg, int alpha)
 	{
 		int color;
 
@@ -618,8 +618,13 @@ public partial class gameSystem
 		draw_req("window", x, y, w, h, color, parts, "bg " + bg);
 	}
 
+	private void window_draw(GameLib app, int x, int y, int w, int h, int parts, int bg, int alpha)
+	{
+		window_req(x, y, w, h, parts, bg, alpha);
+	}
+
 	private void window_draw3(GameLib app, int x, int y, int w, int h, int parts)
 	{
-		draw_req("window", x, y, w, h, sprite_color(100, 100), parts, "bg 0");
+		window_req(x, y, w, h, parts, 0, 100);
 	}
 }

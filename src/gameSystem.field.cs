@@ -102,7 +102,7 @@ public partial class gameSystem
 			app.scr_hensu[490 + chr] = dat[4];
 			app.scr_hensu[498 + chr] = dat[5];
 			app.scr_hensu[506 + chr] = dat[6];
-			sint_set2(app, app.scr_hensu, 746 + chr * 2, 747 + chr * 2, 20);
+			sint_set2(app, app.scr_hensu, 746 + chr * 2, 747 + chr * 2, lvup_exp_get(dat[0]));
 			app.scr_hensu[792 + chr] = SKILL_GAUGE_MAX;
 			// the weapon: its record is the character's number + 1 (record 0 is a free stock
 			// entry), its stock entry 150 + c
@@ -137,11 +137,9 @@ public partial class gameSystem
 	private void gctrl_game_init(GameLib app)
 	{
 		app.worpFlg = 0;
-		app.worpWalk = 0;
 		app.plyIdx = CHR_PLAYER;
 		app.eveChrCnt = 0;
 		app.efe_draw_flg = 0;
-		app.efe_end_next_pha = 0;
 		walk_rest = 0;
 		ply_next_pos_init(app);
 	}
@@ -779,8 +777,6 @@ public partial class gameSystem
 		{
 			app.scr_hensu[317] = (short)map_emy_pos[i][2];
 			app.btl_emy_pos_num = i;
-			app.bk_gamPha = app.gamPha;
-			ply_next_pos_init(app);
 			app.gamPha = 32;
 			return;
 		}
@@ -801,8 +797,6 @@ public partial class gameSystem
 		app.scr_hensu[317] = (short)map_emy_grp[srnd(app) % map_emy_grp.Length];
 		app.btl_emy_pos_num = -1;
 		app.encounter_init_flg = 1;
-		app.bk_gamPha = app.gamPha;
-		ply_next_pos_init(app);
 		app.gamPha = 32;
 	}
 
@@ -1030,18 +1024,7 @@ public partial class gameSystem
 		{
 			name = japan ? "ここから脱出しますか？" : "Escape from here?";
 		}
-		window_draw(app, 230, 400, 500, 220, 8, 5, 100);
-		__setColor(app, 0xffffff);
-		drawString_sub(app, name, 480, 430, STR_CENTER);
-		world_yes_no_draw(app, 270, japan ? "はい" : "Yes", 15, app.selAsk == 1);
-		world_yes_no_draw(app, 500, japan ? "いいえ" : "No", 14, app.selAsk == 0);
-	}
-
-	private void world_yes_no_draw(GameLib app, int x, string label, int key, bool sel)
-	{
-		draw_win_cur_area(app, x, 520, 190, 64, sel ? 0x4010 : KEY_DIR_2, sel ? 4 : 0, 100, key);
-		__setColor(app, sel ? 0xffff00 : 0xffffff);
-		drawString_sub(app, label, x + 95, 538, STR_CENTER);
+		sel_window_draw(app, 8, 380, new string[] { name }, japan ? menu_sel_ans_str_tbl[MENU_SEL_ARENA] : e_menu_sel_ans_str_tbl[MENU_SEL_ARENA], 2, app.selAsk, 14, 0);
 	}
 
 	// A drum: list and names, at x, y, w wide and rows of line_h; top is the entry on the first

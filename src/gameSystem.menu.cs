@@ -244,7 +244,7 @@ public partial class gameSystem
 		int bg;
 		int alpha;
 
-		draw_req("window", x, y, 944, 230, sprite_color(100, 100), 8, "bg 5");
+		window_req(x, y, 944, 230, 8, 5, 100);
 		draw_color = 0xffffff;
 		setShadowColor(app, 0);
 		for (i = 0; msg != null && i < msg.Length; i++)
@@ -274,7 +274,7 @@ public partial class gameSystem
 				alpha = -3;
 				draw_color = 0x808080;
 			}
-			draw_req("window", bx, y + 140, w, 70, alpha < 0 ? sprite_color(100, alpha) : sprite_color(alpha, 100), parts, "bg " + bg);
+			window_req(bx, y + 140, w, 70, parts, bg, alpha);
 			drawString_sub(app, ans[i], bx + w / 2, y + 160, STR_CENTER);
 			sys_key_req(key_sta + i, bx, y + 140, w, 70, 1, 2);
 		}
@@ -658,7 +658,7 @@ public partial class gameSystem
 
 		for (e = 0; e < WEP_STOCK_MAX; e++)
 		{
-			if ((app.scr_hensu[1700 + e] >> 8) == 0)
+			if (getParaNumHaveWepList(app, e) == 0)
 			{
 				return e;
 			}
@@ -673,7 +673,7 @@ public partial class gameSystem
 		e = wep_stock_free(app);
 		if (e >= 0)
 		{
-			app.scr_hensu[1700 + e] = rec << 8 | (item - (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON);
+			setHaveWepList(app, e, item - (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON, rec);
 		}
 	}
 
@@ -689,7 +689,7 @@ public partial class gameSystem
 			used = false;
 			for (i = 0; i < WEP_STOCK_MAX && !used; i++)
 			{
-				used = (app.scr_hensu[1700 + i] >> 8) == rec;
+				used = getParaNumHaveWepList(app, i) == rec;
 			}
 			for (i = 0; i < CHR_MAX && !used; i++)
 			{
@@ -787,7 +787,7 @@ public partial class gameSystem
 					{
 						if (app.scr_hensu[1700 + e] == (rec << 8 | (item - (int)ITEM_NO_WEAPON.ITEM_NO_B_WEAPON)))
 						{
-							app.scr_hensu[1700 + e] = 0;
+							del_have_wep_item_list(app, e, 0);
 							break;
 						}
 					}
@@ -823,7 +823,7 @@ public partial class gameSystem
 		{
 			for (i = 0; i < WEP_STOCK_MAX; i++)
 			{
-				if ((app.scr_hensu[1700 + i] >> 8) != 0)
+				if (getParaNumHaveWepList(app, i) != 0)
 				{
 					app.have_item_list[app.have_item_list_max++] = (short)i;
 				}
@@ -1059,10 +1059,11 @@ public partial class gameSystem
 			quest_narabi_tbl[i] = (short)i;
 			quest_narabi_tbl[QUEST_SUB_STA + i] = (short)(3 + i);
 		}
-		menu_sel_str_tbl = new string[64][];
-		e_menu_sel_str_tbl = new string[64][];
-		menu_sel_ans_str_tbl = new string[64][];
-		e_menu_sel_ans_str_tbl = new string[64][];
+		// rows up to the custom page's last question
+		menu_sel_str_tbl = new string[CUSTOM_SEL_REBIRTH + 1][];
+		e_menu_sel_str_tbl = new string[CUSTOM_SEL_REBIRTH + 1][];
+		menu_sel_ans_str_tbl = new string[CUSTOM_SEL_REBIRTH + 1][];
+		e_menu_sel_ans_str_tbl = new string[CUSTOM_SEL_REBIRTH + 1][];
 		menu_sel_str_tbl[MENU_SEL_ARENA] = new string[] { "闘技場へ移動しますか？" };
 		e_menu_sel_str_tbl[MENU_SEL_ARENA] = new string[] { "Go to the arena?" };
 		menu_sel_ans_str_tbl[MENU_SEL_ARENA] = new string[] { "いいえ", "はい" };
@@ -1162,7 +1163,7 @@ public partial class gameSystem
 		return 1;
 	}
 
-	// whether the member of party slot can use the skill now: 0 yes, 1 no (not on the field
+	// whether character chr can use the skill now: 0 yes, 1 no (not on the field
 	// (mode 0), or too little MP)
 	private int skill_use_chk(GameLib app, int chr, int skill, int mp, int mode)
 	{
@@ -1533,7 +1534,6 @@ public partial class gameSystem
 		int i;
 		string str;
 
-		menu_bup_draw_sub(app, x, y, chr, 0, 0, 0, 0, -1);
 		if (mode == 2)
 		{
 			val = 0;
@@ -1558,7 +1558,7 @@ public partial class gameSystem
 			now = get_equ_wep_atk(app, chr, 0);
 			if (mode >= 150)
 			{
-				val += get_wep_param(app, app.scr_hensu[1700 + mode - 150] >> 8, 1);
+				val += get_wep_param(app, getParaNumHaveWepList(app, mode - 150), 1);
 			}
 		}
 		str = "＝";
@@ -1638,9 +1638,9 @@ public partial class gameSystem
 	}
 
 	// Input of a list of max entries, rows x cols a page from sta, the cursor on idx: the page
-	// tabs (tab_w x tab_h at tab_y), a drag, the cells (keys 14 on: a second tap on one chooses
-	// it) and the cursor. Nonzero: chosen.
-	private int menu_list_ctrl(GameLib app, ref int idx, ref int sta, int max, int rows, int cols, int tab_y, int tab_w, int tab_h)
+	// tabs, a drag, the cells (keys 14 on: a second tap on one chooses it) and the cursor.
+	// Nonzero: chosen.
+	private int menu_list_ctrl(GameLib app, ref int idx, ref int sta, int max, int rows, int cols)
 	{
 		int page;
 		int last;
@@ -1655,7 +1655,7 @@ public partial class gameSystem
 		res = menu_flick_chk(app, sta, last);
 		if (res == 0)
 		{
-			res = page_window_touch_ctrl(app, 480, tab_y, tab_w, tab_h, (max + page - 1) / page, sta / page);
+			res = page_window_touch_ctrl(app, 0, 0, 0, 0, (max + page - 1) / page, sta / page);
 			if (res > 0)
 			{
 				if (res - 1 != sta / page)
@@ -1729,7 +1729,7 @@ public partial class gameSystem
 	// the item and magic pages' lists: have_item_list, 8 a page in 2 columns
 	private int menu_item_list_ctrl(GameLib app)
 	{
-		return menu_list_ctrl(app, ref app.itemIdx, ref app.itemIdxSta, app.have_item_list_max, 4, 2, 561, 28, 36);
+		return menu_list_ctrl(app, ref app.itemIdx, ref app.itemIdxSta, app.have_item_list_max, 4, 2);
 	}
 
 	// the page indicator and side arrows of such a list
@@ -2092,40 +2092,15 @@ public partial class gameSystem
 
 	private void menu_sys_ctrl(GameLib app)
 	{
-		int idx;
-		int decide;
 		Delegate[] res;
 
-		decide = 0;
-		if ((app.joyCnt & 1225L) == 0 && (app.joyTrg & 0x7C000L) != 0)
+		if (list_csr_ctrl(app, ref app.selSys, menu_sys_str_tbl.Length) < 0)
 		{
-			idx = get_sc_key_idx(app.joyTrg & 0x7C000L);
-			if (idx != app.selSys)
-			{
-				snd_req_sub(app, KEY_DIR_8, 1);
-				app.selSys = idx;
-			}
-			else
-			{
-				decide = 1;
-			}
+			return;
 		}
-		if ((app.joyTrg & _KEY_DIR_SELECT) != 0 || decide != 0)
-		{
-			snd_req_sub(app, KEY_DIR_9, 1);
-			res = new Delegate[] { menu_save_init, menu_load_init, menu_rireki_init, menu_help_init, menu_option_init };
-			res[app.selSys](app);
-		}
-		else if ((app.joyTrg & 1L) != 0)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selSys = (app.selSys + menu_sys_str_tbl.Length - 1) % menu_sys_str_tbl.Length;
-		}
-		else if ((app.joyTrg & 8L) != 0)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selSys = (app.selSys + 1) % menu_sys_str_tbl.Length;
-		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		res = new Delegate[] { menu_save_init, menu_load_init, menu_rireki_init, menu_help_init, menu_option_init };
+		res[app.selSys](app);
 	}
 
 	private void menu_sys_draw(GameLib app)

@@ -21,8 +21,6 @@ public partial class gameSystem
 	// after a battle (emy_pos_set_area, 8 x 4); free slots
 	private const int CLEAR_CNT_HENSU = 1245;
 	private const int EMY_DATA_HENSU = 1250;
-	// the slots' windows are touch keys 14-18
-	private const long SAVE_KEY_ALL = 0x1FL << 14;
 	// the options: where each keeps its word in sys_save (bit 0 on or off), and its name: the
 	// menu's share button, the battle short cut, the cursor highlight, the external controller
 	private int[] option_save_tbl = { 72, 45, KEY_DIR_17, 101 };
@@ -211,9 +209,7 @@ public partial class gameSystem
 			menu_page_ret(app);
 			return;
 		}
-		app.sub_cock_draw_cancel_flg = 0;
-		app.menu_title = japan ? "SYSTEM" : "System";
-		kill_menu();
+		menu_rireki_ret(app);
 	}
 
 	// On the title: no input while the screen slides; cancel slides it out, then the title
@@ -274,35 +270,30 @@ public partial class gameSystem
 		drawString_sub(app, app.menu_title, 396 + ofs_x, 30, 9);
 	}
 
-	// The cursor over the slots (selOpt): up and down move it, a tap on a slot moves it there
-	// and a second tap chooses, as select does. The slot chosen, or -1.
-	private int save_list_ctrl(GameLib app)
+	// The cursor sel over a list of max rows (touch keys 14 on): up and down move it, a tap on
+	// a row moves it there and a second tap chooses, as select does. The row chosen, or -1.
+	private int list_csr_ctrl(GameLib app, ref int sel, int max)
 	{
 		int idx;
 
-		if ((app.joyCnt & 1225L) == 0 && (app.joyTrg & SAVE_KEY_ALL) != 0)
+		idx = get_tap_key_idx(app.joyTrg, 14, max);
+		if ((app.joyCnt & 1225L) == 0 && idx >= 0)
 		{
-			idx = get_sc_key_idx(app.joyTrg & SAVE_KEY_ALL);
-			if (idx == app.selOpt)
+			if (idx == sel)
 			{
 				return idx;
 			}
 			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selOpt = idx;
+			sel = idx;
 		}
 		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
 		{
-			return app.selOpt;
+			return sel;
 		}
-		else if ((app.joyTrg & 1L) != 0)
+		else if ((app.joyTrg & 9L) != 0)
 		{
 			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selOpt = (app.selOpt + SAVE_SLOT_MAX - 1) % SAVE_SLOT_MAX;
-		}
-		else if ((app.joyTrg & 8L) != 0)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selOpt = (app.selOpt + 1) % SAVE_SLOT_MAX;
+			sel = (sel + ((app.joyTrg & 1L) != 0 ? max - 1 : 1)) % max;
 		}
 		return -1;
 	}
@@ -380,7 +371,7 @@ public partial class gameSystem
 		{
 			return;
 		}
-		slot = save_list_ctrl(app);
+		slot = list_csr_ctrl(app, ref app.selOpt, SAVE_SLOT_MAX);
 		if (slot < 0 || app.sav_tmp_dat[slot][0] == 0)
 		{
 			return;
@@ -410,7 +401,6 @@ public partial class gameSystem
 	private void menu_option_init(GameLib app)
 	{
 		app.menu_title = japan ? "オプション" : "Options";
-		app.sub_menu_flg = 0;
 		save_screen_open(app, KEY_DIR_5, menu_option_ctrl, menu_option_draw);
 	}
 
@@ -427,13 +417,8 @@ public partial class gameSystem
 		{
 			app.selOpt = get_sc_key_idx(app.joyTrg & tap_key_get(14, max));
 		}
-		else if ((app.joyTrg & _KEY_DIR_SELECT) == 0)
+		else if (list_csr_ctrl(app, ref app.selOpt, max) < 0)
 		{
-			if ((app.joyTrg & 9L) != 0)
-			{
-				snd_req_sub(app, KEY_DIR_8, 1);
-				app.selOpt = (app.selOpt + ((app.joyTrg & 1L) != 0 ? max - 1 : 1)) % max;
-			}
 			return;
 		}
 		snd_req_sub(app, KEY_DIR_9, 1);
@@ -477,7 +462,7 @@ public partial class gameSystem
 		{
 			return;
 		}
-		slot = save_list_ctrl(app);
+		slot = list_csr_ctrl(app, ref app.selOpt, SAVE_SLOT_MAX);
 		if (slot < 0)
 		{
 			return;

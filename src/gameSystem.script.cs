@@ -97,10 +97,8 @@ public partial class gameSystem
 		app.scr_hensu[1114] = app.scr_hensu[1230];
 		app.scr_hensu[260] = app.scr_hensu[1231];
 		app.scr_flg[KEY_DIR_23] = (sbyte)app.scr_hensu[1232];
-		app.worpMap = (app.scr_hensu[299] << 2) | app.scr_hensu[300];
 		app.worpFlg = 2;
 		efe_set(app, KEY_DIR_SC_DN, 10, 0, 0, 0);
-		app.map_effect_mode = 2;
 	}
 
 	// A quest is given: under way (scr_flg[400 + no] 1), and counting its monsters where it has a
@@ -173,7 +171,6 @@ public partial class gameSystem
 		app.btl_emy_pos_num = -1;
 		app.scr_hensu[3] = EVE_ARENA_NEXT;
 		app.scr_hensu[0] = 1;
-		app.bk_gamPha = app.gamPha;
 		ply_next_pos_init(app);
 		if (app.tougijyou_btl_cnt == 0)
 		{

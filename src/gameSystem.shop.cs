@@ -154,25 +154,17 @@ public partial class gameSystem
 
 	partial void shop_tables_init()
 	{
-		string[] no_msg = new string[0];
-
 		gatya_rare_str_tbl = new string[] { "ノーマル", "レア", "ハイレア", "スーパーレア", "ウルトラレア" };
 		e_gatya_rare_str_tbl = new string[] { "Normal", "Rare", "High Rare", "Super Rare", "Ultra Rare" };
-		// the item shop's last question; the towers' (their lines are 5.cs's own)
+		// the item shop's last question; the towers' answers (their question lines are 5.cs's own)
 		menu_sel_str_tbl[KEY_DIR_4] = new string[] { "購入しますか？" };
 		e_menu_sel_str_tbl[KEY_DIR_4] = new string[] { "Purchase?" };
 		menu_sel_ans_str_tbl[KEY_DIR_4] = new string[] { "やめる", "購入する" };
 		e_menu_sel_ans_str_tbl[KEY_DIR_4] = new string[] { "Cancel", "Purchase" };
-		menu_sel_str_tbl[KEY_DIR_ASTER] = no_msg;
-		e_menu_sel_str_tbl[KEY_DIR_ASTER] = no_msg;
 		menu_sel_ans_str_tbl[KEY_DIR_ASTER] = new string[] { "やめる", "挑戦する" };
 		e_menu_sel_ans_str_tbl[KEY_DIR_ASTER] = new string[] { "Cancel", "Try" };
-		menu_sel_str_tbl[KEY_DIR_SHARP] = no_msg;
-		e_menu_sel_str_tbl[KEY_DIR_SHARP] = no_msg;
 		menu_sel_ans_str_tbl[KEY_DIR_SHARP] = menu_sel_ans_str_tbl[KEY_DIR_ASTER];
 		e_menu_sel_ans_str_tbl[KEY_DIR_SHARP] = e_menu_sel_ans_str_tbl[KEY_DIR_ASTER];
-		menu_sel_str_tbl[KEY_DIR_26] = no_msg;
-		e_menu_sel_str_tbl[KEY_DIR_26] = no_msg;
 		menu_sel_ans_str_tbl[KEY_DIR_26] = menu_sel_ans_str_tbl[KEY_DIR_ASTER];
 		e_menu_sel_ans_str_tbl[KEY_DIR_26] = e_menu_sel_ans_str_tbl[KEY_DIR_ASTER];
 	}
@@ -214,7 +206,6 @@ public partial class gameSystem
 
 		app.mnuFlg = CON2_MN | KEY_DIR_2;
 		app.scr_hensu[7] = 1;
-		app.selGrp = grp;
 		menu_kakin_init(app);
 		if (grp == 1)
 		{
@@ -289,9 +280,9 @@ public partial class gameSystem
 		sel_ctrl_init(app, 0, app.selGrp, KAKIN_MENU_MAX);
 	}
 
-	// A choice of two: keys key_sta and key_sta + 1 (a tap chooses), cur moved by move_keys.
+	// A choice of two: keys 14 and 15 (a tap chooses), cur moved by move_keys.
 	// The answer chosen, -1 none yet, -2 cancel.
-	private int kakin_ans_ctrl(GameLib app, ref int cur, int key_sta, long move_keys)
+	private int kakin_ans_ctrl(GameLib app, ref int cur, long move_keys)
 	{
 		int idx;
 
@@ -300,7 +291,7 @@ public partial class gameSystem
 			snd_req_sub(app, KEY_DIR_9, 1);
 			return -2;
 		}
-		idx = get_tap_key_idx(app.joyTrg, key_sta, 2);
+		idx = get_tap_key_idx(app.joyTrg, 14, 2);
 		if ((app.joyCnt & 1225L) == 0 && idx >= 0)
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
@@ -423,7 +414,7 @@ public partial class gameSystem
 		}
 		else if (app.selItm == 1)
 		{
-			ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 9L);
+			ans = kakin_ans_ctrl(app, ref app.selAsk, 9L);
 			if (ans == 0)
 			{
 				app.kakin_shop_flg = 2;
@@ -445,7 +436,7 @@ public partial class gameSystem
 		}
 		else if (app.selItm == 5)
 		{
-			ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 9L);
+			ans = kakin_ans_ctrl(app, ref app.selAsk, 9L);
 			if (ans == 0)
 			{
 				data_idx_save_short(app, app.kakin_hensu, KAKIN_RECORD, 0, app.kakin_hensu.Length);
@@ -480,7 +471,7 @@ public partial class gameSystem
 	{
 		int ans;
 
-		ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 9L);
+		ans = kakin_ans_ctrl(app, ref app.selAsk, 9L);
 		if (ans == 0)
 		{
 			kakin_save_jump(app, 0);
@@ -497,7 +488,7 @@ public partial class gameSystem
 	{
 		int ans;
 
-		ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 9L);
+		ans = kakin_ans_ctrl(app, ref app.selAsk, 9L);
 		if (ans == 0)
 		{
 			if (app.title_jump != 0)
@@ -683,12 +674,12 @@ public partial class gameSystem
 			{
 				page_window_touch_init(app);
 			}
-			else if ((app.joyTrg & (1L << KEY_DIR_SC_UP)) != 0)
+			else if ((app.joyTrg & _KEY_DIR_SC_UP) != 0)
 			{
 				gatya_page_move(app, -1, max);
 				res = 1;
 			}
-			else if ((app.joyTrg & (1L << KEY_DIR_SC_DN)) != 0)
+			else if ((app.joyTrg & _KEY_DIR_SC_DN) != 0)
 			{
 				gatya_page_move(app, 1, max);
 				res = 1;
@@ -803,7 +794,7 @@ public partial class gameSystem
 	{
 		if (app.kakin_gatya_flg == 1)
 		{
-			return app.gatya_renzoku_flg != 0 ? gatya_10_price_tbl[0] : 1;
+			return app.gatya_renzoku_flg != 0 ? gatya_10_price_tbl[0] : gatya_price_tbl[0];
 		}
 		if (app.kakin_gatya_mode == 0)
 		{
@@ -839,7 +830,7 @@ public partial class gameSystem
 	{
 		int ans;
 
-		ans = kakin_ans_ctrl(app, ref app.selEqu, 14, 0xC0L);
+		ans = kakin_ans_ctrl(app, ref app.selEqu, 0xC0L);
 		if (ans == 1)
 		{
 			gatya_exec(app);
@@ -993,7 +984,7 @@ public partial class gameSystem
 			gatya_share_req(app);
 			return;
 		}
-		ans = kakin_ans_ctrl(app, ref app.selPos, 14, 0xC0L);
+		ans = kakin_ans_ctrl(app, ref app.selPos, 0xC0L);
 		if (ans == 1 && gatya_chk(app) != 0)
 		{
 			gatya_exec(app);
@@ -1041,7 +1032,6 @@ public partial class gameSystem
 		int cat;
 
 		app.selEqu = app.itemIdxSta;
-		app.selOpt = app.itemIdxSta;
 		cat = gatya_category_tbl[GATYA_GRP, app.selEqu];
 		pos = 0;
 		for (i = 0; i < GATYA_RARE_MAX; i++)
@@ -1236,7 +1226,7 @@ public partial class gameSystem
 	// draws it for the coin shops).
 	private void shop_list_ctrl(GameLib app)
 	{
-		if ((app.joyTrg & (1L << KEY_DIR_20)) != 0 && (app.shop_mode == (int)SHOP_MODE.SBUY_MODE_BUY || app.shop_mode == (int)SHOP_MODE.SBUY_MODE_SELL && app.shop_sell_type == 1))
+		if ((app.joyTrg & _KEY_DIR_20) != 0 && (app.shop_mode == (int)SHOP_MODE.SBUY_MODE_BUY || app.shop_mode == (int)SHOP_MODE.SBUY_MODE_SELL && app.shop_sell_type == 1))
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
 			kill_menu();
@@ -1247,7 +1237,7 @@ public partial class gameSystem
 			app.cptDrw &= ~CON2_SH;
 			return;
 		}
-		if (menu_list_ctrl(app, ref app.menu_csr, ref app.menu_idx_start, app.mnuMax, SHOP_PAGE_NUM / 2, 2, 184, 14, 22) != 0)
+		if (menu_list_ctrl(app, ref app.menu_csr, ref app.menu_idx_start, app.mnuMax, SHOP_PAGE_NUM / 2, 2) != 0)
 		{
 			shop_item_decide(app);
 		}
@@ -1399,7 +1389,7 @@ public partial class gameSystem
 	{
 		int ans;
 
-		ans = kakin_ans_ctrl(app, ref app.selAsk, 14, 0xC0L);
+		ans = kakin_ans_ctrl(app, ref app.selAsk, 0xC0L);
 		if (ans == 1)
 		{
 			shop_exec(app);

@@ -292,7 +292,6 @@ public partial class gameSystem
 			return sel;
 		}
 		snd_req_sub(app, KEY_DIR_8, 1);
-		shared_data._selNum = best[5];
 		return best[5];
 	}
 

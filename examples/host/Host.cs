@@ -18,8 +18,6 @@ public class Host
 		Application.persistentDataPath = this.storage;
 		Application.systemLanguage = japanese ? SystemLanguage.Japanese : SystemLanguage.English;
 		Glb.Wk.system_kill_flg = 0;
-		Input.held.Clear();
-		Input.mouse_held = false;
 		game = new gameSystem();
 		game.Start();
 	}
