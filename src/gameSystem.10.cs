@@ -285,9 +285,8 @@ public partial class gameSystem
                 }
                 gameSystem.para_num_str_draw(app, work, baseParams[6], x + 298 - 8, y + 80, 1, 8, 16);
             }
-            // The previewed DEF includes a fourth offset, 976, that the base value at the top does
-            // not include. A difference on that term alone is shown as a change.
-            work = (int)(app.scr_hensu[490 + chr] + app.scr_hensu[570 + chr] + app.scr_hensu[944 + chr] + app.scr_hensu[976 + chr]);
+            // The previewed DEF is summed from the same three offsets as the base value at the top.
+            work = (int)(app.scr_hensu[490 + chr] + app.scr_hensu[570 + chr] + app.scr_hensu[944 + chr]);
             if (app.scr_hensu[522 + chr] >= 354)
             {
                 work += (int)amr_def_tbl[app.scr_hensu[522 + chr] - 354];

@@ -197,7 +197,7 @@ partial class gameSystem {
 				if(app.show_quest == 0) {
 					// Page buttons return 1-based pages. For main quests, page 3 maps to entry
 					// (3-1)*10 = 20. Tapping the current page only resets the touch state.
-					if((pos_chk - 1) * 10 != app.itemIdxSta) {
+					if((pos_chk - 1) != app.itemIdxSta / 10) {
 						snd_req_sub(app, KEY_DIR_9, 1);
 						menu_flick_set(app, (pos_chk - 1) * 10, app.itemIdxSta, 1, 0);
 					}else {

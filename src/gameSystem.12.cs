@@ -432,8 +432,8 @@ public partial class gameSystem
 						}
 						break;
 					case 12:// プレイヤー死亡ターンでの判定
-						// This indexes btl_chr_death_turn with an enemy count as the bound.
-						for(j = 0;j < (app.btl_chr_max - ply_max);j++)
+						// Each player's death turn, one entry per player.
+						for(j = 0;j < ply_max;j++)
 						{
 							if(app.btl_chr_death_turn[j] >= turn)
 							{

@@ -20,8 +20,8 @@ public partial class gameSystem {
 		if(c.rebirth != -1) {	//	転生ならば
 			c2 = getClassDestCustomEquip(dest);
 			if(c2 == null) return 0;
-			dest2 = c2.source + nmCus;
-			src2 = c.rebirth + nmCus;
+			dest2 = c.rebirth + nmCus;
+			src2 = c2.source + nmCus;
 		}
 		
 		// Item 354 never gains attack levels, whatever the count or addLv.
@@ -1221,7 +1221,7 @@ public partial class gameSystem {
 			// and 'D' wraps back to 0.
 			adds2 = ((char)c - 'A') % adds.Length ;
 			pos = getBustupPosition(app, chr, true);
-			pos = pos + adds2;
+			pos = pos + adds[adds2];
 		}
 	}
 	

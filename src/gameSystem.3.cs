@@ -1556,6 +1556,9 @@ public partial class gameSystem
 							for(  ws2 = ws7; ws2 < oy; ws2++  )
 							{
 								oe	= app.scr_hensu[269 + ws2];
+								if(  oe < 0  ) {
+									continue;
+								}
 								// When both ailments are present, the move-end bit is cleared
 								// first. Each slot clears at most one of them per cast.
 								if(  op == KEY_DIR_6  || orr == KEY_DIR_6  ) {

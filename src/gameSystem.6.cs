@@ -233,8 +233,9 @@ public partial class gameSystem {
                     drawString_sub(app, "Congratulations!", 480, add_y, 9);
                     string result = string.Format("You have gained super rare or higher items {0} times!", get_str_large_num(app, app.gatya_rare_cnt, 1));
                     drawString_sub(app, result, 480, add_y + 30, 9);
-                    drawString_sub(app, "Tweet your result to get 10 FRP!", 480, add_y + 90, 9);
-                    result = string.Format("FRP can be used to purchase precious items!", get_str_large_num(app,app.gatya_rare_cnt * 10, 1));
+                    result = string.Format("Tweet your result to get {0} FRP!", get_str_large_num(app,app.gatya_rare_cnt * 10, 1));
+                    drawString_sub(app, result, 480, add_y + 90, 9);
+                    result = "FRP can be used to purchase precious items!";
                     drawString_sub(app, result, 480, add_y + 120, 9);
                 }
 
@@ -641,6 +642,7 @@ public partial class gameSystem {
                     fname = string.Format("{0}{1, 2:d2}.{2}", dl_fname, file_no, download_file_ext_tbl[file_no]);
                     local_fname = string.Format("{0}{1, 2:d2}.{2}", "data", file_no, download_file_ext_tbl[file_no]);
                 }
+                www.Dispose();
                 www = new WWW(url + fname);
                 while (!www.isDone) {
                     if (www.error == null) {

@@ -258,13 +258,16 @@ public partial class gameSystem {
 					}
 					set_wep_param(app, @is, 10 + iw, iv);
 					set_wep_param(app, @is, 2 + iw, iy);
-					if(app.have_item_list[app.itemIdx] >= 150) {
-						idIY = (idIX & 255) << KEY_DIR_2 | idIY & 65535;
-						item_soubi_sub(app, 0, idIY, app.scr_hensu[269 + app.show_chr
-						], -1, 1, 1, false);
-						remove_ace_chk(app, app.scr_hensu[269 + app.show_chr]);
-						ace_skill_reset(app, app.scr_hensu[269 + app.show_chr]);
-					}
+				}
+				// The weapon taken off above is equipped again whether or not a slot was applied.
+				if(app.have_item_list[app.itemIdx] >= 150) {
+					idIY = (idIX & 255) << KEY_DIR_2 | idIY & 65535;
+					item_soubi_sub(app, 0, idIY, app.scr_hensu[269 + app.show_chr
+					], -1, 1, 1, false);
+					remove_ace_chk(app, app.scr_hensu[269 + app.show_chr]);
+					ace_skill_reset(app, app.scr_hensu[269 + app.show_chr]);
+				}
+				if(iv != -1) {
 					item_chk(app, app.shop_item_list[app.menu_csr], 0);
 				}
 				del_have_wep_item_list(app, -1, 1);

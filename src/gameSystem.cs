@@ -135,7 +135,7 @@ public partial class gameSystem
                             {
                                 if (chr_para_get(app, app.scr_hensu[269 + app.show_chr], 6) <= 0 || (app.scr_hensu[1040 + app.scr_hensu[269 + app.show_chr]] & 295936) != 0)
                                 {
-                                    does_not_use_item = 1;
+                                    does_not_use_item = 0;
                                 }
                                 else
                                 {

@@ -34,6 +34,7 @@ public partial class gameSystem
 			new CustomEquip[] {
 				custom_row(100, -1, -1, 0),
 				custom_row(100, 0, -1, SLOT_TYPE_ANY),
+				custom_row(100, -1, -1, 0),
 			},
 			new CustomEquip[] {
 				custom_row(354, -1, -1, 0),
@@ -41,7 +42,7 @@ public partial class gameSystem
 				custom_row(354, 1, -1, 0),
 			},
 			new CustomEquip[] {
-				custom_row(100, 1, 0, 0),
+				custom_row(100, 2, 3, 0),
 			},
 		};
 		custom_material_tbl = new CustomMaterial[][] {

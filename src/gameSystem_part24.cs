@@ -692,9 +692,8 @@ public partial class gameSystem
 					}
 					else if (draw_type == KEY_DIR_6)
 					{
-						// Buy counts are indexed by page start plus cell, matching idx only while
-						// no flick jump is active.
-						int buy_idx = draw_idx_sta + cell;
+						// Buy counts are indexed by the entry the cell shows.
+						int buy_idx = idx;
 						bool selected = app.selOptSta != 0 && idx == now_sel;
 						drawMenuCustomButton(app, item_no, x, y, 100, 4, selected, false, -1, (int)app.shop_buy_num_list[buy_idx]);
 					}

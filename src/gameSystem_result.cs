@@ -88,10 +88,9 @@ public partial class gameSystem
 
 			// 限界オーバー時は最大値が狂うので適時修正
 			over_w=str_getWidth(str)-184+KEY_DIR_6;
-			// over_w is made positive, so d is never below 100 and the pattern is never shrunk,
-			// even when the text is narrower.
+			// Text narrower than the pattern leaves it at its own width (d is 100).
 			if(over_w<0)
-				over_w=-over_w;
+				over_w=0;
 
 			// Stretch the backing pattern as a percentage of its own width so the damage text
 			// fits. For example, a 200-wide pattern with over_w 40 gives d = (200+40)*100/200 =

@@ -104,22 +104,22 @@ public class CustomTests
 	}
 
 	[Fact]
-	public void Rebirth_turns_the_long_sword_into_a_short_sword_keeping_its_attack()
+	public void Rebirth_turns_the_oak_staff_into_a_hand_axe_adding_the_attack_it_gains()
 	{
 		GameRun g = GameRun.on_field();
-		// Leon's weapon a Long Sword+3 already (fortified before)
-		g.app.scr_hensu[514] = 101;
+		// Leon's weapon an Oak Staff+3 already (fortified before)
+		g.app.scr_hensu[514] = 102;
 		set_wep_param(g, 1, 3);
 		give(g, 7, 1);
 		custom_page(g);
 		open_list(g, 0);
 		key(g, KeyCode.Return);
 		key(g, KeyCode.RightArrow);
-		Assert.True(g.shows("Tmgn: Short Sword+10"));
+		Assert.True(g.shows("Tmgn: Hand Axe+10"));
 		select(g, 3);
 		Assert.True(g.shows("Transmigration complete."));
-		Assert.Equal(100, g.app.scr_hensu[514]);
-		Assert.Equal(3 + 15 - 8, wep_param(g, 1));
+		Assert.Equal(103, g.app.scr_hensu[514]);
+		Assert.Equal(3 + 12 - 5, wep_param(g, 1));
 		Assert.Equal(0, g.app.scr_flg[727]);
 	}
 
