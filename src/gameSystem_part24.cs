@@ -692,10 +692,8 @@ public partial class gameSystem
 					}
 					else if (draw_type == KEY_DIR_6)
 					{
-						// Buy counts are indexed by the entry the cell shows.
-						int buy_idx = idx;
 						bool selected = app.selOptSta != 0 && idx == now_sel;
-						drawMenuCustomButton(app, item_no, x, y, 100, 4, selected, false, -1, (int)app.shop_buy_num_list[buy_idx]);
+						drawMenuCustomButton(app, item_no, x, y, 100, 4, selected, false, -1, (int)app.shop_buy_num_list[idx]);
 					}
 					else if (draw_type == 6)
 					{
